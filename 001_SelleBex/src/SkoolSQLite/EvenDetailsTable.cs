@@ -1,0 +1,11 @@
+using SQLite;
+
+namespace SelleBex.SkoolSQLite
+{
+    public class EvenDetailsTable
+    {
+        public EvenDetailsTable()
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace SelleBex
+{
+    public partial class TeacherOfficeNotificationPost : ContentPage
+    {
+        public TeacherOfficeNotificationPost()
+        {
+        }
+    }
+}

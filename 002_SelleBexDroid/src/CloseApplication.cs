@@ -1,0 +1,17 @@
+using Android.App;
+using SelleBex.App_Code;
+using Xamarin.Forms;
+
+namespace SelleBex.Droid
+{
+    public class CloseApplication : ICloseApplication
+    {
+        public void closeApplication()
+        {
+            var activity = (Activity)Forms.Context;
+            
+            // Finishes this activity and every one below it in the same task.
+            activity.FinishAffinity();
+        }
+    }
+}
