@@ -9,6 +9,12 @@ namespace SelleBex
 {
     public class App : Application
     {
+        /// <summary>
+        /// The platform the app runs on, as Device.RuntimePlatform names it.
+        /// </summary>
+        public Plugin.Settings.Abstractions.TargetPlatform OS =>
+            Device.RuntimePlatform == Device.iOS ? Plugin.Settings.Abstractions.TargetPlatform.iOS : Plugin.Settings.Abstractions.TargetPlatform.Android;
+
         public App()
         {
             // Every launch creates the local tables; they must exist before the registration fetch

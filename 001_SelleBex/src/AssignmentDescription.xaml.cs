@@ -5,7 +5,6 @@ using System;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XLabs.Ioc;
 using SelleBex.NetOps;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;

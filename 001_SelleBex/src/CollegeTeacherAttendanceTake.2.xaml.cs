@@ -6,7 +6,6 @@ using Xamarin.Forms;
 
 using Xamarin.Forms;
 using SelleBex.NetOps;
-using SelleBex.Services;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
 using Plugin.Settings;
@@ -129,7 +128,7 @@ namespace SelleBex
                 BackgroundColor = Color.Transparent,
                 Text = DateTime.Now.ToString("dd-MMM-yyyy")
             };
-            btntodaysDate.Clicked += btntodaysDate_clicked;
+            btntodaysDate.Clicked += Handle_Clicked;
             for (int i = 0; i < 24; i++)
             {
                 // Hours are keyed and shown as plain numbers with no padding, "0" to "23". The key
@@ -713,7 +712,7 @@ namespace SelleBex
             TapGestureRecognizer tapTakeAttendance = new TapGestureRecognizer();
             tapTakeAttendance.Tapped += (s, e) =>
             {
-                insertAtten();
+                viewtakeAttendance(s, e);
             };
 
             imgTakeAttendance.GestureRecognizers.Add(tapTakeAttendance);
@@ -722,7 +721,7 @@ namespace SelleBex
             TapGestureRecognizer tapShow = new TapGestureRecognizer();
             tapShow.Tapped += (s, e) =>
             {
-                showstudents();
+                btnsbmStdClass_Clicked(s, e);
             };
 
             imgbtnShow.GestureRecognizers.Add(tapShow);

@@ -10,7 +10,7 @@ namespace SelleBex
     {
         private void buttonTakeAttendance_clicked(object sender, EventArgs e)
         {
-            insertAtten();
+            viewtakeAttendance(sender, e);
             // Setting -1 raises SelectedIndexChanged again, and the guard at line 27 makes that
             // call do nothing.
             classPicker.SelectedIndex = -1;

@@ -133,6 +133,10 @@ namespace SelleBex
 					OnPropertyChanged("student_name");
 				}
 			}
+			// Id and the half-day marks are what the all-tick and tick handlers read and set.
+			public string Id => Student_id;
+			public string SelectFirstHalf { get; set; }
+			public string SelectSecondHalf { get; set; }
 			public string ImagePath
 			{
 				get { return imagePath; }

@@ -7,13 +7,11 @@ using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using Newtonsoft.Json;
 using SelleBex.NetOps;
-using SelleBex.DependencyServices;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms.Xaml;
 
 namespace SelleBex
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CollegeTeacherAttendanceTake : ContentPage
 	{
 

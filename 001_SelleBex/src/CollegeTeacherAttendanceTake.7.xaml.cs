@@ -58,12 +58,5 @@ namespace SelleBex
                 await DisplayAlert("Attendance", "Please select Standard", "Ok");
         }
 
-        /// <summary>
-        /// Async void because it is an event handler; RefreshPage is called without await.
-        /// </summary>
-        async void MyOnAppearing(object sender, System.EventArgs e)
-        {
-            RefreshPage();
-        }
     }
 }

@@ -11,7 +11,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using PopupNavigation = Rg.Plugins.Popup.Services.PopupNavigation;
-using static SelleBex.CommonClass;
 namespace SelleBex
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

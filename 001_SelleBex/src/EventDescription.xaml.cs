@@ -48,7 +48,7 @@ namespace SelleBex
             var imgSchootLogo = new Image
             {
 
-                Source = ImageSource.FromUri(new Uri("http://203.0.113.10:8081/Contents/" + _schoolLogo + "")),
+                Source = ImageSource.FromUri(new Uri(Constants.SERVER_URL + _schoolLogo + "")),
                 WidthRequest = 70,
                 HeightRequest = 70,
                 MinimumHeightRequest = 70,

@@ -2,10 +2,8 @@ using System;
 using System.Linq;
 
 using Xamarin.Forms;
-using XLabs;
 
 using Xamarin;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Extensions;
 using SelleBex.NetOps;

@@ -3,15 +3,12 @@ using SelleBex.SkoolSQLite;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Xamarin.Forms;
-using SelleBex.Skool_Modals;
-using SelleBex.Pages;
-using SelleBex.CommonClass;
 using Plugin.Settings;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 namespace SelleBex .NetOps
 {
-    class NetSync
+    partial class NetSync
     {
         public async Task<string> CheckLoginAsync(string emailEntry, string passEntry,string accountType)
         { 

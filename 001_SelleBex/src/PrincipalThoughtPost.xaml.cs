@@ -5,11 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.Connectivity;
 using Newtonsoft.Json;
-using SelleBex.ImageLoaderLib;
 using PCLStorage;
 using Plugin.Permissions;
-using SelleBex.Droid;
-using SelleBex.DataAccessLayer;
 
 using SelleBex.NetOps;
 namespace SelleBex

@@ -56,7 +56,7 @@ namespace SelleBex
 
             // When several records come back, the loop keeps only the last DocumentFileName; with
             // no records the name stays empty.
-            var content = NetSync.getScoreImage(_school_id, _studentId);
+            dynamic content = NetSync.getScoreImage(_school_id, _studentId);
             foreach (var ss in content)
             {
                 scoreDocumentFileName = ss.DocumentFileName;

@@ -1,7 +1,6 @@
 using Com.OneSignal.Abstractions;
 using Com.OneSignal;
 using SelleBex.NetOps;
-using SelleBex.Responses;
 using Plugin.Connectivity;
 
 namespace SelleBex

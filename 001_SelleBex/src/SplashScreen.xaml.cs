@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using SelleBex.App_Code;
 using SelleBex.SkoolSQLite;
-using SelleBex.Responses;
 using Com.OneSignal.Abstractions;
 using Com.OneSignal;
 using SelleBex.NetOps;

@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Views;
 using SelleBex.NetOps;
 
 namespace SelleBex

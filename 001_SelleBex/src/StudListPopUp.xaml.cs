@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using SelleBex.HelperOps;
 using SelleBex.NetOps;
 using PCLStorage;
 using Rg.Plugins.Popup.Extensions;

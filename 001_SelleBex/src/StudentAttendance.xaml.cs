@@ -1,8 +1,4 @@
-using SelleBex.DependencyInterfaces;
-using SelleBex.Logic;
-using SelleBex.LSData;
 using SelleBex.NetOps;
-using SelleBex.Popup;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Extensions;

@@ -125,7 +125,7 @@ namespace SelleBex
                     }
                     else
                     {
-                        List<HintStatus> hints = database.fetchWelcomeHintStatus();
+                        IEnumerable<HintStatus> hints = database.fetchWelcomeHintStatus();
                         // Any stored hint row means the guided tour has already been seen, so the
                         // first row opens Welcome and the loop stops. The row's contents are never
                         // read.
@@ -151,7 +151,7 @@ namespace SelleBex
             database = new Skooldb();
 			var selectedName = pkrStudentName.Items[pkrStudentName.SelectedIndex];
 			Int16 studentId = nameToId[selectedName];
-			List<HintStatus> hints = database.fetchWelcomeHintStatus();
+			IEnumerable<HintStatus> hints = database.fetchWelcomeHintStatus();
 			foreach (HintStatus hint in hints)
 			{
 				flag = 1;

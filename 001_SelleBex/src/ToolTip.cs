@@ -113,7 +113,7 @@ namespace SelleBex
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
 						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Forgot Password");
-						await Navigation.PushModalAsync (new PasswordRecovery(_mobileNo, _school_id, _studentId, _studentName, _schoolLogo));
+						await Navigation.PushModalAsync (new ForgotPassword("Register"));
 					};
 					loginText.GestureRecognizers.Add(logintapper);
 

@@ -1,9 +1,7 @@
-using SelleBex.Models;
 
 using Xamarin.Forms;
 
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Animations;
 using System.Runtime.CompilerServices;
 
 namespace SelleBex.App_Code

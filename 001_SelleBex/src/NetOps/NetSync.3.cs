@@ -14,7 +14,7 @@ namespace SelleBex.NetOps
     /// server-side action. Uploads and notifications go instead to that URL with "Services.aspx"
     /// appended.
     /// </summary>
-    class NetSync
+    partial class NetSync
     {
         /// <summary>
         /// Returns a List&lt;StudentDetails&gt; on success. On any failure it returns the initial

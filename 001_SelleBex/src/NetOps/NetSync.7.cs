@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
-using SelleBex.AppContext;
 using PCLStorage;
 
 namespace SelleBex.NetOps

@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace SelleBex.NetOps
 {
-    class NetSync
+    partial class NetSync
     {
 
         /// <summary>

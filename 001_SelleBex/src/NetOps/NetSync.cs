@@ -74,23 +74,6 @@ namespace SelleBex.NetOps
         }
 
         /// <summary>
-        /// Asks the server about the given mobile number under the "checkIsResign" action and
-        /// returns the raw reply. Exceptions reach the caller.
-        /// </summary>
-        public async static Task<string> checkIsResign(string _mobileNo)
-        {
-
-            var values = new List<KeyValuePair<string, string>>
-                {
-                    new KeyValuePair<string, string>("ActionType", "checkIsResign"),
-                    new KeyValuePair<string, string>("mobileNo", _mobileNo),
-                  };
-            var content = new FormUrlEncodedContent(values);
-
-            return await new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync();
-        }
-
-        /// <summary>
         /// Asks whether attendance for the date, standard and division already exists on the
         /// server. The date is sent exactly as the caller formatted it, so the caller must use the
         /// format the server expects.
@@ -127,22 +110,6 @@ namespace SelleBex.NetOps
                     new KeyValuePair<string, string>("spec_id", _spec_id.ToString()),
                     new KeyValuePair<string, string>("sub_id", _sub_id.ToString()),
                     new KeyValuePair<string, string>("time", _time.ToString())
-                  };
-            var content = new FormUrlEncodedContent(values);
-
-            return await new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync();
-        }
-
-        /// <summary>
-        /// Returns the raw reply for the "GetNotificationCount" action. The student id is sent as
-        /// decimal text, for example 42 becomes "42".
-        /// </summary>
-        public async  static Task<string> NotificationCount(int _StudentId)
-        {
-            var values = new List<KeyValuePair<string, string>>
-                {
-                    new KeyValuePair<string, string>("ActionType", "GetNotificationCount"),
-                    new KeyValuePair<string, string>("studentId", _StudentId.ToString()),
                   };
             var content = new FormUrlEncodedContent(values);
 
