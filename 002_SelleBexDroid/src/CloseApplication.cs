@@ -2,6 +2,7 @@ using Android.App;
 using SelleBex.App_Code;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(SelleBex.Droid.CloseApplication))]
 namespace SelleBex.Droid
 {
     public class CloseApplication : ICloseApplication
