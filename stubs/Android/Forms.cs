@@ -99,8 +99,7 @@ namespace Xamarin.Forms
             public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
                 http.GetStreamAsync(uri, cancellationToken);
 
-            public IIsolatedStorageFile GetUserStoreForApplication() =>
-                throw new NotSupportedException("No isolated storage on this stand-in");
+            public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorageFile();
 
             public void OpenUriAction(Uri uri) => Console.WriteLine("[uri] " + uri);
 
