@@ -1,5 +1,5 @@
 // Stand-in for XamForms.Controls, which no registry serves: a plain Calendar view with the properties the
-// pages set; a tapped day sets SelectedDate and raises DateClicked.
+// pages set; a tapped day within MinDate and MaxDate sets SelectedDate and raises DateClicked.
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
@@ -45,6 +45,9 @@ namespace XamForms.Controls
 
         public void TapDate(DateTime date)
         {
+            // Days before MinDate or after MaxDate are disabled and take no tap.
+            if (date.Date < MinDate?.Date || date.Date > MaxDate?.Date)
+                return;
             SelectedDate = date;
             DateClicked?.Invoke(this, new DateTimeEventArgs { DateTime = date });
         }

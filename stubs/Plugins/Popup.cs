@@ -57,7 +57,7 @@ namespace Rg.Plugins.Popup.Services
             public async Task PopAsync(bool animate = true)
             {
                 if (stack.Count == 0)
-                    return;
+                    throw new System.IndexOutOfRangeException("No Page in PopupStack");
                 var page = stack[stack.Count - 1];
                 stack.RemoveAt(stack.Count - 1);
                 if (Platform != null)

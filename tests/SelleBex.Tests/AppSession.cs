@@ -130,7 +130,9 @@ namespace SelleBex.Tests
 
         public void Dispose()
         {
-            looper?.Quit();
+            // Closes the app as Android tears its activity down, so that nothing of it answers in the next session.
+            if (mainThread.IsAlive)
+                looper.Post(Activity.FinishAffinity);
             mainThread.Join(timeout);
             Environment.SetEnvironmentVariable(FileHelper.DataFolderSetting, dataSetting);
             if (ownDataFolder)
@@ -140,7 +142,9 @@ namespace SelleBex.Tests
         T Wait<T>(Task<T> task)
         {
             if (!task.Wait(timeout))
-                throw new TimeoutException("The app did not answer. It wrote:\n" + Output);
+                throw crash != null
+                    ? new Exception("The app crashed. It wrote:\n" + Output, crash)
+                    : new TimeoutException("The app did not answer. It wrote:\n" + Output);
             return task.Result;
         }
 
