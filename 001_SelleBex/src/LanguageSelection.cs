@@ -81,7 +81,7 @@ namespace SelleBex
                 // The alert is not awaited, so navigation starts at once while it is showing.
                 DisplayAlert("Language", "Language selected successfully", "OK");
 
-                NetOps.NetSync.saveLanguageStatus(true);
+                new NetOps.NetSync().SaveLanguageStatus(true);
                 if (_type != "")
                 {
                     Navigation.PushModalAsync(new Dashboard(_type, _mobileNo, _school_id, _studentId, _schoolLogo, _emailId));

@@ -462,7 +462,7 @@ namespace SelleBex
 
 		public async void LoginFromServer(string emailEntry, string passEntry, string accountType)
 		{
-			string result = await NetSync.loginFromServer(emailEntry, passEntry, accountType);
+			string result = await new NetSync().CheckLoginAsync(emailEntry, passEntry, accountType);
 			if (result.Contains("Administrator"))
 			{
 				await DisplayAlert("", "Your account has been suspended kindly contact your Administrator", "OK");

@@ -31,9 +31,12 @@ namespace SelleBex
 					var logo = new Label{ Text = "For New User Signup", BackgroundColor = Color.Transparent, FontAttributes= FontAttributes.Bold, FontSize=20, TextColor = Color.White };
 					var loginText = new Label  {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
-					// The Register hint saves no status here. It always leads on to the Forgot
-					// Password hint, which saves its own status when tapped.
-					logintapper.Tapped += (s, e) =>  Navigation.PushModalAsync (new ToolTip("Forgot Password", _mobileNo, _school_id, _studentId, _studentName, _schoolLogo));
+					// The Register hint leads on to the Forgot Password hint, which saves its own
+					// status when tapped.
+					logintapper.Tapped += async (s, e) => {
+						await new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Register");
+						await Navigation.PushModalAsync (new ToolTip("Forgot Password", _mobileNo, _school_id, _studentId, _studentName, _schoolLogo));
+					};
 					loginText.GestureRecognizers.Add(logintapper);
 				
 
@@ -78,7 +81,7 @@ namespace SelleBex
 					logintapper.Tapped += async (s, e) =>{
 						// The status is saved before navigating, so the hint counts as seen even
 						// if the push that follows throws.
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Log In");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Log In");
 						await Navigation.PushModalAsync (new Login("Login","Account Type"));
 					};
 					loginText.GestureRecognizers.Add(logintapper);
@@ -112,7 +115,7 @@ namespace SelleBex
 					var loginText = new Label {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Forgot Password");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Forgot Password");
 						await Navigation.PushModalAsync (new ForgotPassword("Register"));
 					};
 					loginText.GestureRecognizers.Add(logintapper);
@@ -149,7 +152,7 @@ namespace SelleBex
 					var loginText = new Label  {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Select School");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Select School");
 						// Only the school logo goes on to the school selection page. The other ids
 						// taken by this constructor are dropped in this case.
 						await Navigation.PushModalAsync (new SchoolSelect(_schoolLogo));
@@ -186,7 +189,7 @@ namespace SelleBex
 					var loginText = new Label  {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Logout");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Logout");
 						// Logout chains to the Welcome Logout hint, which in turn opens Welcome.
 						// The two hints save separate status keys.
 						Navigation.PushModalAsync (new ToolTip("Welcome Logout",_mobileNo, _school_id, _studentId, _studentName, _schoolLogo));
@@ -222,12 +225,9 @@ namespace SelleBex
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
 
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Child Details");
-						// This case closes itself with PopPopupAsync, so it only works when the
-						// page was shown through the Rg.Plugins.Popup stack. If it was pushed
-						// modally, nothing is on that stack to pop. The true argument animates the
-						// close.
-						await Navigation.PopPopupAsync(true);
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Child Details");
+						// StudentSelection pushes this page modally; the Welcome Logout hint comes next.
+						await Navigation.PushModalAsync (new ToolTip("Welcome Logout", _mobileNo, _school_id, _studentId, _studentName, _schoolLogo));
 					};
 					loginText.GestureRecognizers.Add(logintapper);
 
@@ -261,7 +261,7 @@ namespace SelleBex
 					var loginText = new Label  {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Switch Child");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Switch Child");
 						await Navigation.PopPopupAsync(true);
 					};
 					loginText.GestureRecognizers.Add(logintapper);
@@ -298,7 +298,7 @@ namespace SelleBex
 					logintapper.Tapped += async (s, e) => {
 						// The status key here is "Welcome", not the case name "Welcome Logout".
 						// Any lookup of this hint's status has to use "Welcome".
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Welcome");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Welcome");
 						await Navigation.PushModalAsync (new Welcome(_mobileNo, _school_id, _studentId, _studentName,_schoolLogo));
 					};
 					loginText.GestureRecognizers.Add(logintapper);
@@ -330,7 +330,7 @@ namespace SelleBex
 					var loginText = new Label  {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Principal Notification");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Principal Notification");
 						// The notification hint chains to the Switch School hint, and from there
 						// to the Dashboard. The ids are passed along unchanged.
 						await Navigation.PushModalAsync (new ToolTip("Switch School",_mobileNo, _school_id, _studentId, _studentName,_schoolLogo));
@@ -365,7 +365,7 @@ namespace SelleBex
 					var loginText = new Label  {Text="CONTINUE", BackgroundColor = Color.Transparent, FontAttributes=FontAttributes.Bold, FontSize=20, TextColor = Color.White};
 					var logintapper = new TapGestureRecognizer ();
 					logintapper.Tapped += async (s, e) => {
-						SelleBex.NetOps.NetSync.saveHintStatus(true,"","Switch School");
+						new SelleBex.NetOps.NetSync().SaveHintStatus(true,"","Switch School");
 						// "Parent" is passed as the first Dashboard argument, so this hint path
 						// always opens the parent dashboard.
 						await Navigation.PushModalAsync (new Dashboard("Parent",_mobileNo,_school_id, _studentId, _studentName,_schoolLogo));

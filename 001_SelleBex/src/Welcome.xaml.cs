@@ -24,11 +24,12 @@ namespace SelleBex
         string mobileNo = string.Empty;
         string schoolLogo = string.Empty;
         /// <summary>
-        /// The school and student ids are kept for the notification count and for the pages opened
-        /// from here. mobileNo is not set from _mobileNo, so it stays empty when passed on.
+        /// The parent's number and the school and student ids are kept for the notification count and
+        /// for the pages opened from here.
         /// </summary>
         public Welcome(string _mobileNo,int _school_id, int _studentId, string _studentName,string _schoolLogo)
         {
+            mobileNo = _mobileNo;
             // Device.OnPlatform takes the iOS, Android and Windows sources in that order. Only the
             // Windows build reads the image from an Images/ folder.
             Image cont = new Image

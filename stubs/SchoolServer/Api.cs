@@ -118,6 +118,9 @@ public static class Api
             case "loginFromserver":
                 p = Acc(F("accountType"), r => Same(r.email, F("emailId")) && r.password != "" && r.password == F("password"));
                 return p == null ? "failed" : p.resigned ? Suspended : "success";
+            case "checkLogin":
+                p = Acc(F("accountType"), r => Same(r.email, F("emailEntry")) && r.password != "" && r.password == F("passEntry"));
+                return p == null ? "failed" : p.resigned ? Suspended : "success-" + p.mobile;
             case "FetchSchoolLogo":
                 p = Principal(F("emailEntry"));
                 if (p == null) return "[]";

@@ -42,6 +42,7 @@ namespace SelleBex.Tests
 
         AppSession(string dataFolder)
         {
+            SchoolServerForTests.Start();
             ownDataFolder = dataFolder == null;
             DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("sellebex-data-").FullName;
             Environment.SetEnvironmentVariable(FileHelper.DataFolderSetting, DataFolder);
@@ -148,16 +149,29 @@ namespace SelleBex.Tests
             return task.Result;
         }
 
-        void WaitUntil(Func<bool> condition, string what)
+        public void WaitUntil(Func<bool> condition, string what)
         {
             DateTime end = DateTime.UtcNow + timeout;
-            while (!condition())
+            while (!Holds(condition))
             {
                 if (crash != null)
                     throw new Exception("The app crashed. It wrote:\n" + Output, crash);
                 if (DateTime.UtcNow > end)
                     throw new TimeoutException("Waited in vain for " + what + ". The app wrote:\n" + Output);
                 Thread.Sleep(50);
+            }
+        }
+
+        // A condition that looks for a view not there yet (First) holds not yet.
+        static bool Holds(Func<bool> condition)
+        {
+            try
+            {
+                return condition();
+            }
+            catch (Exception e) when (e.GetBaseException() is InvalidOperationException)
+            {
+                return false;
             }
         }
 
