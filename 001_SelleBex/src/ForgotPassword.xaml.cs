@@ -67,7 +67,7 @@ namespace SelleBex
 						if(!string.IsNullOrEmpty(emailEntry.Text))
 						{
 							indicator.IsRunning = true;
-							if(await NetSync.PasswordMailSent(emailEntry.Text))
+							if(await new NetSync().ForgotPasswordMailSentAsync(emailEntry.Text))
 							{
 								await DisplayAlert("","Password Sent Successfully","OK");
 								// The field is cleared only on success, so a failed address stays

@@ -507,7 +507,7 @@ namespace SelleBex
 
 		public async void forgotPassword(string _mobileNo, string _accountType)
 		{
-			if (await NetSync.forgotPassword(_mobileNo, _accountType))
+			if (await new NetSync().ForgotPasswordMailSentAsync(_mobileNo, _accountType))
 			{
 				await DisplayAlert("", "Password Sent Successfully", "OK");
 			}

@@ -129,13 +129,13 @@ public static class Api
             case "checkIsResign":
                 t = Teacher(F("mobileNo") is var m && m != "" ? m : F("_mobileNo"));
                 return t == null ? "failed" : t.resigned ? Suspended : "Active";
-            case "forgotPassWord":
-                p = Acc(F("accountType"), r => Same(r.mobile, F("mobileNo")));
+            case "forgotPasswordMailSent":
+                p = Acc(F("_accountType"), r => Same(r.mobile, F("_mobileNo")));
                 if (p == null || p.password == "") return "failed";
-                Say($"SMS to {p.mobile}: your SelleBex password is {p.password}");
+                Say($"E-mail to {p.email}: your SelleBex password is {p.password}");
                 return "success";
-            case "EmailPassword":
-                p = new[] { "Teacher", "Parent", "Principal" }.Select(k => Acc(k, r => Same(r.email, F("emailId")))).FirstOrDefault(r => r != null);
+            case "PasswordMailSent":
+                p = new[] { "Teacher", "Parent", "Principal" }.Select(k => Acc(k, r => Same(r.email, F("_Email")))).FirstOrDefault(r => r != null);
                 if (p == null) return "failed";
                 Say($"E-mail to {p.email}: your SelleBex password is {p.password}");
                 return "success";
