@@ -96,6 +96,9 @@ namespace SelleBex
 
 					}
 				}	
+				else {
+					DisplayAlert("OTP", "Account details not verified", "Ok");
+				}
 			};
 
 			submit.GestureRecognizers.Add (submitTap);
