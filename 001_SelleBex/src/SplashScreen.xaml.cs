@@ -201,19 +201,6 @@ namespace SelleBex
 
         protected override void OnDisappearing()
         {
-            // Clearing the content and frame references lets the images be collected once the
-            // splash is gone.
-            Content = null;
-
-            animationImg1 = null;
-            animationImg2 = null;
-            animationImg3 = null;
-            animationImg4 = null;
-            animationImg5 = null;
-            animationImg6 = null;
-            animationImg7 = null;
-            animationImg8 = null;
-            animationImg9 = null;
             GC.Collect();
         }
 
