@@ -127,7 +127,7 @@ public static class Api
                 code = Otp(); Say($"SMS to {p.mobile}: your SelleBex login code is {code}");
                 return J(new[] { new { OTP = code, school_id = p.school, priniciple_mobileno = p.mobile, profile_pictureName = School(p.school)?.logo } });
             case "checkIsResign":
-                t = Teacher(F("mobileNo") is var m && m != "" ? m : F("_mobileNo"));
+                t = Teacher(F("_mobileNo"));
                 return t == null ? "failed" : t.resigned ? Suspended : "Active";
             case "forgotPasswordMailSent":
                 p = Acc(F("_accountType"), r => Same(r.mobile, F("_mobileNo")));
@@ -140,7 +140,7 @@ public static class Api
                 Say($"E-mail to {p.email}: your SelleBex password is {p.password}");
                 return "success";
             case "ProfileEmail":
-                return J(Acc(F("type") is var ty && ty != "" ? ty : F("accountType"), r => Same(r.mobile, F("mobileNo")))?.email ?? "");
+                return J(Acc(F("type"), r => Same(r.mobile, F("mobileNo")))?.email ?? "");
             case "ProfileChange":
                 p = Acc(F("_Type"), r => Same(r.mobile, F("_Id")));
                 if (p == null || F("value").Trim() == "") return "failed";
@@ -162,9 +162,8 @@ public static class Api
                 p = Acc("Parent", r => Same(r.mobile, F("mobileNo")));
                 return p == null ? "[]" : J(p.children.Select(Stu).Where(c => c != null && SchoolOf(c) == I(F("schoolId")))
                     .Select(c => new { student_id = c.id, student_name = c.name, isLeft = c.left, standard_id = c.standard, division_id = c.division }).ToList());
-            case "GetNotificationCount":
             case "NotificationCount":
-                s ??= Stu(I(F("standard_id")));
+                s = Stu(I(F("standard_id")));
                 return s == null ? "0" : NoticesFor(s, null, SchoolOf(s)).Count(n => !Read.Contains($"Parent|{n.id}|{s.id}")).ToString();
             case "checkisCollege":
                 return School(I(F("schoolId") is var sc && sc != "" ? sc : F("school_id")))?.college == true ? "True" : "False";
