@@ -447,7 +447,7 @@ namespace SelleBex
                 }
                 // flag becomes 1 only after a class has been picked, so this also rejects a form
                 // where no class was ever chosen.
-                if (notificationEntry.Text == "" || flag == 0 || divisionPicker.SelectedIndex == -1 || classPicker.SelectedIndex == -1 || redioPicker.SelectedIndex == -1)
+                if (string.IsNullOrEmpty(notificationEntry.Text) || flag == 0 || divisionPicker.SelectedIndex == -1 || classPicker.SelectedIndex == -1 || redioPicker.SelectedIndex == -1)
                 {
                     await DisplayAlert("Notification", "Please fill all details", "OK");
                     indicator.IsRunning = false;
@@ -476,7 +476,7 @@ namespace SelleBex
                 // been filled from the same data.
                 var standardid = nameToId[_class];
                 var divisionid = divToDivsionaName[_division];
-                serverRes = await NetOps.NetSync.saveTeacherPostNotification(mobileNo, school_id, standardid, divisionid, notificationEntry.Text, radioText, selectRows, filepath1);
+                serverRes = await new NetOps.NetSync().SaveNotification(mobileNo, school_id, standardid, divisionid, notificationEntry.Text, radioText, selectRows, filepath1);
                 // Only the exact reply "success" counts as sent. Any other reply shows the retry
                 // message.
                 if (serverRes == "success")

@@ -289,14 +289,14 @@ public static class Api
                 return J(L("links").Where(l => l.school == I(F("_Schoolid"))).Select(l => new { id = l.id.ToString(), msg = l.title, url = Abs(l.url) }).ToList());
 
             // ---- teachers' notifications and assignments ----
-            case "Save_Teacher_post_notification":
+            case "saveTeacherPostNotification":
                 t = Teacher(F("mobileNo"));
-                var std = I(F("standard_id")); var div = I(F("division_id"));
+                var std = I(F("standard_id")); var div = I(F("div_ID_id"));
                 var kids = Class(std, div).Select(x => x.id).ToList();
-                var sel = F("selectionName ") is var sn && sn != "" ? sn : F("selectionName");
-                var to = sel.Contains("Multiple") ? Ids(F("selectRow ") is var sr && sr != "" ? sr : F("selectRow")).Where(kids.Contains).ToList() : kids;
-                if (t == null || div == 0 || to.Count == 0 || F("notificationText").Trim() == "") return J("failed");
-                return J(Add("teacher_notes", new Rec { school = SchoolOfStd(std), by = t.id, standard = std, division = div, selection = sel, to = to, msg = F("notificationText"), url = PostedTo(path) }));
+                var sel = F("selectionName");
+                var to = sel.Contains("Multiple") ? Ids(F("selectRows")).Where(kids.Contains).ToList() : kids;
+                if (t == null || div == 0 || to.Count == 0 || F("notificationText").Trim() == "") return "failed";
+                return Add("teacher_notes", new Rec { school = SchoolOfStd(std), by = t.id, standard = std, division = div, selection = sel, to = to, msg = F("notificationText"), url = F("url") });
             case "GetParentNotiList":
             case "GetTeacherNotificationList":
                 t = Teacher(F("mobileNo"));

@@ -1,0 +1,113 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using SchoolServer;
+using Xamarin.Forms;
+using Xunit;
+
+namespace SelleBex.Tests
+{
+    /// <summary>Jobs 29–32: a teacher posts a notification or an assignment to Green Valley 1st A/B, and reads them back.</summary>
+    public class TeacherPostTests
+    {
+        [Fact]
+        public void ANotificationWithALinkReachesThePickedStudentsParents()
+        {
+            string text = "Bring a leaf for the nature table " + Guid.NewGuid().ToString("N");
+            string link;
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                app.TapTo<TeacherNotificationPost>("notification.png");
+                PickClass(app, "1st", "A");
+                app.TapText("Url");
+                link = SchoolServerForTests.Url.TrimEnd('/') + "/links/reading-list";
+                TapRow(app, "Reading list for class 1 and 2");
+                app.WaitForPage<TeacherNotificationPost>();
+                Editor editor = app.Find<Editor>();
+                app.OnMain(() => editor.Text = text);
+                PickStudents(app, "Aarav Sharma");
+
+                app.TapText("Preview");
+                app.WaitForPage<AssignmentImagePreview>();
+                Assert.Equal("Link : " + link, app.Find<Label>(l => l.Text.StartsWith("Link")).Text);
+                app.TapText("Stu-List");
+                app.WaitForPage<PreviewStudListPopUp>();
+                Assert.Equal(new[] { "Aarav Sharma" }, Rows(app).Select(r => r[0]));
+                app.TapText("backbtn.png");
+                app.WaitForPage<AssignmentImagePreview>();
+                app.TapText("backbtn.png");
+                app.WaitForPage<TeacherNotificationPost>();
+
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] Notification: Notification Sent Successfully");
+            }
+            Assert.Equal(new[] { 101 }, Db.L("teacher_notes").Single(n => n.msg == text).to);
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Notification>("notification.png");
+                Assert.Contains(Rows(app), r => r.Contains(text) && r.Contains("Anita Rao") && r.Contains(link));
+                TapRow(app, text);
+                app.WaitForPage<ParentNotificationDesc>();
+                Assert.Equal("Mesage:-" + text, app.Find<Label>(l => l.Text.StartsWith("Mesage")).Text);
+                Assert.Equal("Link:-" + link, app.Find<Label>(l => l.Text.StartsWith("Link")).Text);
+            }
+        }
+
+        [Fact]
+        public void ANotificationWithoutTextIsRefused()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                app.TapTo<TeacherNotificationPost>("notification.png");
+                PickClass(app, "1st", "B");
+                app.Pick(app.Find<Picker>(p => p.Title == "Select Child"), "Select All");
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] Notification: ");
+                Assert.Contains("[alert] Notification: Please fill all details [OK]", app.Output);
+            }
+        }
+
+        static void PickClass(AppSession app, string standard, string division)
+        {
+            app.Pick(app.Find<Picker>(p => p.Title == "Select Class"), standard);
+            app.Pick(app.Find<Picker>(p => p.Title == "Select Division"), division);
+        }
+
+        /// <summary>"Multiple Student", then ticks these students in StudListPopUp and confirms.</summary>
+        static void PickStudents(AppSession app, params string[] names)
+        {
+            app.Pick(app.Find<Picker>(p => p.Title == "Select Child"), "Multiple Student");
+            app.WaitForPage<StudListPopUp>();
+            foreach (string name in names)
+                app.Tap(InRow<Button>(app, name));
+            Page popup = app.CurrentPage;
+            app.TapText("select.png");
+            app.WaitUntil(() => app.CurrentPage != popup, "StudListPopUp closed");
+        }
+
+        /// <summary>The cells of the current page's list, made as a device makes the rows it shows.</summary>
+        static List<ViewCell> Cells(AppSession app)
+        {
+            ListView list = app.Find<ListView>();
+            return app.OnMain(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().ToList());
+        }
+
+        /// <summary>The texts of each row of the current page's list.</summary>
+        static List<string[]> Rows(AppSession app) =>
+            Cells(app).Select(c => app.OnMain(() => c.View.Descendants().Prepend(c.View).OfType<Label>().Select(l => l.Text).ToArray())).ToList();
+
+        /// <summary>The view of type T in the row of the current page's list that shows this text.</summary>
+        static T InRow<T>(AppSession app, string text) where T : View =>
+            Cells(app).Select(c => app.OnMain(() => c.View.Descendants().Prepend(c.View).ToList()))
+                .First(views => views.OfType<Label>().Any(l => l.Text == text)).OfType<T>().First();
+
+        /// <summary>Taps the row of the current page's list that shows this text.</summary>
+        static void TapRow(AppSession app, string text)
+        {
+            ListView list = app.Find<ListView>();
+            object row = InRow<View>(app, text).BindingContext;
+            app.OnMain(() => list.SelectedItem = row);
+        }
+    }
+}
