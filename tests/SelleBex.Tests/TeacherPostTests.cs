@@ -55,6 +55,33 @@ namespace SelleBex.Tests
         }
 
         [Fact]
+        public void TheNotificationArchiveShowsWhatTheTeacherSentNewestFirstAndToWhom()
+        {
+            string text = "Sports shoes on Monday " + Guid.NewGuid().ToString("N");
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                app.TapTo<TeacherNotificationPost>("notification.png");
+                PickClass(app, "1st", "B");
+                Editor editor = app.Find<Editor>();
+                app.OnMain(() => editor.Text = text);
+                app.Pick(app.Find<Picker>(p => p.Title == "Select Child"), "Select All");
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] Notification: Notification Sent Successfully");
+
+                app.TapTo<Notification>("Archives");
+                var sent = Db.L("teacher_notes").Where(n => n.by == 1).OrderByDescending(n => Db.Day(n.date, n.school)).ThenByDescending(n => n.id).Select(n => n.msg);
+                Assert.Equal(sent, Rows(app).Select(r => r[0]));
+                Assert.Equal(text, Rows(app)[0][0]);
+                TapRow(app, text);
+                app.WaitForPage<ParentNotificationDesc>();
+                Assert.Equal("Mesage:-" + text, app.Find<Label>(l => l.Text.StartsWith("Mesage")).Text);
+                app.TapText("Student List");
+                app.WaitForPage<PreviewStudListPopUp>();
+                Assert.Equal(new[] { "Meera Joshi", "Rohan Gupta" }, Rows(app).Select(r => r[0]));
+            }
+        }
+
+        [Fact]
         public void ANotificationWithoutTextIsRefused()
         {
             using (AppSession app = SignIn.AsTeacher())
