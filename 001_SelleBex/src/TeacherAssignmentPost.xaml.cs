@@ -541,7 +541,7 @@ namespace SelleBex
 
                         // The first call posts the text, the audience and the link. Gallery images
                         // then go up one call per image.
-                        s = await NetOps.NetSync.UploadAssignmentDetail(mobileNo, school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, filepath1);
+                        s = await new NetOps.NetSync().SubmitTeacherPostAssignmentFromServerWithoutImages(school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, mobileNo, filepath1);
 
                         if (s == "success")
                         {
@@ -559,10 +559,10 @@ namespace SelleBex
                                     switch (Device.RuntimePlatform)
                                     {
                                         case Device.iOS:
-                                                s = await NetOps.NetSync.UploadAssignmentDetailsiOS(mobileNo, school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, scheduleData);
+                                                s = await new NetOps.NetSync().SubmitTeacherPostAssignmentFromServer(school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, mobileNo, scheduleData);
                                                 break;
                                             case Device.Android:
-                                                s = await NetOps.NetSync.UploadAssignmentDetails(mobileNo, school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, scheduleData);
+                                                s = await new NetOps.NetSync().SubmitTeacherPostAssignmentFromServer(school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, mobileNo, scheduleData);
                                                 break;
                                         }
                                     }
@@ -591,6 +591,7 @@ namespace SelleBex
                 }
                 catch (Exception)
                 {
+                    indicator.IsRunning = false;
                     DisplayAlert("Assignment", Constants.exceptionMessge, "OK");
                 }
             };

@@ -368,8 +368,15 @@ public static class Api
                     Transport_Id = tr?.id.ToString() ?? "", Trasport_Master = tr?.name ?? "",
                     TransName = tr == null || mode is "Parent" or "Alone" ? "" : $"{Part(tr.name)}-{Part(tr.vehicle)}-{Part(tr.driver)}-{Part(tr.description)}" } });
 
-            // ---- assignment upload: multipart to WebMethods.aspxServices.aspx, no ActionType ----
-            case "" when F("assignmentEntry") != "":
+            // ---- assignments: the text, audience and link, then each image on its own (multipart) ----
+            case "saveTeacherPostAssignment":
+                t = Teacher(F("mobileNo"));
+                var astd = I(F("standard_id")); var adiv = I(F("div_Id"));
+                var akids = Class(astd, adiv).Select(x => x.id).ToList();
+                var ato = F("selectionName").Contains("Multiple") ? Ids(F("selectRows")).Where(akids.Contains).ToList() : akids;
+                if (t == null || adiv == 0 || ato.Count == 0 || F("assignmentEntry").Trim() == "") return "failed";
+                return Add("assignments", new Rec { school = SchoolOfStd(astd), by = t.id, standard = astd, division = adiv, selection = F("selectionName"), to = ato, title = F("assignmentEntry"), url = F("filepath") });
+            case "saveTeacherPostAssignments":
                 return Upload(files);
             default:
                 return "failed";
@@ -378,16 +385,12 @@ public static class Api
 
     static string Add2(List<Rec> l, Rec r) { r.id = l.Count + 1; r.date = Now(); l.Add(r); return "success"; }
 
-    /// <summary>One upload per image; images of the same assignment (same teacher, class and text within ten minutes) are gathered.</summary>
+    /// <summary>One image of the assignment saveTeacherPostAssignment recorded last for this teacher, class, division and text.</summary>
     static string Upload(List<(string name, byte[] data)> files)
     {
         var t = Teacher(F("mobileNo")); int std = I(F("standard_id")), div = I(F("div_Id"));
-        var kids = Class(std, div).Select(x => x.id).ToList();
-        var to = F("selectionName").Contains("Multiple") ? Ids(F("selectRows")).Where(kids.Contains).ToList() : kids;
-        if (t == null || div == 0 || to.Count == 0) return "failed";
-        var a = L("assignments").LastOrDefault(x => x.by == t.id && x.standard == std && x.division == div && x.title == F("assignmentEntry")
-                                                    && DateTime.Now - Day(x.date, x.school) < TimeSpan.FromMinutes(10));
-        if (a == null) Add("assignments", a = new Rec { school = SchoolOfStd(std), by = t.id, standard = std, division = div, selection = F("selectionName"), to = to, title = F("assignmentEntry") });
+        var a = t == null ? null : L("assignments").LastOrDefault(x => x.by == t.id && x.standard == std && x.division == div && x.title == F("assignmentEntry"));
+        if (a == null || files.Count == 0) return "failed";
         foreach (var (name, data) in files)
         {
             var saved = $"upload{Uploads.Count + 1}_{Path.GetFileName(name.Replace('\\', '/')).Trim('"', ' ')}";

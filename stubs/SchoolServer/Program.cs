@@ -30,7 +30,7 @@ app.Run(async ctx =>
         }
         string Field(string k) => form.TryGetValue(k, out var v) ? v.ToString() : "";
         string reply;
-        label = Field("ActionType") is var a && a != "" ? a : Field("assignmentEntry") != "" ? "(assignment upload)" : "(no ActionType)";
+        label = Field("ActionType") is var a && a != "" ? a : "(no ActionType)";
         try { lock (Db.Gate) reply = Api.Handle(Field, $"{rq.Scheme}://{rq.Host}", rq.Path.Value ?? "/", files); }
         catch (Exception e) { reply = "failed"; Console.WriteLine($"    !! {label}: {e}"); }
         if (reply.StartsWith("[") || reply.StartsWith("\"")) type = "application/json; charset=utf-8";

@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
 using SchoolServer;
+using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
 
@@ -82,6 +85,70 @@ namespace SelleBex.Tests
         }
 
         [Fact]
+        public void AnAssignmentWithGalleryImagesReachesTheParentWithImagesFromTheServer()
+        {
+            string text = "Colour the two pictures " + Guid.NewGuid().ToString("N");
+            string gallery = Gallery(2);
+            var photos = Directory.GetFiles(gallery).OrderBy(f => f, StringComparer.Ordinal).Select(File.ReadAllBytes).ToList();
+            try
+            {
+                using (AppSession app = SignIn.AsTeacher())
+                {
+                    app.TapTo<TeacherAssignmentPost>("assignment.png");
+                    PickClass(app, "1st", "A");
+                    app.TapText("Gallery");
+                    app.WaitForOutput("[gallery] picked 2 image(s)");
+                    Editor editor = app.Find<Editor>();
+                    app.OnMain(() => editor.Text = text);
+                    app.Pick(app.Find<Picker>(p => p.Title == "Select Child"), "Select All");
+                    app.TapText("send.png");
+                    app.WaitForOutput("[alert] Assignment: ");
+                    Assert.Contains("[alert] Assignment: Assignment Saved Successfully", app.Output);
+                }
+            }
+            finally
+            {
+                DropGallery(gallery);
+            }
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Assignment>("assignment.png");
+                TapRow(app, text);
+                AssignmentDescription page = app.WaitForPage<AssignmentDescription>();
+                Assert.Equal("Title:-" + text, app.Find<Label>(l => l.Text.StartsWith("Title")).Text);
+                var uris = app.OnMain(() => page.Descendants().OfType<Image>().Where(i => i.GestureRecognizers.Count > 0)
+                    .Select(i => i.Source).OfType<UriImageSource>().Select(u => u.Uri).ToList());
+                using (var http = new HttpClient())
+                    Assert.Equal(photos, uris.Select(u => http.GetByteArrayAsync(u).Result));
+            }
+        }
+
+        [Fact]
+        public void MoreThanFiveGalleryImagesAreRefused()
+        {
+            string gallery = Gallery(6);
+            try
+            {
+                using (AppSession app = SignIn.AsTeacher())
+                {
+                    app.TapTo<TeacherAssignmentPost>("assignment.png");
+                    PickClass(app, "1st", "B");
+                    app.TapText("Gallery");
+                    app.WaitForOutput("[toast] You have selected more than five images");
+                    Editor editor = app.Find<Editor>();
+                    app.OnMain(() => editor.Text = "Six pictures are too many");
+                    app.Pick(app.Find<Picker>(p => p.Title == "Select Child"), "Select All");
+                    app.TapText("send.png");
+                    app.WaitForOutput("[alert] Notification: Please Select Images [OK]");
+                }
+            }
+            finally
+            {
+                DropGallery(gallery);
+            }
+        }
+
+        [Fact]
         public void ANotificationWithoutTextIsRefused()
         {
             using (AppSession app = SignIn.AsTeacher())
@@ -93,6 +160,26 @@ namespace SelleBex.Tests
                 app.WaitForOutput("[alert] Notification: ");
                 Assert.Contains("[alert] Notification: Please fill all details [OK]", app.Output);
             }
+        }
+
+        /// <summary>A gallery (SELLEBEX_GALLERY) of this many small pictures, each of its own colour.</summary>
+        static string Gallery(int count)
+        {
+            string gallery = Directory.CreateTempSubdirectory("sellebex-gallery-").FullName;
+            for (int i = 0; i < count; i++)
+                using (var bitmap = new SKBitmap(40, 30))
+                {
+                    bitmap.Erase(new SKColor((byte)(40 * i), 200, 100));
+                    File.WriteAllBytes(Path.Combine(gallery, "picture" + i + ".png"), bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+                }
+            Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", gallery);
+            return gallery;
+        }
+
+        static void DropGallery(string gallery)
+        {
+            Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", null);
+            Directory.Delete(gallery, true);
         }
 
         static void PickClass(AppSession app, string standard, string division)
