@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -24,8 +23,8 @@ namespace SelleBex.Tests
                 app.TapTo<TeacherNotificationPost>("notification.png");
                 PickClass(app, "1st", "A");
                 app.TapText("Url");
-                link = SchoolServerForTests.Url.TrimEnd('/') + "/links/reading-list";
-                TapRow(app, "Reading list for class 1 and 2");
+                link = SchoolServerForTests.Url + "links/reading-list";
+                app.TapRow("Reading list for class 1 and 2");
                 app.WaitForPage<TeacherNotificationPost>();
                 Editor editor = app.Find<Editor>();
                 app.OnMain(() => editor.Text = text);
@@ -36,7 +35,7 @@ namespace SelleBex.Tests
                 Assert.Equal("Link : " + link, app.Find<Label>(l => l.Text.StartsWith("Link")).Text);
                 app.TapText("Stu-List");
                 app.WaitForPage<PreviewStudListPopUp>();
-                Assert.Equal(new[] { "Aarav Sharma" }, Rows(app).Select(r => r[0]));
+                Assert.Equal(new[] { "Aarav Sharma" }, app.Rows().Select(r => r[0]));
                 app.TapText("backbtn.png");
                 app.WaitForPage<AssignmentImagePreview>();
                 app.TapText("backbtn.png");
@@ -49,8 +48,8 @@ namespace SelleBex.Tests
             using (AppSession app = SignIn.AsParent("Aarav Sharma"))
             {
                 app.TapTo<Notification>("notification.png");
-                Assert.Contains(Rows(app), r => r.Contains(text) && r.Contains("Anita Rao") && r.Contains(link));
-                TapRow(app, text);
+                Assert.Contains(app.Rows(), r => r.Contains(text) && r.Contains("Anita Rao") && r.Contains(link));
+                app.TapRow(text);
                 app.WaitForPage<ParentNotificationDesc>();
                 Assert.Equal("Mesage:-" + text, app.Find<Label>(l => l.Text.StartsWith("Mesage")).Text);
                 Assert.Equal("Link:-" + link, app.Find<Label>(l => l.Text.StartsWith("Link")).Text);
@@ -73,14 +72,14 @@ namespace SelleBex.Tests
 
                 app.TapTo<Notification>("Archives");
                 var sent = Db.L("teacher_notes").Where(n => n.by == 1).OrderByDescending(n => Db.Day(n.date, n.school)).ThenByDescending(n => n.id).Select(n => n.msg);
-                Assert.Equal(sent, Rows(app).Select(r => r[0]));
-                Assert.Equal(text, Rows(app)[0][0]);
-                TapRow(app, text);
+                Assert.Equal(sent, app.Rows().Select(r => r[0]));
+                Assert.Equal(text, app.Rows()[0][0]);
+                app.TapRow(text);
                 app.WaitForPage<ParentNotificationDesc>();
                 Assert.Equal("Mesage:-" + text, app.Find<Label>(l => l.Text.StartsWith("Mesage")).Text);
                 app.TapText("Student List");
                 app.WaitForPage<PreviewStudListPopUp>();
-                Assert.Equal(new[] { "Meera Joshi", "Rohan Gupta" }, Rows(app).Select(r => r[0]));
+                Assert.Equal(new[] { "Meera Joshi", "Rohan Gupta" }, app.Rows().Select(r => r[0]));
             }
         }
 
@@ -113,13 +112,48 @@ namespace SelleBex.Tests
             using (AppSession app = SignIn.AsParent("Aarav Sharma"))
             {
                 app.TapTo<Assignment>("assignment.png");
-                TapRow(app, text);
+                app.TapRow(text);
                 AssignmentDescription page = app.WaitForPage<AssignmentDescription>();
                 Assert.Equal("Title:-" + text, app.Find<Label>(l => l.Text.StartsWith("Title")).Text);
                 var uris = app.OnMain(() => page.Descendants().OfType<Image>().Where(i => i.GestureRecognizers.Count > 0)
                     .Select(i => i.Source).OfType<UriImageSource>().Select(u => u.Uri).ToList());
                 using (var http = new HttpClient())
                     Assert.Equal(photos, uris.Select(u => http.GetByteArrayAsync(u).Result));
+            }
+        }
+
+        [Fact]
+        public void TheAssignmentArchiveShowsWhatTheTeacherPostedNewestFirstWithItsLinkAndStudents()
+        {
+            string text = "Read pages 4 to 6 " + Guid.NewGuid().ToString("N");
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                string link = SchoolServerForTests.Url + "links/maths-practice";
+                app.TapTo<TeacherAssignmentPost>("assignment.png");
+                PickClass(app, "1st", "B");
+                app.TapText("Url");
+                app.TapRow("Maths practice sheets");
+                app.WaitForPage<TeacherAssignmentPost>();
+                Editor editor = app.Find<Editor>();
+                app.OnMain(() => editor.Text = text);
+                PickStudents(app, "Meera Joshi");
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] Assignment: Assignment Saved Successfully");
+
+                app.TapTo<Assignment>("Archives");
+                var posted = Db.L("assignments").Where(a => a.by == 1).OrderByDescending(a => Db.Day(a.date, a.school)).ThenByDescending(a => a.id).Select(a => a.title);
+                Assert.Equal(posted, app.Rows().Select(r => r[0]));
+                string[] newest = app.Rows()[0];
+                Assert.Equal(text, newest[0]);
+                Assert.Contains("Anita Rao", newest);
+                Assert.Contains(link, newest);
+                app.TapRow(text);
+                app.WaitForPage<AssignmentDescription>();
+                Assert.Equal("Title:-" + text, app.Find<Label>(l => l.Text.StartsWith("Title")).Text);
+                Assert.Equal("Link:-" + link, app.Find<Label>(l => l.Text.StartsWith("Link")).Text);
+                app.TapText("Student List");
+                app.WaitForPage<PreviewStudListPopUp>();
+                Assert.Equal(new[] { "Meera Joshi" }, app.Rows().Select(r => r[0]));
             }
         }
 
@@ -194,33 +228,37 @@ namespace SelleBex.Tests
             app.Pick(app.Find<Picker>(p => p.Title == "Select Child"), "Multiple Student");
             app.WaitForPage<StudListPopUp>();
             foreach (string name in names)
-                app.Tap(InRow<Button>(app, name));
+                app.Tap(app.InRow<Button>(name));
             Page popup = app.CurrentPage;
             app.TapText("select.png");
             app.WaitUntil(() => app.CurrentPage != popup, "StudListPopUp closed");
         }
+    }
 
+    /// <summary>A page's ListView as a person sees it: its rows' texts, and a tap on a row.</summary>
+    static class ListRows
+    {
         /// <summary>The cells of the current page's list, made as a device makes the rows it shows.</summary>
-        static List<ViewCell> Cells(AppSession app)
+        static List<ViewCell> Cells(this AppSession app)
         {
             ListView list = app.Find<ListView>();
             return app.OnMain(() => ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().ToList());
         }
 
         /// <summary>The texts of each row of the current page's list.</summary>
-        static List<string[]> Rows(AppSession app) =>
-            Cells(app).Select(c => app.OnMain(() => c.View.Descendants().Prepend(c.View).OfType<Label>().Select(l => l.Text).ToArray())).ToList();
+        public static List<string[]> Rows(this AppSession app) =>
+            app.Cells().Select(c => app.OnMain(() => c.View.Descendants().Prepend(c.View).OfType<Label>().Select(l => l.Text).ToArray())).ToList();
 
         /// <summary>The view of type T in the row of the current page's list that shows this text.</summary>
-        static T InRow<T>(AppSession app, string text) where T : View =>
-            Cells(app).Select(c => app.OnMain(() => c.View.Descendants().Prepend(c.View).ToList()))
+        public static T InRow<T>(this AppSession app, string text) where T : View =>
+            app.Cells().Select(c => app.OnMain(() => c.View.Descendants().Prepend(c.View).ToList()))
                 .First(views => views.OfType<Label>().Any(l => l.Text == text)).OfType<T>().First();
 
         /// <summary>Taps the row of the current page's list that shows this text.</summary>
-        static void TapRow(AppSession app, string text)
+        public static void TapRow(this AppSession app, string text)
         {
             ListView list = app.Find<ListView>();
-            object row = InRow<View>(app, text).BindingContext;
+            object row = app.InRow<View>(text).BindingContext;
             app.OnMain(() => list.SelectedItem = row);
         }
     }
