@@ -122,7 +122,7 @@ namespace SelleBex
 
                         // Only the exact reply "success" counts as saved. Any other string,
                         // including an error text, takes the failure path.
-                        if (await NetSync.PrincipalKnowledgePost("Knowledge", emailId, knowledgeTitleEntry.Text, knowledgeEntry.Text, filepath1) == "success")
+                        if (await new NetSync().SubmitPrincipalKnowledgeCenterFromServer(knowledgeTitleEntry.Text, "Knowledge", emailId, knowledgeEntry.Text, filepath1) == "success")
                         {
 
                             await DisplayAlert("Knowledge", "Article saved successfully", "OK");

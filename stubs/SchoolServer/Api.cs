@@ -319,11 +319,11 @@ public static class Api
                 return item == null ? "" : string.Join(",", item.to);
 
             // ---- principal ----
-            case "PrincipalKnowledgePost":
+            case "principalKnowledgePost":
                 p = Principal(F("emailId"));
-                if (p == null || F("Title").Trim() == "" || F("knowledgeEntry").Trim() == "" || F("action") is not ("Knowledge" or "Notification")) return J("failed");
-                var post = new Rec { school = p.school, by = p.id, title = F("Title"), msg = F("knowledgeEntry"), url = PostedTo(path), target = "All" };
-                return J(Add(F("action") == "Knowledge" ? "knowledge" : "notices", post));
+                if (p == null || F("Title").Trim() == "" || F("knowledgeEntry").Trim() == "" || F("action") is not ("Knowledge" or "Notification")) return "failed";
+                var post = new Rec { school = p.school, by = p.id, title = F("Title"), msg = F("knowledgeEntry"), url = F("url"), target = "All" };
+                return Add(F("action") == "Knowledge" ? "knowledge" : "notices", post);
             case "InsertNotificationForPrincipalAndTeacher":
                 p = Principal(F("_emailId"));
                 var kind = F("_action");
