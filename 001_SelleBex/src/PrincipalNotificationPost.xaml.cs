@@ -262,7 +262,7 @@ namespace SelleBex
                         // The notification text and URL are posted first. Images are uploaded only
                         // after this call returns "success", so a failed post never uploads
                         // images.
-                        string status = await NetSync.PrincipalKnowledgePost("Notification", emailId, NotificationTitleEntry.Text, NotificationEntry.Text, filepath1);
+                        string status = await new NetSync().SubmitPrincipalKnowledgeCenterFromServer(NotificationTitleEntry.Text, "Notification", emailId, NotificationEntry.Text, filepath1);
                         if (status == "success")
                         {
                             if (entryflag == true && Constants.SelecetedImageePath.Count != 0)
@@ -280,7 +280,7 @@ namespace SelleBex
                                             status = await NetSync.UploadNotificationDetailsiOS(mobileNo, school_id, NotificationTitleEntry.Text, imgsrc);
                                             break;
                                         case Device.Android:
-                                            status = await NetSync.UploadNotificationDetails(mobileNo, school_id, NotificationTitleEntry.Text, imgsrc);
+                                            status = await NetSync.PostTaskImageUpload(school_id, mobileNo, NotificationTitleEntry.Text, imgsrc);
                                             break;
                                     }
                                 }

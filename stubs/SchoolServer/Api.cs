@@ -332,12 +332,16 @@ public static class Api
                 var chosen = F("_seletionType").Contains("Multiple") ? Ids(F("_selectRowType")).Where(all.Contains).ToList() : all;
                 if (chosen.Count == 0) return "failed";
                 return Add("notices", new Rec { school = p.school, by = p.id, target = kind, selection = F("_seletionType"), to = chosen, title = F("_Title"), msg = F("_knowledgeEntry"), url = F("url") });
-            case "AssignmentInformationEntry":
-            case "AssignmentInformationEntry1":
+            case "savePrinciplePostNotifications":   // one image of the principal's latest notice with this title
                 p = Principal(F("mobileNo"));
-                var last = p == null ? null : Newest(L("notices").Where(n => n.by == p.id && n.school == p.school && n.title == F("assignmentEntry"))).FirstOrDefault();
-                if (last == null || F("filepath").Trim() == "") return "failed";
-                last.images.Add(Path.GetFileName(F("filepath").Replace('\\', '/')));   // only the device path arrives, no bytes
+                var last = p == null || p.school != I(F("school_id")) ? null : Newest(L("notices").Where(n => n.by == p.id && n.title == F("assignmentEntry"))).FirstOrDefault();
+                if (last == null || files.Count == 0) return "failed";
+                foreach (var (name, data) in files)
+                {
+                    var saved = $"upload{Uploads.Count + 1}_{Path.GetFileName(name.Replace('\\', '/')).Trim('"', ' ')}";
+                    Uploads[saved] = data; last.images.Add(saved);
+                    Say($"Saved {saved} ({data.Length} bytes) for notice {last.id}");
+                }
                 return "success";
             case "fetchNotificationDetails":
                 var who = F("type") == "Parent" ? Stu(I(F("id"))) : null;

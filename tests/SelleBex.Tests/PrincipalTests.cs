@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
+using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
 
@@ -45,6 +48,76 @@ namespace SelleBex.Tests
                 app.WaitForOutput("[alert] Knowledge: Please Fill all details");
             }
         }
+
+        [Fact]
+        public void ANotificationToAllWithGalleryImagesReachesAParentWithTheImages()
+        {
+            string title = Unique("Notice"), gallery = Directory.CreateTempSubdirectory("sellebex-gallery-").FullName;
+            foreach (string name in new[] { "a.png", "b.png" })
+                using (SKBitmap bitmap = new SKBitmap(80, 40))
+                    File.WriteAllBytes(Path.Combine(gallery, name), bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", gallery);
+            try
+            {
+                using (AppSession app = SignIn.AsPrincipal())
+                {
+                    app.TapTo<PrincipalSubNotification>("icon0002.png");
+                    app.TapTo<PrincipalNotificationPost>("All.png");
+                    Fill(app, title, "Sports day photos.");
+                    app.TapText("Gallery");
+                    app.WaitForOutput("[gallery] picked 2 image(s)");
+                    app.TapTo<NotificationImagePreview>("Preview");
+                    Assert.Equal(2, app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Image>().Count(i => i.Source is StreamImageSource)));
+                    app.TapTo<PrincipalNotificationPost>("backbtn.png");
+                    app.TapText("send.png");
+                    app.WaitForOutput("[alert] Notification: Notification sent successfully");
+
+                    app.TapTo<NotificationFromPrincipal>("Archives");
+                    Open<NotificationDescription>(app, "title", title);
+                    Assert.Equal(2, ImageAddresses(app).Length);
+                }
+                using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+                {
+                    app.TapTo<NotificationFromPrincipal>("bell.png");
+                    Open<NotificationDescription>(app, "title", title);
+                    AssertShows(app, "Title:-" + title, "Message:-Sports day photos.");
+                    Uri[] images = ImageAddresses(app);
+                    Assert.Equal(2, images.Length);
+                    using (var client = new HttpClient())
+                        foreach (Uri image in images)
+                            using (SKBitmap sent = SKBitmap.Decode(client.GetByteArrayAsync(image).Result))
+                                Assert.Equal((20, 10), (sent.Width, sent.Height));   // the picked images, at a quarter of their size
+                    app.Tap(app.Find<Image>(i => i.Source is UriImageSource));
+                    app.WaitForPage<ImagePreview>();
+                    Assert.Contains(app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<ZoomImage>().Single().Source as UriImageSource).Uri, images);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", null);
+                Directory.Delete(gallery, true);
+            }
+        }
+
+        [Fact]
+        public void ANotificationWithTheUrlOptionButNoLinkIsRefused()
+        {
+            using (AppSession app = SignIn.AsPrincipal())
+            {
+                app.TapTo<PrincipalSubNotification>("icon0002.png");
+                app.TapTo<PrincipalNotificationPost>("All.png");
+                Fill(app, Unique("Notice"), "No link chosen.");
+                app.TapTo<UrlList>("Url");
+                app.TapTo<PrincipalNotificationPost>("backbtn.png");
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] Notification: Please Select Url");
+            }
+        }
+
+        /// <summary>The server addresses of the images a notice page shows.</summary>
+        static Uri[] ImageAddresses(AppSession app) =>
+            app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Image>().Select(i => i.Source).OfType<UriImageSource>()
+                .Select(u => u.Uri).Where(u => u.AbsolutePath.StartsWith("/Contents/upload")).ToArray());
 
         static string Unique(string what) => what + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
 
