@@ -323,7 +323,7 @@ namespace SelleBex
 												result = await NetSync.UploadNotificationDetailsiOS(mobileNo, school_id, NotificationTitleEntry.Text, imagePath);
 												break;
 											case Device.Android:
-												result = await NetSync.UploadNotificationDetails(mobileNo, school_id, NotificationTitleEntry.Text, imagePath);
+												result = await NetSync.PostTaskImageUpload(school_id, mobileNo, NotificationTitleEntry.Text, imagePath);
 												break;
 										}
 									}

@@ -52,11 +52,7 @@ namespace SelleBex.Tests
         [Fact]
         public void ANotificationToAllWithGalleryImagesReachesAParentWithTheImages()
         {
-            string title = Unique("Notice"), gallery = Directory.CreateTempSubdirectory("sellebex-gallery-").FullName;
-            foreach (string name in new[] { "a.png", "b.png" })
-                using (SKBitmap bitmap = new SKBitmap(80, 40))
-                    File.WriteAllBytes(Path.Combine(gallery, name), bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
-            Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", gallery);
+            string title = Unique("Notice"), gallery = Gallery(2);
             try
             {
                 using (AppSession app = SignIn.AsPrincipal())
@@ -114,10 +110,101 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void ANotificationToOneClassReachesItsParentsOnly()
+        {
+            string title = Unique("Class notice"), gallery = Gallery(1);
+            try
+            {
+                using (AppSession app = SignIn.AsPrincipal())
+                {
+                    app.TapTo<PrincipalSubNotification>("icon0002.png");
+                    app.TapTo<PrincipalNotificationPostToPT>("Parent.png");
+                    Fill(app, title, "Class 1 parents meet on Friday.");
+                    app.TapText("Gallery");
+                    app.WaitForOutput("[gallery] picked 1 image(s)");
+                    app.Pick(app.Find<Picker>(), "Multiple Category");
+                    app.WaitForPage<CategoryListPopUp>();
+                    Tick(app, "Std 1st");
+                    app.TapTo<PrincipalNotificationPostToPT>("select.png");
+                    app.TapTo<NotificationImagePreview>("Preview");
+                    app.TapTo<PreviewCategoryListPopUp>("Category List");
+                    Assert.Equal(new[] { "Std 1st" }, Names(app));
+                    app.TapTo<NotificationImagePreview>("backbtn.png");
+                    app.TapTo<PrincipalNotificationPostToPT>("backbtn.png");
+                    app.TapText("send.png");
+                    app.WaitForOutput("[alert] Notification: Notification sent successfully");
+
+                    app.TapTo<NotificationFromPrincipal>("Archives");
+                    Open<NotificationDescription>(app, "title", title);
+                    Assert.Single(ImageAddresses(app));
+                    app.TapTo<PreviewCategoryListPopUp>("Category List");
+                    Assert.Equal(new[] { "Std 1st" }, Names(app));
+                }
+                using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+                {
+                    app.TapTo<NotificationFromPrincipal>("bell.png");
+                    Open<NotificationDescription>(app, "title", title);
+                    Assert.Single(ImageAddresses(app));
+                }
+                using (AppSession app = SignIn.AsParent("Sara Sharma"))   // 2nd standard
+                {
+                    app.TapTo<NotificationFromPrincipal>("bell.png");
+                    ListView list = app.Find<ListView>();
+                    Assert.DoesNotContain(app.OnMain(() => ((IEnumerable)list.ItemsSource).Cast<object>().Select(r => Field(r, "title")).ToList()), t => t == title);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", null);
+                Directory.Delete(gallery, true);
+            }
+        }
+
+        [Fact]
+        public void ANotificationToChosenTeachersWithNoneChosenIsRefused()
+        {
+            using (AppSession app = SignIn.AsPrincipal())
+            {
+                app.TapTo<PrincipalSubNotification>("icon0002.png");
+                app.TapTo<PrincipalNotificationPostToPT>("Teacher.png");
+                Fill(app, Unique("Staff notice"), "Nobody chosen.");
+                app.Pick(app.Find<Picker>(), "Multiple Teacher");
+                app.WaitForPage<CategoryListPopUp>();
+                app.TapTo<PrincipalNotificationPostToPT>("select.png");
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] Notification: Please Select atleast one Teacher");
+            }
+        }
+
+        /// <summary>Shows the popup's rows, as the list does on screen, and taps the X of the row with this name.</summary>
+        static void Tick(AppSession app, string name) => app.OnMain(() =>
+        {
+            ListView list = app.Activity.CurrentPage.Descendants().OfType<ListView>().First();
+            ViewCell[] cells = list.ItemsSource.Cast<object>().Select((item, i) => (ViewCell)list.TemplatedItems[i]).ToArray();
+            cells.Select(c => c.View.Descendants().OfType<Button>().First())
+                .Single(b => b.Parent is Layout<View> row && row.Children.OfType<Label>().Any(l => l.Text == name)).SendClicked();
+        });
+
+        /// <summary>The names a PreviewCategoryListPopUp lists.</summary>
+        static string[] Names(AppSession app) => app.OnMain(() =>
+            app.Activity.CurrentPage.Descendants().OfType<ListView>().First().ItemsSource.Cast<object>().Select(r => Field(r, "student_name")).ToArray());
+
         /// <summary>The server addresses of the images a notice page shows.</summary>
         static Uri[] ImageAddresses(AppSession app) =>
             app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Image>().Select(i => i.Source).OfType<UriImageSource>()
                 .Select(u => u.Uri).Where(u => u.AbsolutePath.StartsWith("/Contents/upload")).ToArray());
+
+        /// <summary>A gallery (SELLEBEX_GALLERY) of this many 80 x 40 images.</summary>
+        static string Gallery(int images)
+        {
+            string gallery = Directory.CreateTempSubdirectory("sellebex-gallery-").FullName;
+            for (int i = 0; i < images; i++)
+                using (SKBitmap bitmap = new SKBitmap(80, 40))
+                    File.WriteAllBytes(Path.Combine(gallery, "photo" + i + ".png"), bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            Environment.SetEnvironmentVariable("SELLEBEX_GALLERY", gallery);
+            return gallery;
+        }
 
         static string Unique(string what) => what + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
 
