@@ -177,6 +177,33 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void AThoughtOfTheDayIsShared()
+        {
+            string thought = Unique("Be kind today.");
+            using (AppSession app = SignIn.AsPrincipal())
+            {
+                app.TapTo<PrincipalThoughtPost>("Daily.png");
+                Editor editor = app.Find<Editor>();
+                app.OnMain(() => editor.Text = thought);
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] : Thought of the day shared successfully");
+                lock (SchoolServer.Db.Gate)
+                    Assert.Contains(SchoolServer.Db.Thoughts, t => t.title == thought && t.school == 1);
+            }
+        }
+
+        [Fact]
+        public void AnEmptyThoughtIsRefused()
+        {
+            using (AppSession app = SignIn.AsPrincipal())
+            {
+                app.TapTo<PrincipalThoughtPost>("Daily.png");
+                app.TapText("send.png");
+                app.WaitForOutput("[alert] : Please Fill all details");
+            }
+        }
+
         /// <summary>Shows the popup's rows, as the list does on screen, and taps the X of the row with this name.</summary>
         static void Tick(AppSession app, string name) => app.OnMain(() =>
         {
