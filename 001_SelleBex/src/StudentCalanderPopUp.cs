@@ -296,10 +296,7 @@ namespace SelleBex
 					// The button shows the date with dashes, "dd-MMM-yyyy", unlike the spaced
 					// format used to match holidays.
 					btnSelectedDate.Text = Convert.ToDateTime(calendar.SelectedDate).ToString("dd-MMM-yyyy");
-					if (_type != "Principal")
-					{
-						TeacherAttendanceEdit.flag = 2;
-					}
+					TeacherAttendanceEdit.flag = 2;
 					this.Navigation.PopPopupAsync();
 				}
 			};

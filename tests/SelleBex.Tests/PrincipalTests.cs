@@ -204,6 +204,53 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void TransportShowsAClassAndAStudentsBusForAnotherDay()
+        {
+            DateTime day = DateTime.Today.AddDays(-1);
+            while (SchoolServer.Db.IsHoliday(1, day))
+                day = day.AddDays(-1);
+            using (AppSession app = SignIn.AsPrincipal())
+            {
+                TransportModule page = app.TapTo<TransportModule>("trans.png");
+                Picker[] pickers = app.OnMain(() => page.Descendants().OfType<Picker>().ToArray());
+                app.Pick(pickers[0], "1st");
+                app.Pick(pickers[1], "A");
+                Assert.Equal(SchoolServer.Db.Class(1, 11).Select(s => s.name), Names(app));
+
+                app.Tap(app.Find<Button>(b => b.Text == DateTime.Now.ToString("dd-MMM-yyyy")));
+                app.WaitForPage<StudentCalanderPopUp>();
+                XamForms.Controls.Calendar calendar = app.Find<XamForms.Controls.Calendar>();
+                app.OnMain(() => calendar.TapDate(day));
+                app.WaitForPage<TransportModule>();
+                app.WaitForOutput("GetStudListClassWise_withDate");
+                Assert.Equal(SchoolServer.Db.Class(1, 11).Select(s => s.name), Names(app));
+
+                app.OnMain(() =>
+                {
+                    ListView list = page.Descendants().OfType<ListView>().First();
+                    int row = list.ItemsSource.Cast<object>().ToList().FindIndex(r => Field(r, "student_name") == "Aarav Sharma");
+                    ((ViewCell)list.TemplatedItems[row]).View.Descendants().OfType<Button>().First().SendClicked();
+                });
+                app.WaitForPage<TransportModuleDescription>();
+                SchoolServer.Rec bus = SchoolServer.Db.Get("transports", SchoolServer.Db.Stu(101).transport);
+                SchoolServer.Att taken = SchoolServer.Db.FindAtt(day, 1, 11, 0, 0, "");
+                AssertShows(app, "Student Name :Aarav Sharma", "Attendance :" + SchoolServer.Db.Text(SchoolServer.Db.Code(taken?.marks[101])),
+                    "Transport Type :Bus", "Title :" + bus.name, "Vehicle No :" + bus.vehicle, "Driver Name :" + bus.driver, "Description : " + bus.description);
+            }
+        }
+
+        [Fact]
+        public void TransportAsksForAClassBeforeADay()
+        {
+            using (AppSession app = SignIn.AsPrincipal())
+            {
+                app.TapTo<TransportModule>("trans.png");
+                app.Tap(app.Find<Button>(b => b.Text == DateTime.Now.ToString("dd-MMM-yyyy")));
+                app.WaitForOutput("[alert] Attendance: Please select Standard");
+            }
+        }
+
         /// <summary>Shows the popup's rows, as the list does on screen, and taps the X of the row with this name.</summary>
         static void Tick(AppSession app, string name) => app.OnMain(() =>
         {
@@ -213,7 +260,7 @@ namespace SelleBex.Tests
                 .Single(b => b.Parent is Layout<View> row && row.Children.OfType<Label>().Any(l => l.Text == name)).SendClicked();
         });
 
-        /// <summary>The names a PreviewCategoryListPopUp lists.</summary>
+        /// <summary>The names the page's first list shows.</summary>
         static string[] Names(AppSession app) => app.OnMain(() =>
             app.Activity.CurrentPage.Descendants().OfType<ListView>().First().ItemsSource.Cast<object>().Select(r => Field(r, "student_name")).ToArray());
 
