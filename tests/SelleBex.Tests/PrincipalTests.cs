@@ -21,6 +21,9 @@ namespace SelleBex.Tests
                 app.TapTo<PrincipalKnowledgePost>("icon0001.png");
                 Fill(app, title, "Read together every evening.");
                 link = PickLink(app, "Reading list for class 1 and 2");
+                app.TapTo<NotificationImagePreview>("Preview");
+                AssertShows(app, "Link : " + link);
+                app.TapTo<PrincipalKnowledgePost>("backbtn.png");
                 app.TapText("send.png");
                 app.WaitForOutput("[alert] Knowledge: Article saved successfully");
 
