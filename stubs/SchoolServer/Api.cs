@@ -50,9 +50,6 @@ public static class Api
     static IEnumerable<Rec> NoticesFor(Rec s, Rec t, int school) => Newest(L("notices").Where(n => n.school == school && (n.target == "All"
         || s != null && n.target == "Parent" && n.to.Contains(s.standard) || t != null && n.target == "Teacher" && n.to.Contains(t.id))));
 
-    /// <summary>The link a post was sent to: the app posts some forms to the chosen link instead of WebMethods.aspx.</summary>
-    static string PostedTo(string path) => path.EndsWith("WebMethods.aspx", StringComparison.OrdinalIgnoreCase) ? F("url") : Base + path;
-
     // Attendance: (date, standard, division, specialization, subject, time); the college sends "NoDiv"/"NoSpec".
     static Att FindSchool() => Date() is DateTime d ? FindAtt(d, I(F("standard_id")), I(F("division_id")), 0, 0, "") : null;
     static Att FindCollege(string spec, string sub) => Date() is DateTime d ? FindAtt(d, I(F("standard_id")), I(F("division_id")), I(F(spec)), I(F(sub)), F("time")) : null;
