@@ -144,6 +144,7 @@ namespace SelleBex
 		{
 
 			indicator = new ActivityIndicator { Color = Color.White };
+			Staus = "Both";
 			StausAllSecondHalTick = "";
 			StausAllFristHalTick = "";
 			StudentFristHalfAbsent = new List<String>();
@@ -555,8 +556,8 @@ namespace SelleBex
 				{
 					ImageSourceName = img.File;
 				}
-				// Toggles all students for the first half. Ticking adds every id without checking
-				// for duplicates, and unticking removes only one copy of each id.
+				// Toggles all students for the first half. Ticking adds each id once, and
+				// unticking removes it.
 				if (ImageSourceName.ToString() == "Untick.png")
 				{
 					allTick1.Source = Device.OnPlatform<ImageSource>(
@@ -575,7 +576,8 @@ namespace SelleBex
 						foreach (var obj in dynJsonStudent)
 						{
 							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
-							StudentFristHalfPresent.Add(studentId.ToString());
+							if (!StudentFristHalfPresent.Contains(studentId.ToString()))
+								StudentFristHalfPresent.Add(studentId.ToString());
 
 						}
 					}
@@ -633,7 +635,8 @@ namespace SelleBex
 						foreach (var obj in dynJsonStudent)
 						{
 							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
-							StudentSecondHalfPresent.Add(studentId.ToString());
+							if (!StudentSecondHalfPresent.Contains(studentId.ToString()))
+								StudentSecondHalfPresent.Add(studentId.ToString());
 						}
 					}
 				}
@@ -1255,17 +1258,19 @@ namespace SelleBex
 					StausAllFristHalTick = "All  Tick1";
 					StausAllSecondHalTick = "All  Tick2";
 
-					// Students are loaded for the current device date, not the date on
-					// btntodaysDate; the already-submitted check above uses the button date.
-					// OnAppearing loads with the button date instead.
-					dynJsonStudent = SelleBex.NetOps.NetSync.GetStudListClassWise_withDate(mobileNo, standardId, divisionId, DateTime.Now.ToString("dd-MMM-yyyy"));
+					// Students are loaded for the date on btntodaysDate, the date the
+					// already-submitted check above uses.
+					dynJsonStudent = SelleBex.NetOps.NetSync.GetStudListClassWise_withDate(mobileNo, standardId, divisionId, btntodaysDate.Text);
 					StudentList list = new StudentList(dynJsonStudent);
 					this.listViewStudent.ItemsSource = list;
 					this.listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 					// Every fetched id is added to both present lists, so the default is all
-					// present for both halves. Choosing the same division again adds each id a
-					// second time, because List allows duplicates and nothing here clears the
-					// lists first.
+					// present for both halves. The lists are cleared first, so choosing the
+					// division again starts them afresh.
+					StudentFristHalfPresent.Clear();
+					StudentFristHalfAbsent.Clear();
+					StudentSecondHalfPresent.Clear();
+					StudentSecondHalfAbsent.Clear();
 					if (!(dynJsonStudent == null))
 					{
 						foreach (var obj in dynJsonStudent)
@@ -1375,6 +1380,10 @@ namespace SelleBex
 					StudentList list = new StudentList(dynJsonStudent);
 					this.listViewStudent.ItemsSource = list;
 					this.listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
+					StudentFristHalfPresent.Clear();
+					StudentFristHalfAbsent.Clear();
+					StudentSecondHalfPresent.Clear();
+					StudentSecondHalfAbsent.Clear();
 					if (dynJsonStudent != null)
 					{
 						foreach (var obj in dynJsonStudent)

@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using SchoolServer;
+using Xamarin.Forms;
+using Xunit;
+using Calendar = XamForms.Controls.Calendar;
+
+namespace SelleBex.Tests
+{
+    /// <summary>
+    /// Anita takes, views and edits attendance through Dashboard → attendenceicon.png → TeacherSubDashBoard:
+    /// at Green Valley for class 1st A (Aarav 101, Diya 102, Kabir 103), at Riverside College per lecture.
+    /// Each test that writes uses a day of its own: a weekday at least 20 days back that is no holiday and
+    /// has no attendance of the class yet, chosen through the page's calendar.
+    /// </summary>
+    public class TeacherAttendanceTests
+    {
+        const string NotTaken = "[alert] : Attendance not taken for the selected date [OK]";
+        const string TakenAlready = "[alert] : Attendance already submitted , you may select another date or Edit attendance [OK]";
+
+        [Fact]
+        public void TakingSchoolAttendanceMarksTheFirstHalfAllAtOnceAndPerStudentAndTheDayCannotBeTakenTwice()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                DateTime day = FreeDay(21, 1);
+                OpenClass<TeacherAttendanceTake>(app, "takeattendenceicon.png", day, "GetStudListClassWise_withDate");
+                Assert.Equal(new[] { "P P", "P P", "P P" }, Marks(app));
+
+                app.Tap(Images(app, "R1stHalfUnSelect.png")[0]);         // the 1st Half radio
+                Image all = app.Find<Image>(i => i.IsVisible && i.Source is FileImageSource f && f.File == "Untick.png");
+                app.Tap(all);                                           // All 1st Half ticked
+                app.Tap(all);                                           // and unticked
+                Assert.Equal(new[] { " -", " -", " -" }, Marks(app));
+                app.Tap(Mark(app, "Aarav Sharma", 0));                  // P
+                app.Tap(Mark(app, "Diya Patel", 0));                    // P
+                app.Tap(Mark(app, "Diya Patel", 0));                    // A
+                Assert.Equal(new[] { "P -", "A -", " -" }, Marks(app));
+                app.TapText("save.png");
+                app.WaitForOutput("[alert] Attendance: Attendance Sent Successfully [OK]");
+                Assert.Equal("101:P/ 102:A/", Recorded(day, 1, 11));
+
+                Pick(app, "1st", "A");                                  // the same day again
+                app.WaitForOutput(TakenAlready);
+            }
+        }
+
+        [Fact]
+        public void TheTakeCalendarRefusesAHoliday()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                DateTime holiday;
+                lock (Db.Gate)
+                    holiday = Db.Holidays(1).Select(h => Db.Day(h.date, h.school)).First();
+                app.TapTo<TeacherSubDashBoard>("attendenceicon.png");
+                app.TapTo<TeacherAttendanceTake>("takeattendenceicon.png");
+                Pick(app, "1st", "A");
+                Button date = DateButton(app);
+                PickDate(app, holiday);
+
+                app.WaitForOutput("[alert] Attendance: Date selected is a holiday,kindly select another date [Ok]");
+                Assert.IsType<CalanderPopUp>(app.CurrentPage);
+                Assert.Equal(DateTime.Today.ToString("dd-MMM-yyyy"), app.OnMain(() => date.Text));
+            }
+        }
+
+        /// <summary>Takes attendance of 1st A on the day, both halves: Diya absent in the first, Kabir in the second.</summary>
+        static void TakeSchool(AppSession app, DateTime day)
+        {
+            OpenClass<TeacherAttendanceTake>(app, "takeattendenceicon.png", day, "GetStudListClassWise_withDate");
+            app.Tap(Mark(app, "Diya Patel", 0));
+            app.Tap(Mark(app, "Kabir Singh", 1));
+            app.TapText("save.png");
+            app.WaitForOutput("[alert] Attendance: Attendance Sent Successfully [OK]");
+        }
+
+        /// <summary>From TeacherSubDashBoard: opens the tile's page, picks class 1st, division A and the day,
+        /// and waits for the page to load what it shows for the day.</summary>
+        static int OpenClass<TPage>(AppSession app, string tile, DateTime day, string loads) where TPage : Page
+        {
+            if (!(app.CurrentPage is TeacherSubDashBoard))
+                app.TapTo<TeacherSubDashBoard>("attendenceicon.png");
+            app.TapTo<TPage>(tile);
+            Pick(app, "1st", "A");
+            int start = app.Output.Length;
+            PickDate(app, day);
+            app.WaitUntil(() => app.Output.Substring(start).Contains("POST /WebMethods.aspx " + loads + " "), loads);
+            return start;
+        }
+
+        /// <summary>Takes a lecture at the college, everyone present but the absentee.</summary>
+        static void TakeLecture(AppSession app, DateTime day, string standard, string specialization, string division, string subject, string hour, string minute, string absent)
+        {
+            Lecture<CollegeTeacherAttendanceTake>(app, "takeattendenceicon.png", day, standard, specialization, division, subject, hour, minute);
+            ShowLecture(app, "GetStudListClassWise_withDatecollege");
+            app.Tap(Mark(app, absent, 0));
+            app.TapText("save.png");
+            app.WaitForOutput("[alert] Attendance: Attendance Sent Successfully [OK]");
+        }
+
+        /// <summary>From TeacherSubDashBoard: opens the tile's college page, picks the lecture and the day.</summary>
+        static void Lecture<TPage>(AppSession app, string tile, DateTime day, string standard, string specialization, string division, string subject, string hour, string minute) where TPage : Page
+        {
+            if (!(app.CurrentPage is TeacherSubDashBoard))
+                app.TapTo<TeacherSubDashBoard>("attendenceicon.png");
+            app.TapTo<TPage>(tile);
+            // The pickers stand in this order: class, division, specialization, subject, hour, minute;
+            // the specialization decides whether there is a division to pick.
+            Pick(app, standard, null, specialization, subject, hour, minute);
+            Pick(app, null, division);
+            PickDate(app, day);
+            app.WaitUntil(() => app.CurrentPage is TPage, "the calendar to close");
+        }
+
+        /// <summary>Taps the page's Show image and waits for the list it loads.</summary>
+        static void ShowLecture(AppSession app, string loads)
+        {
+            int start = app.Output.Length;
+            app.TapText("button_show.png");
+            app.WaitUntil(() => app.Output.Substring(start).Contains("POST /WebMethods.aspx " + loads + " "), loads);
+        }
+
+        /// <summary>Picks the items in the page's pickers, in their order; null leaves a picker as it is.</summary>
+        static void Pick(AppSession app, params string[] items)
+        {
+            Picker[] pickers = app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Picker>().ToArray());
+            foreach (var (picker, item) in pickers.Zip(items).Where(p => p.Second != null))
+            {
+                app.WaitUntil(() => app.OnMain(() => picker.Items.Contains(item)), item);
+                app.Pick(picker, item);
+            }
+        }
+
+        static Button DateButton(AppSession app) =>
+            app.Find<Button>(b => DateTime.TryParseExact(b.Text, "dd-MMM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out _));
+
+        /// <summary>Opens the page's calendar from its date button and taps the day.</summary>
+        static void PickDate(AppSession app, DateTime day)
+        {
+            app.Tap(DateButton(app));
+            app.WaitForPage<CalanderPopUp>();
+            Calendar calendar = app.Find<Calendar>();
+            app.OnMain(() => calendar.TapDate(day));
+        }
+
+        static Image[] Images(AppSession app, string file) => app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Image>()
+            .Where(i => i.Source is FileImageSource f && f.File == file).ToArray());
+
+        /// <summary>The rows of the page's (topmost shown) list as the list view shows them; none while no list is shown.</summary>
+        static List<ViewCell> Cells(AppSession app) => app.OnMain(() =>
+        {
+            var items = app.Activity.CurrentPage.Descendants().OfType<ListView>().LastOrDefault(l => l.IsVisible)?.TemplatedItems;
+            return Enumerable.Range(0, items?.Count ?? 0).Select(i => (ViewCell)items[i]).ToList();
+        });
+
+        /// <summary>Each row as its labels' and visible buttons' texts, e.g. "Diya Patel Present".</summary>
+        static string[] Rows(AppSession app)
+        {
+            List<ViewCell> cells = Cells(app);
+            return app.OnMain(() => cells.Select(c => string.Join(" ", c.View.Descendants().OfType<Label>().Select(l => l.Text)
+                .Concat(c.View.Descendants().OfType<Button>().Where(b => b.IsVisible).Select(b => b.Text)))).ToArray());
+        }
+
+        /// <summary>Each row's first and second half buttons, "-" for a hidden one.</summary>
+        static string[] Marks(AppSession app)
+        {
+            List<ViewCell> cells = Cells(app);
+            return app.OnMain(() => cells.Select(c => string.Join(" ", c.View.Descendants().OfType<Button>().Select(b => b.IsVisible ? b.Text : "-"))).ToArray());
+        }
+
+        /// <summary>The student's button for the half (0 or 1); a person can tap only one that shows.</summary>
+        static Button Mark(AppSession app, string student, int half)
+        {
+            List<ViewCell> cells = Cells(app);
+            Button button = app.OnMain(() => cells.First(c => c.View.Descendants().OfType<Label>().Any(l => l.Text == student))
+                .View.Descendants().OfType<Button>().ElementAt(half));
+            Assert.True(app.OnMain(() => button.IsVisible), student + "'s button for half " + (half + 1) + " is hidden");
+            return button;
+        }
+
+        /// <summary>What the server holds for the class (or lecture) on the day, "student:first/second".</summary>
+        static string Recorded(DateTime day, int standard, int division, int spec = 0, int subject = 0, string time = "")
+        {
+            lock (Db.Gate)
+                return string.Join(" ", Db.FindAtt(day, standard, division, spec, subject, time).marks.OrderBy(m => m.Key).Select(m => m.Key + ":" + string.Join("/", m.Value)));
+        }
+
+        /// <summary>A weekday about daysBack days ago that is no holiday of the standard and has no attendance of it yet.</summary>
+        static DateTime FreeDay(int daysBack, int standard)
+        {
+            DateTime day = DateTime.Today.AddDays(-daysBack);
+            lock (Db.Gate)
+                while (day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday || Db.IsHoliday(standard, day) || Db.Atts.Any(a => a.std == standard && a.day == day))
+                    day = day.AddDays(-1);
+            return day;
+        }
+    }
+}
