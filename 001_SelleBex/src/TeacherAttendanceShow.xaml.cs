@@ -424,7 +424,9 @@ namespace SelleBex
 		{
 			base.OnDisappearing();
 			// Controls and JSON are nulled on every disappearance, so the page is not usable after
-			// being hidden. A handler that runs afterwards fails into its catch.
+			// being hidden. A handler that runs afterwards fails into its catch; the page stops
+			// answering "OpenPage", whose handler has none.
+			MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
 			Content = null;
 			classPicker = null;
 			divisionPicker = null;

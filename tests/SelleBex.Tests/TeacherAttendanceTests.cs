@@ -67,6 +67,42 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void ViewingSchoolAttendanceShowsTheMarksTakenPerStudentAndAStudentsMonth()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                DateTime day = FreeDay(24, 1);
+                TakeSchool(app, day);
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                OpenClass<TeacherAttendanceShow>(app, "showattendenceicon.png", day, "AttendanceStatus");
+                Assert.Equal(new[] { "Aarav Sharma Present", "Diya Patel 2nd Half Present", "Kabir Singh 1st Half Present" }, Rows(app));
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");          // and in again for a student's month
+                app.TapTo<TeacherAttendanceShow>("showattendenceicon.png");
+                Pick(app, "1st", "A", day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                app.WaitUntil(() => Rows(app).All(r => r.EndsWith("Show Details")), "the month's list");
+                app.Tap(Mark(app, "Diya Patel", 0));
+                app.WaitForPage<StudAttenShowPop>();
+                Calendar calendar = app.Find<Calendar>();
+                Assert.Equal(Color.FromHex("#b2b2b2"), app.OnMain(() => calendar.SpecialDates.Single(d => d.Date == day).BackgroundColor));
+            }
+        }
+
+        [Fact]
+        public void ViewingASchoolDayWithNothingTakenSaysSo()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                DateTime day = FreeDay(30, 1);
+                int start = OpenClass<TeacherAttendanceShow>(app, "showattendenceicon.png", day, "checkAtteAllready");
+
+                app.WaitUntil(() => app.Output.Substring(start).Contains(NotTaken), "the alert for the day");
+                Assert.Empty(Cells(app));
+            }
+        }
+
         /// <summary>Takes attendance of 1st A on the day, both halves: Diya absent in the first, Kabir in the second.</summary>
         static void TakeSchool(AppSession app, DateTime day)
         {
