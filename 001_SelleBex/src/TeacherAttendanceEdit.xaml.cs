@@ -244,6 +244,7 @@ namespace SelleBex
 
             // The static state is shared by all instances and by UserCell, so every new page
             // resets it.
+            Staus = "Both";
             StausAllSecondHalTick = "";
             StausAllFristHalTick = "";
 

@@ -103,6 +103,41 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void EditingSchoolAttendanceLoadsTheMarksAndSavesAChangeThatViewingShows()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                DateTime day = FreeDay(27, 1);
+                TakeSchool(app, day);
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                OpenClass<TeacherAttendanceEdit>(app, "editattendenceicon.png", day, "GetStudListStdDiv");
+                Assert.Equal(new[] { "P P", "A P", "P A" }, Marks(app));
+                app.Tap(Mark(app, "Diya Patel", 0));                    // A → P
+                app.TapText("update.png");
+                app.WaitForOutput("[alert] Attendance: Attendance Edited Successfully [OK]");
+                Assert.Equal("101:P/P 102:P/P 103:P/A", Recorded(day, 1, 11));
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                OpenClass<TeacherAttendanceShow>(app, "showattendenceicon.png", day, "AttendanceStatus");
+                Assert.Equal(new[] { "Aarav Sharma Present", "Diya Patel Present", "Kabir Singh 1st Half Present" }, Rows(app));
+            }
+        }
+
+        [Fact]
+        public void EditingASchoolDayWithNothingTakenSaysSo()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                DateTime day = FreeDay(33, 1);
+                int start = OpenClass<TeacherAttendanceEdit>(app, "editattendenceicon.png", day, "checkAtteAllready");
+
+                app.WaitUntil(() => app.Output.Substring(start).Contains(NotTaken), "the alert for the day");
+                Assert.Empty(Cells(app));
+            }
+        }
+
         /// <summary>Takes attendance of 1st A on the day, both halves: Diya absent in the first, Kabir in the second.</summary>
         static void TakeSchool(AppSession app, DateTime day)
         {
