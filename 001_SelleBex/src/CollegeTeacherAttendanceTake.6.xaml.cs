@@ -75,15 +75,19 @@ namespace SelleBex
                         }
                         else
                         {
-                            // The student list is requested for the current date, not for the date
-                            // on the button that the existence check used.
-                            dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo, standardId, divisionId.ToString(), DateTime.Now.ToString("dd-MMM-yyyy"),"NoSpec");
+                            // The student list is requested for the date on the button that the
+                            // existence check used.
+                            dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo, standardId, divisionId.ToString(), btntodaysDate.Text,"NoSpec");
                             var detail = new StudentList(dynJsonStudent);
                             listViewStudent.ItemsSource = detail;
                             listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
                             // Every returned student is added to both half-day lists, so the whole
-                            // class starts as present for both halves. A null response leaves both
-                            // lists unchanged.
+                            // class starts as present for both halves. The lists are cleared first,
+                            // so showing the list again starts them afresh.
+                            StudentFristHalfPresent.Clear();
+                            StudentFristHalfAbsent.Clear();
+                            StudentSecondHalfPresent.Clear();
+                            StudentSecondHalfAbsent.Clear();
                             if (dynJsonStudent != null)
                             {
                                 foreach (var item in dynJsonStudent)
@@ -134,10 +138,14 @@ namespace SelleBex
                     else
                     {
 
-                        dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo, standardId, "NoDiv", DateTime.Now.ToString("dd-MMM-yyyy"),specId.ToString());
+                        dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo, standardId, "NoDiv", btntodaysDate.Text,specId.ToString());
                         var detailStudent = new StudentList1(dynJsonStudent);
                         listViewStudent.ItemsSource = detailStudent;
                         listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
+                        StudentFristHalfPresent.Clear();
+                        StudentFristHalfAbsent.Clear();
+                        StudentSecondHalfPresent.Clear();
+                        StudentSecondHalfAbsent.Clear();
                         if (dynJsonStudent != null)
                         {
                             foreach (var item in dynJsonStudent)

@@ -138,6 +138,44 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void TakingALectureListsTheDivisionSavesItsMarksAndTheLectureCannotBeTakenTwice()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                DateTime day = FreeDay(22, 5);
+                Lecture<CollegeTeacherAttendanceTake>(app, "takeattendenceicon.png", day, "FY BSc", "No Specialization", "A", "MATH", "9", "15");
+                ShowLecture(app, "GetStudListClassWise_withDatecollege");
+                Assert.Equal(new[] { "Neha Sharma P", "Arjun Menon P" }, Rows(app));
+                app.Tap(Mark(app, "Arjun Menon", 0));
+                ShowLecture(app, "GetStudListClassWise_withDatecollege");     // shown again, all present
+                app.Tap(Mark(app, "Neha Sharma", 0));
+                Assert.Equal(new[] { "Neha Sharma A", "Arjun Menon P" }, Rows(app));
+                app.TapText("save.png");
+                app.WaitForOutput("[alert] Attendance: Attendance Sent Successfully [OK]");
+                Assert.Equal("201:A/ 202:P/", Recorded(day, 5, 51, 0, 71, "9:15"));
+
+                Pick(app, "FY BSc", null, "No Specialization", "MATH", "9", "15");
+                Pick(app, null, "A");
+                app.TapText("button_show.png");
+                app.WaitForOutput(TakenAlready);
+            }
+        }
+
+        [Fact]
+        public void ShowingALectureWithNothingPickedAsksForASelection()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                app.TapTo<TeacherSubDashBoard>("attendenceicon.png");
+                app.TapTo<CollegeTeacherAttendanceTake>("takeattendenceicon.png");
+                app.TapText("button_show.png");
+
+                app.WaitForOutput("[alert] Select: Please make a selection [OK]");
+                Assert.Empty(Cells(app));
+            }
+        }
+
         /// <summary>Takes attendance of 1st A on the day, both halves: Diya absent in the first, Kabir in the second.</summary>
         static void TakeSchool(AppSession app, DateTime day)
         {
