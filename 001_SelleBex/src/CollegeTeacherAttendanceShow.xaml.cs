@@ -244,7 +244,7 @@ namespace SelleBex
 
             // Each row button in UserCell sends "OpenPage" with its Student_id. This handler loads
             // that student's records for the chosen month and subject into the second list, which
-            // is laid over the first. The subscription is keyed on this page instance and is never
+            // is laid over the first. The subscription is keyed on this page instance and is
             // removed in OnDisappearing.
             MessagingCenter.Subscribe<UserCell, string>(this, "OpenPage", (sender, arg) =>
             {
@@ -936,6 +936,8 @@ namespace SelleBex
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            // A page left behind stops answering "OpenPage", whose handler reads its nulled pickers.
+            MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
             Content = null;
             classPicker = null;
             divisionPicker = null;

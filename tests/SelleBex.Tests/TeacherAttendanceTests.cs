@@ -176,6 +176,44 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void ViewingALectureShowsItsMarksAndAStudentsMonth()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                DateTime day = FreeDay(25, 6);
+                TakeLecture(app, day, "SY BSc", "Physics", null, "QMECH", "14", "05", "Yash Pawar");
+                Assert.Equal("204:P/ 205:A/", Recorded(day, 6, 0, 61, 73, "14:05"));
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                Lecture<CollegeTeacherAttendanceShow>(app, "showattendenceicon.png", day, "SY BSc", "Physics", null, "QMECH", "14", "05");
+                ShowLecture(app, "AttendanceStatusCollege");
+                Assert.Equal(new[] { "Tanvi Desai Present", "Yash Pawar Absent" }, Rows(app));
+
+                app.TapText("backbtn.png");                             // closes the list
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");          // and in again for a student's month
+                app.TapTo<CollegeTeacherAttendanceShow>("showattendenceicon.png");
+                Pick(app, "SY BSc", null, "Physics", "QMECH", null, null, day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                ShowLecture(app, "GetStudListClassWise_withDatecollege");
+                app.Tap(Mark(app, "Yash Pawar", 0));
+                app.WaitUntil(() => Rows(app).Contains(day.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture) + " 14:05 Absent"), "Yash's lecture in the month");
+            }
+        }
+
+        [Fact]
+        public void ViewingALectureNotTakenSaysSo()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                DateTime day = FreeDay(31, 6);
+                Lecture<CollegeTeacherAttendanceShow>(app, "showattendenceicon.png", day, "SY BSc", "Physics", null, "OPTICS", "8", "00");
+                app.TapText("button_show.png");
+
+                app.WaitForOutput(NotTaken);
+                Assert.Empty(Cells(app));
+            }
+        }
+
         /// <summary>Takes attendance of 1st A on the day, both halves: Diya absent in the first, Kabir in the second.</summary>
         static void TakeSchool(AppSession app, DateTime day)
         {
