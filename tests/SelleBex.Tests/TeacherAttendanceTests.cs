@@ -214,6 +214,45 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void EditingALectureLoadsItsMarksAndSavesAChangeThatViewingShows()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                DateTime day = FreeDay(28, 5);
+                TakeLecture(app, day, "FY BSc", "No Specialization", "A", "PHY", "11", "45", "Arjun Menon");
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                Lecture<CollegeTeacherAttendanceEdit>(app, "editattendenceicon.png", day, "FY BSc", "No Specialization", "A", "PHY", "11", "45");
+                ShowLecture(app, "GetStudListCollege");
+                Assert.Equal(new[] { "Neha Sharma P", "Arjun Menon A" }, Rows(app));
+                app.Tap(Mark(app, "Arjun Menon", 0));                   // A → P
+                app.TapText("update.png");
+                app.WaitForOutput("[alert] Attendance: Attendance Edited Successfully [OK]");
+                Assert.Equal("201:P/ 202:P/", Recorded(day, 5, 51, 0, 72, "11:45"));
+
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                Lecture<CollegeTeacherAttendanceShow>(app, "showattendenceicon.png", day, "FY BSc", "No Specialization", "A", "PHY", "11", "45");
+                ShowLecture(app, "AttendanceStatusCollege");
+                Assert.Equal(new[] { "Neha Sharma Present", "Arjun Menon Present" }, Rows(app));
+            }
+        }
+
+        [Fact]
+        public void TheEditCalendarOpensOnlyForAPickedLecture()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                app.TapTo<TeacherSubDashBoard>("attendenceicon.png");
+                app.TapTo<CollegeTeacherAttendanceEdit>("editattendenceicon.png");
+                Pick(app, "FY BSc");
+                app.Tap(DateButton(app));
+
+                app.WaitForOutput("[alert] Attendance: Please select Standard [Ok]");
+                Assert.IsType<CollegeTeacherAttendanceEdit>(app.CurrentPage);
+            }
+        }
+
         /// <summary>Takes attendance of 1st A on the day, both halves: Diya absent in the first, Kabir in the second.</summary>
         static void TakeSchool(AppSession app, DateTime day)
         {
