@@ -395,13 +395,15 @@ namespace SelleBex
 
 
         /// <summary>
-        /// Leaving the page empties its content and nulls its fields. A calendar popup also makes
+        /// Leaving the page empties its content and nulls its fields, and the page stops answering
+        /// "OpenPage", which the rows of a later attendance page send. A calendar popup also makes
         /// this page disappear, so any later use of these fields after that point needs them
         /// rebuilt.
         /// </summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
             this.Content = null;
             this.dynJsonMonthYear = null;
             this.dynJsonStudAttendence = null;

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using SchoolServer;
+using Xamarin.Forms;
+using XamForms.Controls;
+using Calendar = XamForms.Controls.Calendar;
+using Xunit;
+
+namespace SelleBex.Tests
+{
+    /// <summary>
+    /// The parent's tiles on Dashboard("Parent") (jobs 13–22), for a child of Green Valley (Aarav 101, Sara 106) and
+    /// of Riverside College (Neha 201). Expectations are computed from the server's records when the page is read.
+    /// </summary>
+    public class ParentTests
+    {
+        const int Aarav = 101, Sara = 106, Neha = 201;
+        const string College = "Riverside College";
+
+        static string Server => SchoolServerForTests.Url.TrimEnd('/');
+
+        // The colours the calendars give each mark and holiday.
+        static readonly Dictionary<Color, string> Marks = new Dictionary<Color, string>
+        {
+            [Color.Green] = "P", [Color.FromHex("#4c4c4c")] = "F", [Color.FromHex("#b2b2b2")] = "S", [Color.Red] = "A",
+            [Color.FromHex("#FF6142")] = "H", [Color.FromHex("#9C34FF")] = "WH", [Color.FromHex("#01FFFF")] = "LH",
+        };
+
+        [Fact]
+        public void SchoolAttendanceShowsTheChildsMarksOfADayAndOfEachMonth()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<StudentAttendance>("attendenceicon.png");
+                DateTime day = LastMarkedDay(Aarav);
+                app.TapText(DateTime.Now.ToString("dd-MMM-yyyy"));
+                Tap(app, day);
+                app.WaitForPage<StudentAttendance>();
+                Assert.NotNull(app.Find<Button>(b => b.Text == day.ToString("dd-MMM-yyyy")));
+                Assert.Equal(new[] { "Aarav Sharma", DayText(Aarav, day) }, Rows(app)[0]);
+
+                Picker months = app.Find<Picker>();
+                DateTime other = months.Items.Select(Month).Where(m => m != FirstOfMonth(day))
+                    .OrderByDescending(m => Expected(Aarav, m, true).Length > 0).ThenBy(m => Math.Abs((m - day).TotalDays)).First();
+                foreach (DateTime month in new[] { FirstOfMonth(day), other })
+                {
+                    app.Pick(months, month.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                    app.OnMain(() => RowButton(app.Activity.CurrentPage, 0).SendClicked());
+                    app.WaitForPage<StudAttenShowPop>();
+                    Assert.Equal(month, FirstOfMonth(app.Find<Calendar>().StartDate));
+                    Assert.Equal(Expected(Aarav, month, true), CalendarMarks(app, month));
+                    app.TapTo<StudentAttendance>("backbtn.png");
+                }
+            }
+        }
+
+        [Fact]
+        public void SchoolAttendanceAsksForAMonthEvenOnASecondVisit()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<StudentAttendance>("attendenceicon.png");
+                app.TapTo<Dashboard>("backbtn.png");
+                app.TapTo<StudentAttendance>("attendenceicon.png");
+
+                app.OnMain(() => RowButton(app.Activity.CurrentPage, 0).SendClicked());
+
+                app.WaitForOutput("[alert] Attendance: Please select a Month  [Ok]");
+                Assert.IsType<StudentAttendance>(app.CurrentPage);
+                Assert.Single(Regex.Matches(app.Output, "Please select a Month"));
+            }
+        }
+
+        [Fact]
+        public void AttendanceCalendarRefusesAHoliday()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<StudentAttendance>("attendenceicon.png");
+                string today = DateTime.Now.ToString("dd-MMM-yyyy");
+                app.TapText(today);
+                Calendar calendar = app.Find<Calendar>();
+                Rec holiday;
+                lock (Db.Gate)
+                    holiday = Db.Holidays(Db.Stu(Aarav).standard).First(h => Db.Day(h.date, h.school) >= calendar.MinDate && Db.Day(h.date, h.school) <= calendar.MaxDate);
+
+                Tap(app, Db.Day(holiday.date, holiday.school));
+
+                app.WaitForOutput("[alert] Holiday: " + holiday.name + " [Ok]");
+                Assert.IsType<StudentCalanderPopUp>(app.CurrentPage);
+                app.TapTo<StudentAttendance>("backbtn.png");
+                Assert.NotNull(app.Find<Button>(b => b.Text == today));
+            }
+        }
+
+        // ---- what the server holds ----
+
+        /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
+        static (DateTime day, string mark)[] Expected(int child, DateTime month, bool attendance)
+        {
+            lock (Db.Gate)
+            {
+                Rec s = Db.Stu(child);
+                var days = Db.Holidays(s.standard).Select(h => (day: Db.Day(h.date, h.school), mark: h.status));
+                if (attendance)
+                    days = days.Concat(Db.Atts.Where(a => a.sub == 0 && a.marks.ContainsKey(child)).Select(a => (day: a.day, mark: Db.Code(a.marks[child]))));
+                return days.Where(d => FirstOfMonth(d.day) == month).OrderBy(d => d.day).ThenBy(d => d.mark).ToArray();
+            }
+        }
+
+        /// <summary>The last school day up to today, within the academic year, on which the child's class took attendance.</summary>
+        static DateTime LastMarkedDay(int child)
+        {
+            lock (Db.Gate)
+            {
+                Rec s = Db.Stu(child);
+                return Db.Atts.Where(a => a.sub == 0 && a.marks.ContainsKey(child) && a.day <= DateTime.Today
+                    && a.day >= Db.Year(Db.SchoolOf(s)).start && !Db.IsHoliday(s.standard, a.day)).Max(a => a.day);
+            }
+        }
+
+        /// <summary>The child's attendance of a day as the row's button says it.</summary>
+        static string DayText(int child, DateTime day)
+        {
+            lock (Db.Gate)
+                return Db.IsHoliday(Db.Stu(child).standard, day) ? "Holiday"
+                    : Db.Text(Db.Code(Db.Atts.FirstOrDefault(a => a.day == day && a.sub == 0 && a.marks.ContainsKey(child))?.marks[child]));
+        }
+
+        static int Unread(int child)
+        {
+            lock (Db.Gate)
+            {
+                Rec s = Db.Stu(child);
+                return Db.L("notices").Count(n => n.school == Db.SchoolOf(s) && (n.target == "All" || n.target == "Parent" && n.to.Contains(s.standard))
+                    && !Db.Read.Contains("Parent|" + n.id + "|" + child));
+            }
+        }
+
+        static DateTime FirstOfMonth(DateTime d) => new DateTime(d.Year, d.Month, 1);
+
+        static DateTime Month(string monthYear) => DateTime.ParseExact(monthYear, "MMM yyyy", CultureInfo.InvariantCulture);
+
+        // ---- what the page shows ----
+
+        /// <summary>The texts of each row of the visible list (its labels and buttons).</summary>
+        static string[][] Rows(AppSession app) => app.OnMain(() => VisibleList(app.Activity.CurrentPage).TemplatedItems
+            .Select(c => ((ViewCell)c).View.Descendants().Select(v => v is Label l ? l.Text : v is Button b ? b.Text : null).Where(t => t != null).ToArray()).ToArray());
+
+        /// <summary>Selects a row of the visible list, as a tap on it does.</summary>
+        static void Open(AppSession app, int row) => app.OnMain(() =>
+        {
+            ListView list = VisibleList(app.Activity.CurrentPage);
+            list.SelectedItem = list.TemplatedItems[row].BindingContext;
+        });
+
+        static ListView VisibleList(Page page) => page.Descendants().OfType<ListView>().First(l => l.IsVisible);
+
+        static Button RowButton(Page page, int row) => ((ViewCell)VisibleList(page).TemplatedItems[row]).View.Descendants().OfType<Button>().First();
+
+        static void Tap(AppSession app, DateTime day)
+        {
+            Calendar calendar = app.Find<Calendar>();
+            app.OnMain(() => calendar.TapDate(day));
+        }
+
+        static string Preview(AppSession app)
+        {
+            app.WaitForPage<ImagePreview>();
+            return ((UriImageSource)app.Find<ZoomImage>().Source).Uri.ToString();
+        }
+
+        static string[] Labels(AppSession app) => app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Label>().Select(l => l.Text).ToArray());
+
+        static string[] Uris(AppSession app) => app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<Image>()
+            .Select(i => i.Source).OfType<UriImageSource>().Select(u => u.Uri.ToString()).ToArray());
+
+        /// <summary>The calendar's coloured days of a month, as (day, mark), in order.</summary>
+        static (DateTime day, string mark)[] CalendarMarks(AppSession app, DateTime month)
+        {
+            Calendar calendar = app.Find<Calendar>();
+            return app.OnMain(() => calendar.SpecialDates.Where(d => FirstOfMonth(d.Date) == month)
+                .Select(d => (day: d.Date, mark: Marks[d.BackgroundColor])).OrderBy(d => d.day).ThenBy(d => d.mark).ToArray());
+        }
+    }
+}
