@@ -531,8 +531,8 @@ namespace SelleBex
 
             AbsoluteLayout.SetLayoutBounds(iconSchool, new Rectangle(0.5, -0.05, .2, .2));
 
-            AbsoluteLayout.SetLayoutBounds(borderMonth, new Rectangle(0.02, 0.25, .46, .095));
-            AbsoluteLayout.SetLayoutBounds(btntodaysDate, new Rectangle(0.02, 0.25, .46, .095));
+            AbsoluteLayout.SetLayoutBounds(borderMonth, new Rectangle(0.02, 0.37, .46, .095));
+            AbsoluteLayout.SetLayoutBounds(btntodaysDate, new Rectangle(0.02, 0.37, .46, .095));
 
             AbsoluteLayout.SetLayoutBounds(borderCal, new Rectangle(1, 0.25, .49, .095));
             AbsoluteLayout.SetLayoutBounds(monthPicker, new Rectangle(1, 0.25, .49, .095));
@@ -566,6 +566,8 @@ namespace SelleBex
             // control it frames.
             layout.Children.Add(iconSchool);
             layout.Children.Add(labelTitle);
+            layout.Children.Add(borderMonth);
+            layout.Children.Add(btntodaysDate);
             layout.Children.Add(borderCal);
             layout.Children.Add(borderSubject);
             layout.Children.Add(monthPicker);

@@ -96,6 +96,48 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void CollegeAttendanceShowsTheLecturesOfASubjectAndMonth()
+        {
+            using (AppSession app = SignIn.AsParent("Neha Sharma", College))
+            {
+                app.TapTo<CollegeStudentAttendance>("attendenceicon.png");
+                Att lecture;
+                string subject;
+                lock (Db.Gate)
+                {
+                    lecture = Db.Atts.Where(a => a.sub != 0 && a.marks.ContainsKey(Neha) && !Db.IsHoliday(a.std, a.day)).OrderBy(a => a.day).Last();
+                    subject = Db.Get("subjects", lecture.sub).name;
+                }
+                app.TapText(DateTime.Now.ToString("dd-MMM-yyyy"));                 // the date button opens the calendar
+                Tap(app, lecture.day);
+                app.WaitUntil(() => app.Find<Button>(b => b.Text == lecture.day.ToString("dd-MMM-yyyy")) != null, "the date picked");
+
+                app.Pick(app.Find<Picker>(p => p.Title == "Select Subject"), subject);
+                app.Pick(app.Find<Picker>(p => p.Title == "Select Month"), lecture.day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+
+                string[][] expected;
+                lock (Db.Gate)
+                    expected = Db.Atts.Where(a => a.sub == lecture.sub && a.marks.ContainsKey(Neha) && a.day.Month == lecture.day.Month && a.day.Year == lecture.day.Year)
+                        .OrderBy(a => a.day).ThenBy(a => a.time).Select(a => new[] { Db.Dash(a.day), a.time, Db.Text(Db.Code(a.marks[Neha])) }).ToArray();
+                Assert.Equal(expected, Rows(app));
+            }
+        }
+
+        [Fact]
+        public void CollegeAttendanceAsksForASubjectFirst()
+        {
+            using (AppSession app = SignIn.AsParent("Neha Sharma", College))
+            {
+                app.TapTo<CollegeStudentAttendance>("attendenceicon.png");
+
+                app.Pick(app.Find<Picker>(p => p.Title == "Select Month"), DateTime.Today.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+
+                app.WaitForOutput("[alert] Attendance: Please select a Subject  [Ok]");
+                Assert.False(app.OnMain(() => app.Activity.CurrentPage.Descendants().OfType<ListView>().Any(l => l.IsVisible)));
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
