@@ -138,6 +138,30 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void HolidaysShowTheMonthsHolidaysWithTheirNames()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Holidays>("holidays.png");
+                Picker months = app.Find<Picker>();
+                DateTime month = months.Items.Select(Month).OrderBy(m => m < FirstOfMonth(DateTime.Today))
+                    .First(m => Expected(Aarav, m, false).Length > 0);
+
+                app.Pick(months, month.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                app.WaitForPage<StudAttenShowPop>();
+
+                (DateTime day, string mark)[] holidays = Expected(Aarav, month, false);
+                Assert.Equal(holidays, CalendarMarks(app, month));
+                string name;
+                lock (Db.Gate)
+                    name = Db.Holidays(Db.Stu(Aarav).standard).First(h => Db.Day(h.date, h.school) == holidays[0].day).name;
+                Tap(app, holidays[0].day);
+                app.WaitForOutput("[alert] Holiday: " + name + " [Ok]");
+                app.TapTo<Holidays>("backbtn.png");
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
