@@ -162,6 +162,38 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void ScoreImageIsTheChildsFileOnTheServer()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Scores>("scores.png");
+                string file;
+                lock (Db.Gate)
+                    file = Db.L("scores").Last(x => x.standard == Db.Stu(Aarav).standard).file;
+
+                Image image = app.Find<Image>(i => i.Source is UriImageSource);
+                Assert.Equal(Constants.SERVER_URL + file, ((UriImageSource)image.Source).Uri.ToString());
+                app.Tap(image);
+                Assert.Equal(Constants.SERVER_URL + file, Preview(app));
+            }
+        }
+
+        [Fact]
+        public void TimeTableImageIsTheChildsFileOnTheServer()
+        {
+            using (AppSession app = SignIn.AsParent("Neha Sharma", College))
+            {
+                app.TapTo<TimeTable>("timetable.png");
+                string file;
+                lock (Db.Gate)
+                    file = Db.L("timetables").Last(x => x.standard == Db.Stu(Neha).standard).file;
+
+                app.Tap(app.Find<Image>(i => i.Source is UriImageSource u && u.Uri.ToString() == Constants.SERVER_URL + file));
+                Assert.Equal(Constants.SERVER_URL + file, Preview(app));
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
