@@ -194,6 +194,27 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void EventsListTheSchoolsEventsAndOpenOne()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Events>("events.png");
+                Rec[] events;
+                lock (Db.Gate)
+                    events = Db.L("events").Where(e => e.school == 1).OrderBy(e => Db.Day(e.date, e.school)).ToArray();
+                Assert.Equal(events.Select(e => new[] { e.name, Db.Dash(Db.Day(e.date, e.school)), e.url == "" ? "" : Server + e.url }), Rows(app));
+
+                Rec linked = events.First(e => e.url != "");
+                Open(app, Array.IndexOf(events, linked));
+                app.WaitForPage<EventDescription>();
+
+                Assert.Equal(new[] { "Event Description", "Event Name :" + linked.name, "Event Date :" + Db.Dash(Db.Day(linked.date, linked.school)),
+                    "Events Description :" + linked.msg, "Link:-" + Server + linked.url }, Labels(app));
+                Assert.Equal(new[] { Constants.SERVER_URL + "gvs_logo.png" }, Uris(app));
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
