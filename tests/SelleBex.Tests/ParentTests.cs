@@ -215,6 +215,25 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void KnowledgeListsTheSchoolsArticlesNewestFirstAndOpensOne()
+        {
+            using (AppSession app = SignIn.AsParent("Neha Sharma", College))
+            {
+                app.TapTo<ParentKnowledge>("knowledge.png");
+                Rec[] articles;
+                lock (Db.Gate)
+                    articles = Db.L("knowledge").Where(k => k.school == 2).OrderByDescending(k => Db.Day(k.date, k.school)).ThenByDescending(k => k.id).ToArray();
+                Assert.Equal(articles.Select(k => k.title), Rows(app).Select(r => r[0]));
+
+                Rec linked = articles.First(k => k.id <= 4 && k.url != "");            // one of the school's own, with a link
+                Open(app, Array.IndexOf(articles, linked));
+                app.WaitForPage<KnowledgeDescription>();
+
+                Assert.Equal(new[] { "Knowledge", "Title:-" + linked.title, "Message:-" + linked.msg, "Link:-" + Server + linked.url, "  " }, Labels(app));
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
