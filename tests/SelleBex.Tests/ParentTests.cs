@@ -234,6 +234,26 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void TeacherNotificationsForTheChildOpenInFull()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Notification>("notification.png");
+                Rec[] notes;
+                lock (Db.Gate)
+                    notes = Db.L("teacher_notes").Where(n => n.to.Contains(Aarav)).ToArray();
+                Assert.Equal(notes.Select(n => n.msg).OrderBy(m => m), Rows(app).Select(r => r[0]).OrderBy(m => m));
+
+                Rec linked = notes.First(n => n.id == 2);                          // sent to Aarav alone, with a link
+                Open(app, Rows(app).ToList().FindIndex(r => r[0] == linked.msg));
+                app.WaitForPage<ParentNotificationDesc>();
+
+                Assert.Equal(new[] { "Notification", "Mesage:-" + linked.msg, "Date:-" + Db.Stamp(linked),
+                    "Teacher Name:-" + Db.Get("teachers", linked.by).name, "Link:-" + Server + linked.url }, Labels(app));
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
