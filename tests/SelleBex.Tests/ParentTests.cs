@@ -254,6 +254,34 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void AssignmentsOpenWithTheirLinkAndImages()
+        {
+            using (AppSession app = SignIn.AsParent("Aarav Sharma"))
+            {
+                app.TapTo<Assignment>("assignment.png");
+                Rec[] assignments;
+                lock (Db.Gate)
+                    assignments = Db.L("assignments").Where(a => a.to.Contains(Aarav)).ToArray();
+                Assert.Equal(assignments.Select(a => a.title).OrderBy(t => t), Rows(app).Select(r => r[0]).OrderBy(t => t));
+
+                foreach (Rec assignment in assignments.Where(a => a.id <= 2).OrderByDescending(a => a.id))   // one with a link, then one with an image
+                {
+                    Open(app, Rows(app).ToList().FindIndex(r => r[0] == assignment.title));
+                    app.WaitForPage<AssignmentDescription>();
+                    var expected = new List<string> { "Assignment ", "Title:-" + assignment.title, "Date:-" + Db.Stamp(assignment), "Teacher Name:-" + Db.Get("teachers", assignment.by).name };
+                    if (assignment.url != "")
+                        expected.Add("Link:-" + Server + assignment.url);
+                    Assert.Equal(expected, Labels(app));
+                    Assert.Equal(assignment.images.Select(i => Constants.SERVER_URL + i), Uris(app));
+                    if (assignment.images.Count == 0)
+                        app.TapTo<Assignment>("backbtn.png");
+                }
+                app.Tap(app.Find<Image>(i => i.Source is UriImageSource));
+                Assert.Equal(Constants.SERVER_URL + "assignment_1.png", Preview(app));
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
