@@ -83,8 +83,7 @@ namespace SelleBex
 
                 if (formName == "NotificationDescription")
                 {
-                    // The zero is passed as a fixed value for that constructor argument.
-                    Navigation.PushModalAsync(new NotificationDescription(assignmentId, schoolLogo, type, school_id,0, email, mobileNo));
+                    Navigation.PushModalAsync(new NotificationDescription(assignmentId, schoolLogo, type, school_id,studentId, email, mobileNo));
                 }
 
             };
@@ -121,7 +120,7 @@ namespace SelleBex
             }
             if (formName == "NotificationDescription")
             {
-                Navigation.PushModalAsync(new NotificationDescription(assignmentId, schoolLogo, type, school_id, 0, email, mobileNo));
+                Navigation.PushModalAsync(new NotificationDescription(assignmentId, schoolLogo, type, school_id, studentId, email, mobileNo));
             }
             
             return true;

@@ -137,7 +137,7 @@ namespace SelleBex
 									var o = s as Image;
 									// The tapped Image itself is handed to the preview, along with
 									// what that page needs to come back to this notification.
-									Navigation.PushModalAsync(new ImagePreview("NotificationDescription",_type,o, "", _notificationId, schoolLogo1, mobileNo, school_id,0, emailid));
+									Navigation.PushModalAsync(new ImagePreview("NotificationDescription",_type,o, "", _notificationId, schoolLogo1, mobileNo, school_id,id, emailid));
 								};
 								image.GestureRecognizers.Add(Image_tap);
 								stackImages.Children.Add(image);

@@ -282,6 +282,51 @@ namespace SelleBex.Tests
             }
         }
 
+        [Fact]
+        public void PrincipalNoticeOpenedIsReadAndTheUnreadCountFallsByOne()
+        {
+            using (AppSession app = SignIn.AsParent("Sara Sharma"))
+            {
+                int before = Unread(Sara);
+                Assert.Contains("[alert] Notification: You have " + before + " unread notification from Principals Office [OK]", app.Output);
+                app.TapTo<NotificationFromPrincipal>("bell.png");
+                Rec[] notices;
+                lock (Db.Gate)
+                    notices = Db.L("notices").Where(n => n.school == 1 && (n.target == "All" || n.target == "Parent" && n.to.Contains(Db.Stu(Sara).standard)))
+                        .OrderByDescending(n => Db.Day(n.date, n.school)).ThenByDescending(n => n.id).ToArray();
+                string[][] rows = Rows(app);
+                Assert.Equal(notices.Select(n => n.title), rows.Select(r => r[0]));
+
+                Rec notice = notices.First(n => n.id == 1);                        // to everyone, with an image
+                Open(app, Array.IndexOf(notices, notice));
+                app.WaitForPage<NotificationDescription>();
+                Assert.Subset(new HashSet<string>(Labels(app)), new HashSet<string> { "Title:-" + notice.title, "Message:-" + notice.msg, "Created Date:-" + Db.Stamp(notice) });
+                Assert.Equal(notice.images.Select(i => Constants.SERVER_URL + i), Uris(app));
+                app.Tap(app.Find<Image>(i => i.Source is UriImageSource));
+                Assert.Equal(Constants.SERVER_URL + notice.images[0], Preview(app));
+
+                // Back through the notice to the list, the Dashboard and, by Switch Student, Welcome's count.
+                app.TapTo<NotificationDescription>("backbtn.png");
+                app.TapTo<NotificationFromPrincipal>("backbtn.png");
+                Assert.Equal(rows, Rows(app));
+                app.TapTo<Dashboard>("backbtn.png");
+                int alerts = Regex.Matches(app.Output, "unread notification").Count;
+                app.TapTo<SchoolSelect>("refresh.png");
+                app.PickSchool("Green Valley School");
+                app.WaitForPage<StudentSelection>();
+                app.WaitUntil(() => app.Find<Picker>().Items.Contains("Sara Sharma"), "the child");
+                app.Pick(app.Find<Picker>(), "Sara Sharma");
+                app.WaitForPage<Welcome>();
+                app.TapTo<Dashboard>("cont.png");
+
+                Assert.Equal(before - 1, Unread(Sara));
+                if (before > 1)
+                    app.WaitForOutput("[alert] Notification: You have " + (before - 1) + " unread notification from Principals Office [OK]");
+                else
+                    Assert.Equal(alerts, Regex.Matches(app.Output, "unread notification").Count);
+            }
+        }
+
         // ---- what the server holds ----
 
         /// <summary>Holidays (and, with attendance, the child's marks) of a month, as (day, mark), in order.</summary>
