@@ -163,7 +163,7 @@ public static class Api
                 s = Stu(I(F("standard_id")));
                 return s == null ? "0" : NoticesFor(s, null, SchoolOf(s)).Count(n => !Read.Contains($"Parent|{n.id}|{s.id}")).ToString();
             case "checkisCollege":
-                return School(I(F("schoolId") is var sc && sc != "" ? sc : F("school_id")))?.college == true ? "True" : "False";
+                return School(I(F("schoolId")))?.college == true ? "True" : "False";
 
             // ---- classes, holidays, months ----
             case "FetchClasses":

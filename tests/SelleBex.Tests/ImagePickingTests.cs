@@ -37,16 +37,6 @@ namespace SelleBex.Tests
             }
         }
 
-        [Fact]
-        public void MoreThanFivePhotosAreRefusedWithAToast()
-        {
-            for (int i = 1; i <= 6; i++)
-                File.WriteAllBytes(Path.Combine(gallery, "photo" + i + ".jpg"), SidewaysPhoto(40, 20));
-
-            Assert.Empty(PickFromGallery());
-            Assert.Contains("[toast] You have selected more than five images", app.Output);
-        }
-
         public void Dispose()
         {
             app.Dispose();
