@@ -286,13 +286,7 @@ public static class Api
 
             // ---- teachers' notifications and assignments ----
             case "saveTeacherPostNotification":
-                t = Teacher(F("mobileNo"));
-                var std = I(F("standard_id")); var div = I(F("div_ID_id"));
-                var kids = Class(std, div).Select(x => x.id).ToList();
-                var sel = F("selectionName");
-                var to = sel.Contains("Multiple") ? Ids(F("selectRows")).Where(kids.Contains).ToList() : kids;
-                if (t == null || div == 0 || to.Count == 0 || F("notificationText").Trim() == "") return "failed";
-                return Add("teacher_notes", new Rec { school = SchoolOfStd(std), by = t.id, standard = std, division = div, selection = sel, to = to, msg = F("notificationText"), url = F("url") });
+                return ClassPost("teacher_notes", "div_ID_id", F("notificationText"), new Rec { msg = F("notificationText"), url = F("url") });
             case "GetParentNotiList":
             case "GetTeacherNotificationList":
                 t = Teacher(F("mobileNo"));
@@ -330,15 +324,7 @@ public static class Api
                 return Add("notices", new Rec { school = p.school, by = p.id, target = kind, selection = F("_seletionType"), to = chosen, title = F("_Title"), msg = F("_knowledgeEntry"), url = F("url") });
             case "savePrinciplePostNotifications":   // one image of the principal's latest notice with this title
                 p = Principal(F("mobileNo"));
-                var last = p == null || p.school != I(F("school_id")) ? null : Newest(L("notices").Where(n => n.by == p.id && n.title == F("assignmentEntry"))).FirstOrDefault();
-                if (last == null || files.Count == 0) return "failed";
-                foreach (var (name, data) in files)
-                {
-                    var saved = $"upload{Uploads.Count + 1}_{Path.GetFileName(name.Replace('\\', '/')).Trim('"', ' ')}";
-                    Uploads[saved] = data; last.images.Add(saved);
-                    Say($"Saved {saved} ({data.Length} bytes) for notice {last.id}");
-                }
-                return "success";
+                return Keep(p == null || p.school != I(F("school_id")) ? null : Newest(L("notices").Where(n => n.by == p.id && n.title == F("assignmentEntry"))).FirstOrDefault(), "notice", files);
             case "fetchNotificationDetails":
                 var who = F("type") == "Parent" ? Stu(I(F("id"))) : null;
                 t = F("type") == "Teacher" ? Teacher(F("id")) : null;
@@ -370,14 +356,10 @@ public static class Api
 
             // ---- assignments: the text, audience and link, then each image on its own (multipart) ----
             case "saveTeacherPostAssignment":
+                return ClassPost("assignments", "div_Id", F("assignmentEntry"), new Rec { title = F("assignmentEntry"), url = F("filepath") });
+            case "saveTeacherPostAssignments":   // one image of the assignment saveTeacherPostAssignment recorded last for this teacher, class, division and text
                 t = Teacher(F("mobileNo"));
-                var astd = I(F("standard_id")); var adiv = I(F("div_Id"));
-                var akids = Class(astd, adiv).Select(x => x.id).ToList();
-                var ato = F("selectionName").Contains("Multiple") ? Ids(F("selectRows")).Where(akids.Contains).ToList() : akids;
-                if (t == null || adiv == 0 || ato.Count == 0 || F("assignmentEntry").Trim() == "") return "failed";
-                return Add("assignments", new Rec { school = SchoolOfStd(astd), by = t.id, standard = astd, division = adiv, selection = F("selectionName"), to = ato, title = F("assignmentEntry"), url = F("filepath") });
-            case "saveTeacherPostAssignments":
-                return Upload(files);
+                return Keep(t == null ? null : L("assignments").LastOrDefault(x => x.by == t.id && x.standard == I(F("standard_id")) && x.division == I(F("div_Id")) && x.title == F("assignmentEntry")), "assignment", files);
             default:
                 return "failed";
         }
@@ -385,17 +367,26 @@ public static class Api
 
     static string Add2(List<Rec> l, Rec r) { r.id = l.Count + 1; r.date = Now(); l.Add(r); return "success"; }
 
-    /// <summary>One image of the assignment saveTeacherPostAssignment recorded last for this teacher, class, division and text.</summary>
-    static string Upload(List<(string name, byte[] data)> files)
+    /// <summary>A teacher's post to a division: to all its students, or to those picked ("Multiple" in selectionName).</summary>
+    static string ClassPost(string list, string divField, string text, Rec post)
     {
-        var t = Teacher(F("mobileNo")); int std = I(F("standard_id")), div = I(F("div_Id"));
-        var a = t == null ? null : L("assignments").LastOrDefault(x => x.by == t.id && x.standard == std && x.division == div && x.title == F("assignmentEntry"));
-        if (a == null || files.Count == 0) return "failed";
+        var t = Teacher(F("mobileNo")); int std = I(F("standard_id")), div = I(F(divField));
+        var kids = Class(std, div).Select(x => x.id).ToList();
+        var to = F("selectionName").Contains("Multiple") ? Ids(F("selectRows")).Where(kids.Contains).ToList() : kids;
+        if (t == null || div == 0 || to.Count == 0 || text.Trim() == "") return "failed";
+        post.school = SchoolOfStd(std); post.by = t.id; post.standard = std; post.division = div; post.selection = F("selectionName"); post.to = to;
+        return Add(list, post);
+    }
+
+    /// <summary>Keeps uploaded images (served under /Contents/) as images of item, an assignment or a notice.</summary>
+    static string Keep(Rec item, string what, List<(string name, byte[] data)> files)
+    {
+        if (item == null || files.Count == 0) return "failed";
         foreach (var (name, data) in files)
         {
             var saved = $"upload{Uploads.Count + 1}_{Path.GetFileName(name.Replace('\\', '/')).Trim('"', ' ')}";
-            Uploads[saved] = data; a.images.Add(saved);
-            Say($"Saved {saved} ({data.Length} bytes) for assignment {a.id}");
+            Uploads[saved] = data; item.images.Add(saved);
+            Say($"Saved {saved} ({data.Length} bytes) for {what} {item.id}");
         }
         return "success";
     }

@@ -46,11 +46,7 @@ namespace SelleBex.Tests
         {
             using (AppSession app = SignIn.ToLogin())
             {
-                app.TapTo<Registration>("Don't have an account? Sign up");
-                app.Type("E-mail", "sanjay@parents.example");
-                app.Type("Password", "sanjay789");
-                app.Type("Mobile Number", "9000000003");
-                app.Pick(app.Find<Picker>(), "Parent");
+                SignUp(app, "sanjay@parents.example", "sanjay789", "9000000003", "Parent");
                 app.TapTo<OTP>("register.png");
                 app.Type("Enter OTP", app.LastCode());
                 app.TapTo<SchoolSelect>("submit.png");
@@ -71,11 +67,7 @@ namespace SelleBex.Tests
         {
             using (AppSession app = SignIn.ToLogin())
             {
-                app.TapTo<Registration>("Don't have an account? Sign up");
-                app.Type("E-mail", "someone@parents.example");
-                app.Type("Password", "secret1");
-                app.Type("Mobile Number", "9000000001");
-                app.Pick(app.Find<Picker>(), "Parent");
+                SignUp(app, "someone@parents.example", "secret1", "9000000001", "Parent");
                 app.TapText("register.png");
                 app.WaitForOutput("[alert] : You are already registered user , kindly Login [OK]");
 
@@ -276,11 +268,7 @@ namespace SelleBex.Tests
         {
             using (AppSession app = SignIn.ToLogin())
             {
-                app.TapTo<Registration>("Don't have an account? Sign up");
-                app.Type("E-mail", "vikram@greenvalley.example");
-                app.Type("Password", "vikram111");
-                app.Type("Mobile Number", "9100000002");
-                app.Pick(app.Find<Picker>(), "Teacher");
+                SignUp(app, "vikram@greenvalley.example", "vikram111", "9100000002", "Teacher");
                 app.TapTo<OTP>("register.png");
                 app.Type("Enter OTP", app.LastCode());
                 app.TapTo<SchoolSelect>("submit.png");
@@ -394,6 +382,16 @@ namespace SelleBex.Tests
         }
 
         /// <summary>Runs the app twice on one data folder, as a phone keeps the app's data between starts.</summary>
+        /// <summary>Fills the Registration form from Login's "Sign up".</summary>
+        static void SignUp(AppSession app, string email, string password, string mobileNo, string accountType)
+        {
+            app.TapTo<Registration>("Don't have an account? Sign up");
+            app.Type("E-mail", email);
+            app.Type("Password", password);
+            app.Type("Mobile Number", mobileNo);
+            app.Pick(app.Find<Picker>(), accountType);
+        }
+
         static void TwoStarts(Action<AppSession> first, Action<AppSession> second)
         {
             string folder = Directory.CreateTempSubdirectory("sellebex-data-").FullName;
