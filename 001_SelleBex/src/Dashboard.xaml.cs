@@ -68,7 +68,7 @@ namespace SelleBex
 
                 var labelLangauge = new Label { Text = "Language", Font = Font.SystemFontOfSize(NamedSize.Large), FontSize = 20, BackgroundColor = Color.Transparent, TextColor = Color.White};
 
-                var labelCount = new Label { Text = "100", Font = Font.SystemFontOfSize(NamedSize.Large), FontSize = 10, BackgroundColor = Color.Transparent, TextColor = Color.Red };
+                var labelCount = new Label { Text = result == "0" ? "" : result, Font = Font.SystemFontOfSize(NamedSize.Large), FontSize = 10, BackgroundColor = Color.Transparent, TextColor = Color.Red };
 
                 var btnBack = new Image();
                 btnBack.Aspect = Aspect.Fill;

@@ -444,6 +444,8 @@ namespace SelleBex.Tests
                 Assert.DoesNotContain("unread notification", app.Output);
             else
                 app.WaitUntil(() => app.Output.Split(alert).Length == times + 1, alert + " " + times + " times");
+            // The red label beside the bell shows the same count, and nothing where none is unread.
+            Assert.Equal(count == 0 ? "" : count.ToString(), app.Find<Label>(l => l.TextColor == Color.Red).Text);
         }
     }
 }
