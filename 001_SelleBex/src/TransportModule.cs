@@ -62,6 +62,8 @@ namespace SelleBex
             this.schoolLogo = _schoolLogo;
 
             nameToId.Clear();
+            // The shared calendar flag may still be 2 from a day picked on another page; only this page's picks reload it.
+            TeacherAttendanceEdit.flag = 0;
 
             // Teachers are identified by mobile number and school id. Every other type uses the
             // email id.

@@ -104,6 +104,21 @@ namespace SelleBex.Tests
         }
 
         [Fact]
+        public void TransportOpensAfterADayWasPickedForAttendance()
+        {
+            using (AppSession app = SignIn.AsTeacher())
+            {
+                OpenClass<TeacherAttendanceShow>(app, "showattendenceicon.png", FreeDay(30, 1), "checkAtteAllready");
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                app.TapTo<Dashboard>("backbtn.png");
+
+                app.TapTo<TransportModule>("transport.png");
+                app.Pick(app.Find<Picker>(p => p.Title == "Select Class"), "1st");
+                Assert.IsType<TransportModule>(app.CurrentPage);
+            }
+        }
+
+        [Fact]
         public void EditingSchoolAttendanceLoadsTheMarksAndSavesAChangeThatViewingShows()
         {
             using (AppSession app = SignIn.AsTeacher())
