@@ -79,11 +79,13 @@ public static class Db
     public static IEnumerable<Rec> StaffSchools(string mobile) =>   // a teacher's schools, or a principal's
         (Teacher(mobile)?.schools ?? new List<int>()).Concat(Principal(mobile) is Rec p ? new[] { p.school } : new int[0]).Select(School).Where(s => s != null);
 
-    /// <summary>The school's current academic year: year_start month, 'months' months long.</summary>
+    /// <summary>The school's current academic year, 'months' months long: from month year_start, or, where year_start
+    /// is 0 or less, from that many months before this month, so that today lies well inside it on any day.</summary>
     public static (DateTime start, DateTime end) Year(int school)
     {
         var s = School(school) ?? new Rec(); var now = DateTime.Today;
-        var start = new DateTime(now.Month >= s.year_start ? now.Year : now.Year - 1, s.year_start, 1);
+        var start = s.year_start > 0 ? new DateTime(now.Month >= s.year_start ? now.Year : now.Year - 1, s.year_start, 1)
+            : new DateTime(now.Year, now.Month, 1).AddMonths(s.year_start);
         return (start, start.AddMonths(s.months).AddDays(-1));
     }
 

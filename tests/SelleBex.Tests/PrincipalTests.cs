@@ -210,11 +210,11 @@ namespace SelleBex.Tests
         [Fact]
         public void TransportShowsAClassAndAStudentsBusForAnotherDay()
         {
-            DateTime day = DateTime.Today.AddDays(-1);
-            while (SchoolServer.Db.IsHoliday(1, day))
-                day = day.AddDays(-1);
             using (AppSession app = SignIn.AsPrincipal())
             {
+                DateTime day = DateTime.Today.AddDays(-1);
+                while (SchoolServer.Db.IsHoliday(1, day))
+                    day = day.AddDays(-1);
                 TransportModule page = app.TapTo<TransportModule>("trans.png");
                 Picker[] pickers = app.OnMain(() => page.Descendants().OfType<Picker>().ToArray());
                 app.Pick(pickers[0], "1st");

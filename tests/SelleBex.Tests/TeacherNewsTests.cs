@@ -65,10 +65,10 @@ namespace SelleBex.Tests
         [Fact]
         public void TransportShowsTheClassForTheChosenDayAndAStudentsBus()
         {
-            var (start, _) = Db.Year(1);
-            DateTime day = Enumerable.Range(1, 60).Select(i => DateTime.Today.AddDays(-i)).First(d => d >= start && !Db.IsHoliday(1, d));
             using (AppSession app = SignIn.AsTeacher())
             {
+                var (start, _) = Db.Year(1);
+                DateTime day = Enumerable.Range(1, 60).Select(i => DateTime.Today.AddDays(-i)).First(d => d >= start && !Db.IsHoliday(1, d));
                 TransportModule page = app.TapTo<TransportModule>("transport.png");
                 app.Pick(app.Find<Picker>(p => p.Title == "Select Class"), "1st");
                 app.Pick(app.Find<Picker>(p => p.Title == "Select Division"), "A");
@@ -89,9 +89,9 @@ namespace SelleBex.Tests
         [Fact]
         public void TransportRefusesAHoliday()
         {
-            Rec holiday = Db.L("holidays").First(h => h.school == 1 && h.standards.Count == 0);
             using (AppSession app = SignIn.AsTeacher())
             {
+                Rec holiday = Db.L("holidays").First(h => h.school == 1 && h.standards.Count == 0);
                 app.TapTo<TransportModule>("transport.png");
                 app.Pick(app.Find<Picker>(p => p.Title == "Select Class"), "1st");
                 app.Pick(app.Find<Picker>(p => p.Title == "Select Division"), "B");
