@@ -87,10 +87,11 @@ namespace SelleBex
             TapGestureRecognizer tap2 = new TapGestureRecognizer();
             tap2.Tapped += (s, e) =>
             {
-                if (TeacherAssignmentPost.url.Contains("http"))
-                    Device.OpenUri(new Uri(TeacherAssignmentPost.url));
-                else
-                    Device.OpenUri(new Uri("http://" + TeacherAssignmentPost.url));
+                Uri uri = null;
+                if (!(TeacherAssignmentPost.url.Contains("http") && Uri.TryCreate(TeacherAssignmentPost.url, UriKind.Absolute, out uri)))
+                    Uri.TryCreate("http://" + TeacherAssignmentPost.url, UriKind.Absolute, out uri);
+                if (uri != null)
+                    Device.OpenUri(uri);
             };
             url.GestureRecognizers.Add(tap2);
             /////////////
@@ -140,13 +141,12 @@ namespace SelleBex
 
             absLayout.VerticalOptions = LayoutOptions.StartAndExpand;
             absLayout.HorizontalOptions = LayoutOptions.StartAndExpand;
-            // With a link, only the header layout is shown and stackImages is never placed on
-            // screen, so the thumbnails appear only when there is no link.
+            // The header layout and stackImages are shown together whether or not there is a link.
             if (url.Text != "Link : ")
             {
                 ScrollView scroll1 = new ScrollView()
                 {
-                    Content = layout
+                    Content = absLayout
                 };
                 Content = scroll1;
             }
