@@ -193,9 +193,10 @@ namespace SelleBex
 		{
 			public UserCell()
 			{
-				// Every cell created resets the shared selectedRows list, so ids chosen before the
-				// ListView builds another cell are dropped from it.
-				CategoryListPopUp.selectedRows = new List<string>();
+				// A cell creates the shared selectedRows list only when none exists, so ids chosen
+				// before the ListView builds another cell are kept.
+				if (CategoryListPopUp.selectedRows == null)
+					CategoryListPopUp.selectedRows = new List<string>();
 
 				var lblUsername = new Label();
 				lblUsername.SetBinding(Label.TextProperty, new Binding("student_name"));
