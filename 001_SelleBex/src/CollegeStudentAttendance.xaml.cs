@@ -368,6 +368,8 @@ namespace SelleBex
                 {
                     SubjectName = data.Short_form;
                     Subject_Id = data.Subject_id;
+                    if (subjectIdToName.ContainsKey(SubjectName))
+                        SubjectName = SubjectName + " (" + Subject_Id + ")";
                     subjectPicker.Items.Add(SubjectName);
                     // Convert.ToInt16 throws FormatException for a non-numeric Subject_id and
                     // OverflowException above 32767. A null Subject_id becomes 0.
@@ -483,8 +485,8 @@ namespace SelleBex
                 if (subjectPicker.SelectedIndex != -1)
                 {
                     string selectItem = subjectPicker.Items[subjectPicker.SelectedIndex];
-                    // The key is the subject's short form shown in the picker. Two subjects with
-                    // the same short form make Dictionary.Add throw in the constructor.
+                    // The key is the subject's short form shown in the picker. A repeated short
+                    // form is shown with its subject id in brackets, so each key stays distinct.
                     SubId = subjectIdToName[selectItem];
 
                     // Picking a subject reloads only when a month is already chosen. The month
