@@ -999,6 +999,10 @@ namespace SelleBex
                             flag = 1;
                             // The student list is fetched with the same date, class, division,
                             // subject and time that the update later sends.
+                            StudentFristHalflistPresent = new List<string>();
+                            StudentFristHalflistAbsent = new List<string>();
+                            StudentSecondHalflistPresent = new List<string>();
+                            StudentSecondHalflistAbsent = new List<string>();
                             dynJsonStudent = NetOps.NetSync.GetStudListCollege(btntodaysDate.Text, standardId, divisionId.ToString(), "NoSpec", subId.ToString(), Atime);
                             listViewStudent.ItemsSource = new StudentList(dynJsonStudent);
                             listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
@@ -1038,6 +1042,10 @@ namespace SelleBex
                         flag = 1;
                         // The specialization path uses GetStudListCollege1 with "NoDiv" in place
                         // of a division id.
+                        StudentFristHalflistPresent = new List<string>();
+                        StudentFristHalflistAbsent = new List<string>();
+                        StudentSecondHalflistPresent = new List<string>();
+                        StudentSecondHalflistAbsent = new List<string>();
                         dynJsonStudent = NetOps.NetSync.GetStudListCollege1(btntodaysDate.Text, standardId, "NoDiv", specId.ToString(), subId.ToString(), Atime);
                         listViewStudent.ItemsSource = new StudentList(dynJsonStudent);
                         listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
@@ -1110,6 +1118,8 @@ namespace SelleBex
                 divisionPicker.SelectedIndex = -1;
                 listViewStudent.ItemsSource = null;
                 listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
+                listViewStudent.IsVisible = false; borderListview.IsVisible = false;
+                lblAll1stHalf.IsVisible = false; imgUpdateAttendance.IsVisible = false;
 
             }
 
