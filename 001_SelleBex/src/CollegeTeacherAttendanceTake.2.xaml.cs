@@ -619,10 +619,10 @@ namespace SelleBex
                         foreach (var s in dynJsonStudent)
                         {
                             studentId = Convert.ToInt32(s.student_id);
-                            // Adding is not guarded, so ticking again after a clear that missed
-                            // some entries can leave duplicate ids. List.Remove takes out only one
-                            // copy each time.
-                            StudentFristHalfPresent.Add(studentId.ToString());
+                            // Adding is guarded, so ticking again does not leave duplicate ids.
+                            // List.Remove takes out only one copy each time.
+                            if (!StudentFristHalfPresent.Contains(studentId.ToString()))
+                                StudentFristHalfPresent.Add(studentId.ToString());
                         }
                     }
 
