@@ -76,7 +76,7 @@ namespace SelleBex
 
         private void SpecializationPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (SpecializationPicker.SelectedIndex != -1)
+            if (SpecializationPicker.SelectedIndex != -1 && classPicker.SelectedIndex != -1)
             {
                 // Subjects are cleared for the same reason before they are fetched again.
                 SubjectPicker.Items.Clear();
