@@ -828,9 +828,12 @@ namespace SelleBex
             {
                 indicator.IsRunning = true;
                 showstudents();
+                btnShow.IsVisible = false;
+                btnNav.IsVisible = true;
 
             };
             btnShow.GestureRecognizers.Add(tapGestureRecognizer6);
+            btnNav.IsVisible = false;
 
             // This runs only if dynJsonStudent is already set when the page is built. In that case
             // every student starts present for the first half.
@@ -945,7 +948,7 @@ namespace SelleBex
                     0.49,
                     0.095));
             // The show and save images share the same bottom-centre rectangle. Save is added to
-            // the layout later, so it draws on top.
+            // the layout later and stays hidden until show is tapped.
             AbsoluteLayout.SetLayoutBounds(btnShow,
                 new Rectangle(
                     0.5,
