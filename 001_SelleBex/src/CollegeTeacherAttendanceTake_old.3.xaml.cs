@@ -54,8 +54,10 @@ namespace SelleBex
                 // add its own event.
                 bool flag=false;
                 List<Dictionary<string,string>> currentEventsList = new List<Dictionary<string,string>>();
-                // This throws when no student list has been loaded, because ItemsSource is then
-                // null.
+                // Nothing is taken when no student list has been loaded, because ItemsSource is
+                // then null.
+                if (listViewStudent.ItemsSource == null)
+                    return;
                 int totalCount = listViewStudent.ItemsSource.Cast<object>().Count();
 
                 Debug.WriteLine("\n toatal count = " +totalCount);
@@ -65,14 +67,11 @@ namespace SelleBex
                 for (int i = 0; i<totalCount;i++)
                 { 
                     
-                    int iTemp = i+1;
+                    int iTemp = i;
                     
-                    int rowToReloadInt =  iTemp + 1;
+                    int rowToReloadInt =  iTemp;
                     
-                    // TemplatedItems is read at index i + 2, two rows past the item being counted;
-                    // with totalCount items the last two iterations reach beyond the item count,
-                    // so this cast or index depends on how many templated rows the list really
-                    // holds.
+                    // TemplatedItems is read at index i, the row of the item being counted.
                     ViewCell rowToReload = (ViewCell)listViewStudent.TemplatedItems[rowToReloadInt];
                     // Each row's mark is read from the ClassId of its "AttenImage1" image, so the
                     // cell template must keep that name and the exact strings "holiday",
@@ -121,6 +120,11 @@ namespace SelleBex
                     if (image.ClassId != "holiday")
                     {
                      
+                        if (TimehourPicker.SelectedIndex == -1 || TimeminutePicker.SelectedIndex == -1)
+                        {
+                            await DisplayAlert(null, "Please select the hour and minute", "OK");
+                            return;
+                        }
                         Dictionary<string, string> myArray1 = new Dictionary<string, string>();
 
                         myArray1["rollNumber"] = ((Label)rowToReload.FindByName("Rollno")).Text;
@@ -141,11 +145,16 @@ namespace SelleBex
                                     {
                                         flag=true;
                                        Dictionary<string,string> _tempDict = new Dictionary<string,string>();
-                                        // The "starttime" and "endtime" keys are read here but no
-                                        // entry added in this method ever sets them, so reaching
-                                        // this line needs an event holding those keys.
-                                        _tempDict["startime"] = currentEventsList[j]["starttime"];
-                                        _tempDict["endtime"] = currentEventsList[j]["endtime"];
+                                        // The "starttime" and "endtime" keys are copied only when
+                                        // the matched event holds them; no entry added in this
+                                        // method ever sets them.
+                                        _tempDict["rollNumber"] = myArray1["rollNumber"];
+                                        _tempDict["state"] = "P";
+                                        string startValue, endValue;
+                                        if (currentEventsList[j].TryGetValue("starttime", out startValue))
+                                            _tempDict["startime"] = startValue;
+                                        if (currentEventsList[j].TryGetValue("endtime", out endValue))
+                                            _tempDict["endtime"] = endValue;
                                         _tempDict["event"] = TimehourPicker.Items[TimehourPicker.SelectedIndex] + ":" + TimeminutePicker.Items[TimeminutePicker.SelectedIndex];
                                         // The matched event's state is changed in place and a new
                                         // entry is appended while the loop runs; the loop bound
@@ -296,9 +305,8 @@ namespace SelleBex
 
                 string str;
 
-                // The count is lowered by one before the comparisons, so "all holiday", "all
-                // present" or "all absent" means every row but one matches.
-                totalCount = totalCount - 1;
+                // The comparisons use the full row count, so "all holiday", "all present" or
+                // "all absent" means every row matches.
                 if (holidayCount == totalCount)
                     str = "Holiday";
                 else if (presentCount == totalCount)
@@ -322,16 +330,20 @@ namespace SelleBex
 
                 try{
 
-                  // Alerts and popups only run if the post succeeds; any exception is caught and
-                  // only written to the console, and the SMS step below runs either way.
+                  // Alerts and popups only run if the post succeeds; any exception is caught, the
+                  // teacher is told, and the SMS step below is skipped.
                   var result = await NetSyncTeacher.attendancePostJson(json,currentEvents:abseneeesjson);
 
                   await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync();
                     await DisplayAlert(null, str, "OK");
-                }catch(Exception e){ Console.WriteLine("\n completed attendance insertion");}
+                }catch(Exception e){
+                    Console.WriteLine("\n attendance insertion failed: " + e.Message);
+                    await DisplayAlert(null, "Attendance could not be saved. Please try again.", "OK");
+                    return;
+                }
 
-                // The SMS goes whenever any student is absent, using the phone text, which is cut
-                // down only in the all-absent case.
+                // After a successful post the SMS goes whenever any student is absent, using the
+                // phone text, which is cut down only in the all-absent case.
                 if (absentCount > 0)
                     SmsOp.PostSms(phoneno, str,"false");
 
@@ -351,12 +363,7 @@ namespace SelleBex
             Console.WriteLine("user id="+userId.ToString());
             dynJsonstudlist = JsonConvert.DeserializeObject(studjson);
             
-            // For the "Library" subject attendance is posted at once, before the list below is
-            // built, so insertAtten reads whatever rows the list held before this load.
-            if (SubjectPicker.Items[SubjectPicker.SelectedIndex] == "Library")
-            {
-                insertAtten();
-            }
+            // For the "Library" subject attendance is posted once the list below is built.
             
             List<object[]> data = new List<object[]>();
 
@@ -399,6 +406,11 @@ namespace SelleBex
 
             listViewStudent.ItemsSource = data;
             listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
+
+            if (SubjectPicker.Items[SubjectPicker.SelectedIndex] == "Library")
+            {
+                insertAtten();
+            }
 
 
         }
