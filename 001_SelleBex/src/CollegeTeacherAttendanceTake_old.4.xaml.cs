@@ -42,8 +42,8 @@ namespace SelleBex
 				var val = classPicker.Items[classPicker.SelectedIndex];
 				Int16 indexK = nameToId[val];
 				var val2 = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
-				// "No Specialization" is sent to the server as "NoSpec"; only this branch also
-				// rebuilds the division list for the class.
+				// "No Specialization" is sent to the server as "NoSpec"; both branches rebuild the
+				// division list for the class.
 				if (val2 == "No Specialization")
 				{
 					dynJsonSubject = NetSync.FetchSubject(indexK.ToString(), "NoSpec", schoolid.ToString());
@@ -84,6 +84,19 @@ namespace SelleBex
 						SubjectPicker.Items.Add(subject);
 						subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
 					}
+					foreach (var jt in dynJsonDiv)
+					{
+						string div_name = jt.division;
+						string div_id = jt.division_id;
+						if (indexK.ToString() == jt.standard_id)
+						{
+							divisionPicker.Items.Add(div_name);
+							divToDivsionaName.Add(div_name, Convert.ToInt16(div_id));
+						}
+					}
+					divisionPicker.SelectedIndex = -1;
+					listViewStudent.ItemsSource = null;
+					listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 				}
 			}
 		}
@@ -94,9 +107,8 @@ namespace SelleBex
 			{
 				string className = classPicker.Items[classPicker.SelectedIndex];
 				className = className.ToLower();
-				// The class name is lowercased before the lookup, so nameToId must hold lowercase
-				// keys here.
-				var indexK = nameToId[className];
+				// Students are fetched by the id of the selected division.
+				var indexK = divToDivsionaName[divisionPicker.Items[divisionPicker.SelectedIndex]];
 				var allStudentDynjson = NetSync.FetchStudentList(schoolid.ToString(), "Attendance_Student_Fetch", "division_id", Convert.ToString(indexK), "Bool");
 				List<Student> CollegeStudentAttendanceModelVar = new List<Student>();
 
@@ -108,12 +120,10 @@ namespace SelleBex
 
 					{
 						CollegeStudentAttendanceModelVar.Add(new Student(json.student_id, json.student_name, null, null));
-						// The list is assigned inside the loop, so when no student matches, the
-						// previous ItemsSource is left in place.
-						listViewStudent.ItemsSource = CollegeStudentAttendanceModelVar;
-						listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 					}
 				}
+				listViewStudent.ItemsSource = CollegeStudentAttendanceModelVar;
+				listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 			}
 		}
 
@@ -357,8 +367,8 @@ namespace SelleBex
 									   CollegeTeacherAttendanceTake_old.divisionId, CollegeTeacherAttendanceTake_old.standardId, CollegeTeacherAttendanceTake_old.specId, CollegeTeacherAttendanceTake_old.subId,
 									   CollegeTeacherAttendanceTake_old.hourvalue, CollegeTeacherAttendanceTake_old.minutevalue, mobileNo, "", school_id, todaysAttendanceDate, CollegeTeacherAttendanceTake_old.StatusAllTick,
 									   CollegeTeacherAttendanceTake_old.StausAllFristHalTick, CollegeTeacherAttendanceTake_old.StausAllSecondHalTick, "CollegeTeacherAttendanceTake_old"));
-									DependencyService.Get<IProgressDialog>().HideDialog();
 								}
+								DependencyService.Get<IProgressDialog>().HideDialog();
 
 							}
 							else if (tumse_na_ho_payega == "Reset")
