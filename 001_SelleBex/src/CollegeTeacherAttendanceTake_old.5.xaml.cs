@@ -21,11 +21,10 @@ namespace SelleBex
         {
             public UserCell()
             {
-                // These two lists are replaced with new empty lists each time a cell is built, so
-                // any ids gathered by earlier rows are dropped whenever the list view creates
-                // another cell.
-                StudentFristHalflist = new List<string>();
-                StudentSecondHalflist = new List<string>();
+                // These two lists are created here only when they do not exist yet, so ids
+                // gathered by earlier rows are kept whenever the list view creates another cell.
+                StudentFristHalflist = StudentFristHalflist ?? new List<string>();
+                StudentSecondHalflist = StudentSecondHalflist ?? new List<string>();
                 var ctrl = new Label();
                 ctrl.SetBinding(Label.TextProperty, "student_name");
                 ctrl.TextColor = Color.White;
