@@ -146,13 +146,13 @@ namespace SelleBex
 
                 string visibility = "";
 
-                if (selectedSpec == "No Specialization")
+                if (selectedSpec != "No Specialization")
                 {
                     specId = SpecIdToName[selectedSpec];
-                    // This branch is the reverse of the save call: here "No Specialization" sends
-                    // "NoDiv" with the spec id, while SaveBtn_Clicked sends the division id with
-                    // "NoSpec" for the same choice. The check and the save therefore pass
-                    // different id pairs for one selection.
+                    // This branch matches the save call: a chosen specialization sends "NoDiv"
+                    // with the spec id, and "No Specialization" sends the division id with
+                    // "NoSpec", as SaveBtn_Clicked does. The check and the save therefore pass
+                    // the same id pair for one selection.
                     visibility = await NetSync.checkAtteAllreadycollege(btntodaysDate.Text, standardId, "NoDiv", specId.ToString(), subId.ToString(), attendanceTime);
                 }
                 else
@@ -175,7 +175,7 @@ namespace SelleBex
                 }
                 else
                 {
-                    if (selectedSpec == "No Specialization")
+                    if (selectedSpec != "No Specialization")
                     {
                         specId = SpecIdToName[selectedSpec];
 
@@ -196,11 +196,13 @@ namespace SelleBex
                     listViewStudent.ItemsSource = rootStudent;
                     listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 
+                    StudentFristHalfPresent.Clear();
+
                     if (dynJsonStudent != null)
                     {
                         // Every loaded student starts in the present list; nothing here fills the
                         // absent list, so any absent entries come from elsewhere. The present list
-                        // is not cleared first, so a second selection adds the same ids again.
+                        // is cleared first, so a second selection does not add the same ids again.
                         foreach (dynamic x in dynJsonStudent)
                         {
                             studentId = Convert.ToInt32(x.student_id);
