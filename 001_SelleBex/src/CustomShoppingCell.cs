@@ -160,7 +160,6 @@ namespace SelleBex
             cellWrapper.HorizontalOptions = LayoutOptions.Fill;
              imgage.HorizontalOptions = LayoutOptions.End;
             label.FontSize = 24;
-            horizontalLayout.Children.Add(check);
             horizontalLayout.Children.Add(dname);
             cellWrapper.Children.Add(horizontalLayout);
             cellWrapper.Children.Add(imgage);
