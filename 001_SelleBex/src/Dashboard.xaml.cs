@@ -225,8 +225,8 @@ namespace SelleBex
                        
 
                 // With AbsoluteLayoutFlags.All, every bound is a fraction of the layout. Each tile
-                // is 0.3 of the width and 0.3 of the height.
-                double imageHeigth = 0.3;
+                // is 0.3 of the width and 0.2 of the height.
+                double imageHeigth = 0.2;
                 double imageWidth = 0.3;
 
                 // A proportional Y is scaled by the space left after the child's height. Here y =
@@ -244,16 +244,16 @@ namespace SelleBex
                 // A proportional X places the child at (1 - width) * x. With width 0.3, x = 0.2
                 // puts the left edge at 0.14 of the width and x = 0.8 puts it at 0.56, giving two
                 // columns.
-                AbsoluteLayout.SetLayoutBounds(btnAttendence, new Rectangle(0.2, 0.19, imageWidth, imageHeigth));
-                AbsoluteLayout.SetLayoutBounds(btnScore, new Rectangle(0.8, 0.19, imageWidth, imageHeigth));
-                AbsoluteLayout.SetLayoutBounds(btnHoliday, new Rectangle(0.2, 0.49, imageWidth, imageHeigth));
-                AbsoluteLayout.SetLayoutBounds(pbtnEvents, new Rectangle(0.8, 0.49, imageWidth, imageHeigth));
-                AbsoluteLayout.SetLayoutBounds(btnTimetable, new Rectangle(0.2, 0.79, imageWidth, imageHeigth));
-                AbsoluteLayout.SetLayoutBounds(btnKnowledge, new Rectangle(0.8, 0.79, imageWidth, imageHeigth));
-                // y = 1.08 gives (1 - 0.3) * 1.08 = 0.756 of the height, so this row's bottom edge
-                // lands near 1.056 and runs past the bottom of the layout.
-                AbsoluteLayout.SetLayoutBounds(btnNotification, new Rectangle(0.2, 1.08, imageWidth, imageHeigth));
-                AbsoluteLayout.SetLayoutBounds(btnAssignment, new Rectangle(0.8, 1.08, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(btnAttendence, new Rectangle(0.2, 0.22, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(btnScore, new Rectangle(0.8, 0.22, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(btnHoliday, new Rectangle(0.2, 0.48, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(pbtnEvents, new Rectangle(0.8, 0.48, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(btnTimetable, new Rectangle(0.2, 0.74, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(btnKnowledge, new Rectangle(0.8, 0.74, imageWidth, imageHeigth));
+                // y = 1.0 gives (1 - 0.2) * 1.0 = 0.8 of the height, so this row's bottom edge
+                // lands on the bottom of the layout.
+                AbsoluteLayout.SetLayoutBounds(btnNotification, new Rectangle(0.2, 1.0, imageWidth, imageHeigth));
+                AbsoluteLayout.SetLayoutBounds(btnAssignment, new Rectangle(0.8, 1.0, imageWidth, imageHeigth));
                  
  
 
