@@ -37,9 +37,8 @@ namespace SelleBex
                 event_name = item.event_name;
                 event_date = item.event_date;
                 event_discription = item.event_discription;
-                // If url1 ends up null, the test below is true and the tap handler would hand a
-                // null string to Uri concatenation or Contains; only an empty string hides the
-                // link.
+                // If url1 ends up null or empty, the test below is false and the link stays
+                // hidden.
                 url1 = item.url1;
             }
 
@@ -123,7 +122,7 @@ namespace SelleBex
             nav.Children.Add(lblEventdisc);
             // The link label is added last, below the description, and only when the event carries
             // a non-empty link.
-            if (url1 != "")
+            if (!string.IsNullOrEmpty(url1))
             {
                 var lblEventurl = new Label
                 {
