@@ -24,6 +24,7 @@ namespace SelleBex
         private int studentId;
         private string division_id = string.Empty;
         private string standard_id = string.Empty;
+        private View pageContent;
         public Events(string _mobileNo, int _school_id, int _studentId, string _schoolLogo)
         {
             schoolLog = _schoolLogo;
@@ -107,8 +108,18 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutFlags(backBtn, (AbsoluteLayoutFlags.All));
             abslayout.Children.Add(backBtn);
             Content = abslayout;
+            pageContent = abslayout;
         }
 
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (Content == null)
+            {
+                Content = pageContent;
+            }
+        }
 
         protected override void OnDisappearing()
         {
