@@ -120,7 +120,7 @@ namespace SelleBex
 
 							Navigation.PushModalAsync(new Login("Forgot Passwoord",reg.accountType));
 
-						break;
+						return;
 
 
 						}
