@@ -21,6 +21,7 @@ namespace SelleBex
         private string schoolLogo = string.Empty;
         private string school_id = string.Empty;
         private MyPicker monthPicker = null;
+        private AbsoluteLayout pageLayout = null;
         /// <summary>
         /// Builds the whole page in code. The school id is kept as a string and turned back into an
         /// int whenever a Dashboard or popup is created.
@@ -133,9 +134,8 @@ namespace SelleBex
             var tgr_btn_back = new TapGestureRecognizer();
             tgr_btn_back.Tapped += (s, e) =>
             {
-                // Leaving the page pushes a new modal Dashboard rather than popping this page. The
-                // modal stack grows with each round trip.
-                Navigation.PushModalAsync(new Dashboard("Parent", mobileNo, Convert.ToInt32(school_id), studentId, schoolLogo,""));
+                // Leaving the page pops this page to return to the Dashboard below it.
+                Navigation.PopModalAsync();
             };
             btn_back.GestureRecognizers.Add(tgr_btn_back);
             AbsoluteLayout.SetLayoutBounds(btn_back, new Rectangle(0.01, 0.04, 0.075, 0.05));
@@ -143,6 +143,7 @@ namespace SelleBex
             layout.Children.Add(btn_back);
 
             this.Content = layout;
+            pageLayout = layout;
         }
 
         async void monthPicker_SelectedIndexChanged(object sender, EventArgs e)
@@ -171,17 +172,26 @@ namespace SelleBex
             }
             else
             {
-                Navigation.PushModalAsync(new Dashboard("Parent", mobileNo, Convert.ToInt32(school_id), studentId, schoolLogo,""));
+                Navigation.PopModalAsync();
             }
             // Returning true stops the platform from popping this page on its own.
             return true;
         }
         
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (this.Content == null && pageLayout != null)
+            {
+                this.Content = pageLayout;
+                this.monthPicker = pageLayout.Children.OfType<MyPicker>().FirstOrDefault();
+            }
+        }
+
         protected override void OnDisappearing()
         {
-            // The content and the fetched data are released every time the page is hidden,
-            // including when a popup covers it. The layout is built only in the constructor, so a
-            // page that comes back after this is blank.
+            // The content and the fetched data are detached every time the page is hidden,
+            // including when a popup covers it. The layout is kept and put back in OnAppearing.
             this.Content = null;
             this.monthPicker = null;
             this.dynJsonMonthYear = null;
