@@ -129,9 +129,9 @@ namespace SelleBex
             stack.Children.Add(lblTitle);
             stack.Children.Add(lblmsg);
 
-            // The link row only appears when url1 is non-empty; a null url1 from the fetch also
-            // passes this check.
-            if (url1 != "")
+            // The link row only appears when url1 is non-empty; a null url1 from the fetch does
+            // not pass this check.
+            if (!string.IsNullOrEmpty(url1))
             {
                 Label lblurl1 = new Label
                 {
