@@ -46,6 +46,8 @@ namespace SelleBex
 			listView.ItemSelected += (sender, e) => 
 			{
 				var object1 = e.SelectedItem as Person;
+				if (object1 == null)
+					return;
 
 				// The image name is the only record of whether a row is ticked, so it must stay
 				// exactly "check.png" or "uncheck.png".
@@ -62,6 +64,8 @@ namespace SelleBex
 					object1.ImagePath = "check.png";
 
 				}
+
+				listView.SelectedItem = null;
 
 			};
 
