@@ -49,7 +49,7 @@ namespace SelleBex.NetOps
 
                 stringContent = new StringContent(assignmentEntry ?? "");
                 stringContent.Headers.Add("Content-Disposition", "form-data; name=\"assignmentEntry\"");
-                formContent.Add(stringContent, assignmentEntry ?? "");
+                formContent.Add(stringContent, "assignmentEntry");
 
                 stringContent = new StringContent(selectionName ?? "");
                 stringContent.Headers.Add("Content-Disposition", "form-data; name=\"selectionName\"");
@@ -138,11 +138,11 @@ namespace SelleBex.NetOps
 
                 stringContent = new StringContent(assignmentEntry ?? "");
                 stringContent.Headers.Add("Content-Disposition", "form-data; name=\"assignmentEntry\"");
-                formContent.Add(stringContent, assignmentEntry ?? "");
+                formContent.Add(stringContent, "assignmentEntry");
 
                 stringContent = new StringContent(selectionName ?? "");
                 stringContent.Headers.Add("Content-Disposition", "form-data; name=\"selectionName\"");
-                formContent.Add(stringContent, selectionName ?? "");
+                formContent.Add(stringContent, "selectionName");
 
                 // A null or empty selectRows is sent as "0", so the server always gets a value
                 // here.
@@ -237,10 +237,10 @@ namespace SelleBex.NetOps
 
                 contentpost = new FormUrlEncodedContent(queryStringspost);
                 clientpost = new HttpClient();
-                // The request waits on .Result inside an async method, so the calling thread stays
-                // occupied until the server replies.
-                var response = clientpost.PostAsync(Constants.SERVER_POST_URL, contentpost).Result;
-                string post_result = response.Content.ReadAsStringAsync().Result;
+                // The request is awaited, so the calling thread is not held while the server
+                // replies.
+                var response = await clientpost.PostAsync(Constants.SERVER_POST_URL, contentpost);
+                string post_result = await response.Content.ReadAsStringAsync();
                 var value = post_result.Split(':');
                 // The body is read a second time here, and this read is the value returned.
                 var result = await response.Content.ReadAsStringAsync();
@@ -359,7 +359,7 @@ namespace SelleBex.NetOps
 
                         stringContent = new StringContent(assignmentEntry ?? "");
                         stringContent.Headers.Add("Content-Disposition", "form-data; name=\"assignmentEntry\"");
-                        formContent.Add(stringContent, assignmentEntry ?? "");
+                        formContent.Add(stringContent, "assignmentEntry");
 
                         stringContent = new StringContent(selectionName ?? "");
                         stringContent.Headers.Add("Content-Disposition", "form-data; name=\"selectionName\"");
