@@ -32,7 +32,7 @@ namespace SelleBex.NetOps
 
             // The caller receives the body unparsed, so it must interpret whatever text format the
             // server uses for this action.
-            return await new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync();
+            return await (await new HttpClient().PostAsync(Constants.SERVER_POST_URL, content)).Content.ReadAsStringAsync();
         }
 
         /// <summary>
