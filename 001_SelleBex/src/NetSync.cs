@@ -218,8 +218,8 @@ namespace SelleBex .NetOps
                 };
                 HttpContent content = new FormUrlEncodedContent(d);
 
-                HttpResponseMessage responseMessage = new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result;
-                string[] result = responseMessage.Content.ReadAsStringAsync().Result.Split(new char[] { ':' });
+                HttpResponseMessage responseMessage = await new HttpClient().PostAsync(Constants.SERVER_POST_URL, content);
+                string[] result = (await responseMessage.Content.ReadAsStringAsync()).Split(new char[] { ':' });
 
                 var status = string.Empty;
                 status = await responseMessage.Content.ReadAsStringAsync();
@@ -269,7 +269,7 @@ namespace SelleBex .NetOps
                 }
                 var content = new FormUrlEncodedContent(data);
 
-                HttpResponseMessage response = client.PostAsync(Constants.SERVER_POST_URL, content).Result;
+                HttpResponseMessage response = await client.PostAsync(Constants.SERVER_POST_URL, content);
 
                 var statusAction = (await response.Content.ReadAsStringAsync()).Split(new char[] { ':' });
 
@@ -310,7 +310,7 @@ namespace SelleBex .NetOps
                 };
                 HttpContent content = new FormUrlEncodedContent(d);
 
-                HttpResponseMessage response = new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result;
+                HttpResponseMessage response = await new HttpClient().PostAsync(Constants.SERVER_POST_URL, content);
 
                 var statusAction = (await response.Content.ReadAsStringAsync()).Split(new char[] { ':' });
 
