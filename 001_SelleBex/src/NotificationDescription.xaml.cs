@@ -253,7 +253,7 @@ namespace SelleBex
 
 
 			// The link row is added only when the notification has a link.
-			if (url1 != "") {
+			if (!string.IsNullOrEmpty(url1)) {
 				Label url1lable = new Label {
 					Text = "Link:-" + url1 ?? "",
 					TextColor =Color.FromHex("#FFC300"),
