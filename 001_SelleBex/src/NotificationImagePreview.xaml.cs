@@ -146,13 +146,12 @@ namespace SelleBex
 			cball.VerticalOptions = LayoutOptions.StartAndExpand;
 			cball.HorizontalOptions = LayoutOptions.StartAndExpand;
 			var scrllviw = cball;
-			// When a link exists, only the overlay scrolls, and the image stack is left out of the
-			// page.
+			// The image stack and the overlay scroll together whether or not a link exists.
 			if (linkLbl.Text != "Link : ")
 			{
 				ScrollView scvw = new ScrollView
 				{
-					Content = (absP)
+					Content = (scrllviw)
 				};
 				Content = scvw;
 			}
