@@ -184,7 +184,7 @@ namespace SelleBex
             stackLayout_Box.Spacing = 20;
 
             // The link row appears only when the fetched url is not empty.
-            if (url1 != "")
+            if (!string.IsNullOrEmpty(url1))
             {
                 var lblurl = new Label()
                              {
