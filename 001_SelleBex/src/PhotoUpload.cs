@@ -24,6 +24,8 @@ namespace SelleBex
         StackLayout stackImages;
         StackLayout formComponentsSL;
 
+        private Action<App, List<byte[]>> _onImagesSelected;
+
 		public PhotoUpload ()
 		{
 			_images = new List<byte[]>();
@@ -49,8 +51,8 @@ namespace SelleBex
             // "ImagesSelected" message, not from this call.
             photoGallery.Clicked += PickPhoto;
 
-            // Subscribe to receive the selected images
-            MessagingCenter.Subscribe<App, List<byte[]>>(Application.Current as App, "ImagesSelected", (s, images) => 
+            // Handler that receives the selected images
+            _onImagesSelected = (s, images) => 
             {
                 // One message may carry several images. Each one gets its own Image view and is
                 // also appended to _images.
@@ -67,13 +69,20 @@ namespace SelleBex
                     //add image to collection 
                     _images.Add(image);
                 } 
-            });
+            };
 
             formComponentsSL.Children.Add(stackImages);
 			formComponentsSL.Children.Add(photoGallery);
 
             Content = formComponentsSL;
 		}
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Subscribe to receive the selected images
+            MessagingCenter.Subscribe<App, List<byte[]>>(this, "ImagesSelected", _onImagesSelected);
+        }
 
         protected override void OnDisappearing()
         {
