@@ -174,6 +174,7 @@ namespace SelleBex
         protected override void OnDisappearing()
         {
             this.Content = null;            
+            popstatus = false;
             dynJson = null;
             selectedRows = null;
             StudentFristHalflist = null;
