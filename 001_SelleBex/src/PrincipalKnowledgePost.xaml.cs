@@ -76,6 +76,10 @@ namespace SelleBex
             var cbkSubmit = new TapGestureRecognizer();
             cbkSubmit.Tapped += async (s, e) =>
             {
+                if (indicator.IsRunning)
+                {
+                    return;
+                }
                 // Read at tap time, not cached. The link is shared static state that other screens
                 // and popups can change while this page is open.
                 filepath1 = TeacherAssignmentPost.url;
