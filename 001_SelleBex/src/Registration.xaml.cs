@@ -341,9 +341,15 @@ namespace SelleBex
         {
             base.OnDisappearing();
 
-            // Content and the entry fields are cleared when the page disappears, so the page
-            // cannot be shown again without being rebuilt; mobileNoCheck still reads these fields
-            // after its await and would fail if the page left meanwhile.
+            // A modal pushed over this page leaves it as the main page, so it is kept intact.
+            if (Application.Current.MainPage == this)
+            {
+                return;
+            }
+
+            // Content and the entry fields are cleared when the page is replaced as the main page,
+            // so the page cannot be shown again without being rebuilt; mobileNoCheck still reads
+            // these fields after its await and would fail if the page left meanwhile.
             this.Content = null;
             emailEntry = null;
             passEntry = null;
