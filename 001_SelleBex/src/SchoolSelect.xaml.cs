@@ -22,7 +22,7 @@ namespace SelleBex
         string accountType = string.Empty;
         dynamic dynJson = string.Empty;
 
-        Dictionary<string, short> nameToId = new Dictionary<string, short>();
+        Dictionary<string, int> nameToId = new Dictionary<string, int>();
         public SchoolSelect(string _accountType)
         {
             // Teachers and other accounts get different background images; any value other than
@@ -54,9 +54,9 @@ namespace SelleBex
                 school_id =  item.school_id ;
                 schoolName = item.school_name;
                 pkrschoolName.Items.Add(schoolName);
-                // Dictionary.Add throws if two schools share a name, and Convert.ToInt16 throws if
-                // school_id is not numeric or falls outside -32768..32767.
-                nameToId.Add(schoolName, Convert.ToInt16(school_id));
+                // A later school with the same name replaces the earlier entry, and Convert.ToInt32
+                // throws if school_id is not numeric.
+                nameToId[schoolName] = Convert.ToInt32(school_id);
             }
 
             Label Label1 = new Label()
