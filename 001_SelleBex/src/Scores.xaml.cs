@@ -70,6 +70,11 @@ namespace SelleBex
                 // so any separator must already be part of one of them.
                 webImage.Source = ImageSource.FromUri(new Uri(Constants.SERVER_URL + scoreDocumentFileName));
             }
+            else
+            {
+                indicator.IsRunning = false;
+                indicator.IsVisible = false;
+            }
             Scores_tap = new TapGestureRecognizer();
             Scores_tap.Tapped += (s, e) => {
                 // handle the tap
