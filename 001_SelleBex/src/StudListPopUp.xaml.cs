@@ -174,9 +174,9 @@ namespace SelleBex
         {
             public UserCell()
             {
-                // This runs for every cell the ListView creates, and each run replaces the shared
-                // static list.
-                selectedRows = new List<string>();
+                // This runs for every cell the ListView creates, and each run keeps the shared
+                // static list if it already exists.
+                selectedRows = selectedRows ?? new List<string>();
                 Label lbllName = new Label();
                 lbllName.SetBinding(Label.TextProperty, new Binding("student_name"));
                 lbllName.TextColor = Color.Black;
