@@ -27,6 +27,7 @@ namespace SelleBex
         String studentName = string.Empty;
         String mobileNo = string.Empty;
         String schoolLogo = string.Empty;
+        View savedContent;
         public StudentSelection ( int _id,  string _mobileNo, string _schoolLogo)
         {
             schoolLogo = _schoolLogo;
@@ -175,11 +176,17 @@ namespace SelleBex
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // The content is dropped when the page leaves the screen. Showing the page again would
-            // then show no layout.
+            // The content is dropped when the page leaves the screen and kept aside, so showing
+            // the page again puts the same layout back.
+            if (Content != null) savedContent = Content;
             Content = null;
             pkrStudentName = null;
             GC.Collect();
+        }
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (Content == null && savedContent != null) Content = savedContent;
         }
 	}
 }
