@@ -509,9 +509,22 @@ namespace SelleBex
                 allTick11.IsVisible = false;
                 lblAll1stHalf1.IsVisible = false;
                 // Choosing Both sets both tick flags, so every cell shows "P" for both halves.
-                // Only the button text changes. The present and absent lists are not touched here.
+                // The present lists of both halves are filled to match, and the ids leave the absent lists.
                 StausAllFristHalTick = "All  Tick1";
                 StausAllSecondHalTick = "All  Tick2";
+                if (dynJsonStudent != null)
+                {
+                    foreach (dynamic regDetail in dynJsonStudent)
+                    {
+                        studentId = Convert.ToInt32(regDetail.student_id);
+                        StudentFristHalflistAbsent.Remove(studentId.ToString());
+                        StudentSecondHalflistAbsent.Remove(studentId.ToString());
+                        if (!StudentFristHalflistPresent.Contains(studentId.ToString()))
+                            StudentFristHalflistPresent.Add(studentId.ToString());
+                        if (!StudentSecondHalflistPresent.Contains(studentId.ToString()))
+                            StudentSecondHalflistPresent.Add(studentId.ToString());
+                    }
+                }
                 listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 
             };
@@ -553,6 +566,7 @@ namespace SelleBex
                             // Add does not check for duplicates, so ticking repeatedly adds the
                             // same id again. The untick branch removes only one occurrence per
                             // student.
+                            TeacherAttendanceEdit.StudentFristHalflistAbsent.Remove(studentId.ToString());
                             TeacherAttendanceEdit.StudentFristHalflistPresent.Add(studentId.ToString());
                         }
                     }
