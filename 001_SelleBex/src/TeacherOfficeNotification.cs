@@ -79,6 +79,11 @@ namespace SelleBex
             var tapGestureRecognizer1 = new TapGestureRecognizer();
             tapGestureRecognizer1.Tapped += (s, e) =>
             {
+                if (Navigation.NavigationStack.Count > 1)
+                    Navigation.PopAsync();
+                else if (Navigation.ModalStack.Count > 0)
+                    Navigation.PopModalAsync();
+                else
                 Navigation.PushModalAsync(new Dashboard("Teacher", mobileNo, school_id, studentId, _schoolLogo, "")
                 );
             };
@@ -89,6 +94,16 @@ namespace SelleBex
             listlayout.Children.Add(mInfoImage);
 
             Content = listlayout;
+            pageContent = listlayout;
+        }
+
+        View pageContent;
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (Content == null)
+                Content = pageContent;
         }
 
         protected override void OnDisappearing()
