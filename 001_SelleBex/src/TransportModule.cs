@@ -306,11 +306,14 @@ namespace SelleBex
         {
             base.OnAppearing();
 
-            // This reload always uses the teacher endpoint, with the date text from the calendar
-            // popup's static button.
+            // Teachers reload by mobile number, with the date text from the calendar popup's
+            // static button. Principals reload by email id.
             if (TeacherAttendanceEdit.flag == 2)
             {
-                dynJsonStudent = NetOps.NetSync.GetStudListClassWise_withDate(mobileNo, standardId, divisionId, StudentCalanderPopUp.btnSelectedDate.Text);
+                if (type == "Teacher")
+                    dynJsonStudent = NetOps.NetSync.GetStudListClassWise_withDate(mobileNo, standardId, divisionId, StudentCalanderPopUp.btnSelectedDate.Text);
+                else
+                    dynJsonStudent = NetOps.NetSync.GetPrStudListClassWise(emailId, standardId, divisionId);
 
                 var studentList = new StudentList(dynJsonStudent);
                 listViewStudent.ItemsSource = studentList;
@@ -335,6 +338,7 @@ namespace SelleBex
             else
             {
                 TeacherAttendanceEdit.flag = 0;
+                MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
                 Navigation.PushModalAsync(new Dashboard(type, mobileNo, school_id, 0, schoolLogo, emailId));
             }
             return true;

@@ -221,12 +221,13 @@ namespace SelleBex.Tests
                 app.Pick(pickers[1], "A");
                 Assert.Equal(SchoolServer.Db.Class(1, 11).Select(s => s.name), Names(app));
 
+                int start = app.Output.Length;
                 app.Tap(app.Find<Button>(b => b.Text == DateTime.Now.ToString("dd-MMM-yyyy")));
                 app.WaitForPage<StudentCalanderPopUp>();
                 XamForms.Controls.Calendar calendar = app.Find<XamForms.Controls.Calendar>();
                 app.OnMain(() => calendar.TapDate(day));
                 app.WaitForPage<TransportModule>();
-                app.WaitForOutput("GetStudListClassWise_withDate");
+                app.WaitUntil(() => app.Output.Substring(start).Contains("GetPrStudListClassWise"), "the principal's list again");
                 Assert.Equal(SchoolServer.Db.Class(1, 11).Select(s => s.name), Names(app));
 
                 app.OnMain(() =>
