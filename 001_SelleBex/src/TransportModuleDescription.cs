@@ -52,14 +52,14 @@ namespace SelleBex
 					// When TransName is null or empty, the four vehicle fields keep their
 					// string.Empty defaults rather than "NA".
 					if (!string.IsNullOrEmpty(TransName)) {
-						// TransName must hold at least four '-'-separated parts (title, vehicle
-						// number, driver, description), or the indexing below throws. Any parts
+						// TransName is expected to hold four '-'-separated parts (title, vehicle
+						// number, driver, description); a missing part leaves its field empty. Any parts
 						// after the fourth are ignored.
 						string[] temp = TransName.Split ('-');
 						title = temp[0].ToString();
-						vechicleNO = temp [1].ToString ();
-						driverName = temp [2].ToString ();
-						Description = temp [3].ToString ();
+						vechicleNO = temp.Length > 1 ? temp [1].ToString () : string.Empty;
+						driverName = temp.Length > 2 ? temp [2].ToString () : string.Empty;
+						Description = temp.Length > 3 ? temp [3].ToString () : string.Empty;
 					}
 				}
 			}
