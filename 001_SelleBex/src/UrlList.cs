@@ -99,7 +99,7 @@ namespace SelleBex
                 
                 if (flag == 1)
                 {
-                    if (url.Contains("http"))
+                    if (url.StartsWith("http", StringComparison.OrdinalIgnoreCase))
                     {
                         Device.OpenUri(new Uri(url));
                     }
