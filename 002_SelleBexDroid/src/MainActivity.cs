@@ -63,6 +63,8 @@ namespace SelleBex.Droid
                             {
                                 Android.Net.Uri imagePath = clipData.GetItemAt(i).Uri;
                                 string realPath = GetRealPathFromURI(imagePath);
+                                if (realPath == "")
+                                    continue;
                                 byte[] bitmapData = ImageHelper.ImageToBinary(realPath);
                                 ImageDataContainer dataContainer = new ImageDataContainer(realPath, bitmapData);
                                 imagesContainer.Add(dataContainer);
@@ -77,9 +79,12 @@ namespace SelleBex.Droid
                     {
                         Android.Net.Uri imagePath = data.Data;
                         string realPath = GetRealPathFromURI(imagePath);
-                        byte[] bitmapData = ImageHelper.ImageToBinary(realPath);
-                        ImageDataContainer dataContainer = new ImageDataContainer(realPath, bitmapData);
-                        imagesContainer.Add(dataContainer);
+                        if (realPath != "")
+                        {
+                            byte[] bitmapData = ImageHelper.ImageToBinary(realPath);
+                            ImageDataContainer dataContainer = new ImageDataContainer(realPath, bitmapData);
+                            imagesContainer.Add(dataContainer);
+                        }
                     }
                     // Only sent on an OK result with non-null data, so a cancelled pick sends no
                     // message.
@@ -103,12 +108,17 @@ namespace SelleBex.Droid
             {
                 result = cursor.GetString(idx);
             }
-            else
+            else if (Android.Provider.DocumentsContract.IsDocumentUri(this, contentURI))
             {
                 Android.Database.ICursor cursor2 = null;
                 // Document ids look like "type:number"; the part after the colon is the MediaStore
                 // row id.
-                string id = Android.Provider.DocumentsContract.GetDocumentId(contentURI).Split(':')[1];
+                string[] idParts = Android.Provider.DocumentsContract.GetDocumentId(contentURI).Split(':');
+                if (idParts.Length < 2)
+                {
+                    return result;
+                }
+                string id = idParts[1];
                 string selector = "_id=?";
                 string[] projection = { "_data" };
                 cursor2 = this.ContentResolver.Query(Android.Provider.MediaStore.Images.Media.InternalContentUri, projection, selector, new String[] { id }, null);
@@ -119,8 +129,10 @@ namespace SelleBex.Droid
                     cursor2 = this.ContentResolver.Query(Android.Provider.MediaStore.Images.Media.ExternalContentUri, projection, selector, new String[] { id }, null);
                 }
                 int column_index = cursor2.GetColumnIndexOrThrow("_data");
-                cursor2.MoveToFirst();
-                result = cursor2.GetString(column_index);
+                if (cursor2.MoveToFirst())
+                {
+                    result = cursor2.GetString(column_index);
+                }
             }
             return result;
         }

@@ -138,6 +138,13 @@ namespace Android.Provider
     {
         internal const string MediaDocumentsAuthority = "com.android.providers.media.documents";
 
+        /// <summary>Whether the uri names a document (content://authority/document/ID).</summary>
+        public static bool IsDocumentUri(Android.Content.Context context, Android.Net.Uri uri)
+        {
+            string[] segments = uri.PathSegments;
+            return segments.Length >= 2 && segments[0] == "document";
+        }
+
         /// <summary>The id in a document uri (content://authority/document/ID), e.g. "image:12".</summary>
         public static string GetDocumentId(Android.Net.Uri documentUri)
         {
