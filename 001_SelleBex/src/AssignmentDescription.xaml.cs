@@ -244,7 +244,7 @@ namespace SelleBex
                     var lblurlbtn = new TapGestureRecognizer();
                     lblurlbtn.Tapped += (s, e) =>
                     {
-                        if (url1.Contains("http"))
+                        if (url1.StartsWith("http", StringComparison.OrdinalIgnoreCase))
                         {
                             Device.OpenUri(new Uri(url1));
                         }

@@ -135,7 +135,7 @@ namespace SelleBex
                 var tapGestureRecognizer = new TapGestureRecognizer();
                 tapGestureRecognizer.Tapped += (s, e) =>
                 {
-                    if (url1.Contains("http"))
+                    if (url1.StartsWith("http", StringComparison.OrdinalIgnoreCase))
                     {
                         Device.OpenUri(new Uri(url1));
                     }

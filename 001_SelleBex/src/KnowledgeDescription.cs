@@ -150,7 +150,7 @@ namespace SelleBex
                 var imgurlEvent = new TapGestureRecognizer();
                 imgurlEvent.Tapped += (s, e) =>
                 {
-                    if (url1.Contains("http"))
+                    if (url1.StartsWith("http", StringComparison.OrdinalIgnoreCase))
                     {
                         Device.OpenUri(new Uri(url1));
 

@@ -266,7 +266,7 @@ namespace SelleBex
 				}
 				var url1Tap = new TapGestureRecognizer();
 				url1Tap.Tapped += (s, e) =>   {
-					if (url1.Contains("http")) {
+					if (url1.StartsWith("http", StringComparison.OrdinalIgnoreCase)) {
 						Device.OpenUri(new Uri(url1));
 					} else {
 						Device.OpenUri (new Uri ("http://" +url1 ?? ""));

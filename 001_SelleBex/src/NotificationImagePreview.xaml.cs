@@ -88,7 +88,7 @@ namespace SelleBex
 			var link_tap = new TapGestureRecognizer();
 			link_tap.Tapped += (object s, EventArgs e) =>
 			{
-				if (TeacherAssignmentPost.url.Contains("http"))
+				if (TeacherAssignmentPost.url.StartsWith("http", StringComparison.OrdinalIgnoreCase))
 				{
 					Device.OpenUri(new Uri(TeacherAssignmentPost.url));
 				}

@@ -200,7 +200,7 @@ namespace SelleBex
 
                 recognizerlblurl.Tapped += (s, e) =>
                                            {
-                                               if (url1.Contains("http"))
+                                               if (url1.StartsWith("http", StringComparison.OrdinalIgnoreCase))
                                                {
                                                    Device.OpenUri(new Uri(url1));
                                                }

@@ -43,9 +43,9 @@ namespace SelleBex
             {
                 if (e.SelectedItem == null) return;
                 string url=((NetSync.ItemClass)e.SelectedItem).url;
-                if(url!="")
+                if(!string.IsNullOrEmpty(url))
                 {
-                    if(url.Contains("http"))
+                    if(url.StartsWith("http", StringComparison.OrdinalIgnoreCase))
                     {
                         Device.OpenUri(new Uri(url));
                     }
