@@ -137,6 +137,15 @@ namespace SelleBex.Tests
                 app.TapTo<TeacherSubDashBoard>("backbtn.png");
                 OpenClass<TeacherAttendanceShow>(app, "showattendenceicon.png", day, "AttendanceStatus");
                 Assert.Equal(new[] { "Aarav Sharma Present", "Diya Patel Present", "Kabir Singh 1st Half Present" }, Rows(app));
+
+                // Both, then update at once: every row shows P P, and so every mark is saved.
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                int start = OpenClass<TeacherAttendanceEdit>(app, "editattendenceicon.png", day, "GetStudListStdDiv");
+                app.TapText("R1stHalfSelect.png");                     // Both, the radio that shows selected
+                Assert.Equal(new[] { "P P", "P P", "P P" }, Marks(app));
+                app.TapText("update.png");
+                app.WaitUntil(() => app.Output.Substring(start).Contains("Attendance Edited Successfully"), "the second edit");
+                Assert.Equal("101:P/P 102:P/P 103:P/P", Recorded(day, 1, 11));
             }
         }
 
@@ -241,6 +250,8 @@ namespace SelleBex.Tests
                 Lecture<CollegeTeacherAttendanceEdit>(app, "editattendenceicon.png", day, "FY BSc", "No Specialization", "A", "PHY", "11", "45");
                 ShowLecture(app, "GetStudListCollege");
                 Assert.Equal(new[] { "Neha Sharma P", "Arjun Menon A" }, Rows(app));
+                app.Tap(Mark(app, "Neha Sharma", 0));                   // P → A, then listed again: undone
+                ShowLecture(app, "GetStudListCollege");
                 app.Tap(Mark(app, "Arjun Menon", 0));                   // A → P
                 app.TapText("update.png");
                 app.WaitForOutput("[alert] Attendance: Attendance Edited Successfully [OK]");
