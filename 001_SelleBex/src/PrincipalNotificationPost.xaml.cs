@@ -204,6 +204,8 @@ namespace SelleBex
             // images. Every exit path turns the indicator off again.
             sendtapGestureRecognizer.Tapped += async (s, e) =>
             {
+                if (indicator.IsRunning)
+                    return;
                 indicator.IsRunning = true;
                 // The indicator is already running during this 300 ms wait, so the preview and
                 // back handlers refuse to navigate until the send finishes.

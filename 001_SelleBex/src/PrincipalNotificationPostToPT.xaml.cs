@@ -233,6 +233,8 @@ namespace SelleBex
 			// image.
 			TapGestureRecognizerSend.Tapped += async (s, e) =>
 			{
+				if (indicator.IsRunning)
+				    return;
 				indicator.IsRunning = true;
 				// The link and the selected rows are read at tap time because the popups write
 				// them to static fields after this page was built.

@@ -74,6 +74,8 @@ namespace SelleBex
 			// starts and no validation alert appears, only the connection message.
 			tapGestureRecognizer.Tapped += async (s, e) =>
 			{
+				if (indicator.IsRunning)
+				    return;
 				if (CrossConnectivity.Current.IsConnected)
 				{
 

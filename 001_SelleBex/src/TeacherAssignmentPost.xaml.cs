@@ -461,6 +461,8 @@ namespace SelleBex
             var sendTap = new TapGestureRecognizer();
             sendTap.Tapped += async (sender, args) =>
             {
+                if (indicator.IsRunning)
+                    return;
                 // The static url is copied at tap time. Whatever it holds then is the link that
                 // gets sent.
                 filepath1 = url;

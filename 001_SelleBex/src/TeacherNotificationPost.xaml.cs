@@ -425,6 +425,8 @@ namespace SelleBex
             var SelectBTN_GestureRecognizer = new TapGestureRecognizer();
             SelectBTN_GestureRecognizer.Tapped += async (s, e) =>
             {
+                if (indicator.IsRunning)
+                    return;
                 // TeacherAssignmentPost.url is the link chosen in the URL list. It stays empty
                 // when no link was picked.
                 filepath1 = TeacherAssignmentPost.url;
