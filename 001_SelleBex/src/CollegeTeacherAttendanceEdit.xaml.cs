@@ -1144,6 +1144,8 @@ namespace SelleBex
                     {
                         subject = p.Short_form;
                         subject_id = p.Subject_id;
+                        if (subjectIdToName.ContainsKey(subject))
+                            subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
                         subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
 
@@ -1163,6 +1165,8 @@ namespace SelleBex
                     {
                         subject = p.Short_form;
                         subject_id = p.Subject_id;
+                        if (subjectIdToName.ContainsKey(subject))
+                            subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
                         subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
                     }

@@ -586,9 +586,11 @@ namespace SelleBex
                     {
                         subject = item1.Short_form;
                         subject_id = item1.Subject_id;
+                        if (subjectIdToName.ContainsKey(subject))
+                            subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
-                        // Subjects are keyed by short form, so two subjects with the same short
-                        // form make Dictionary.Add throw. There is no catch in this handler.
+                        // Subjects are keyed by short form; a repeated short form is shown with
+                        // its subject id in brackets, so each key stays distinct.
                         subjectIdToName.Add(subject, System.Convert.ToInt16(subject_id));
                     }
                     // Changing the specialization clears both result lists, so rows from an
@@ -613,6 +615,8 @@ namespace SelleBex
                         {
                             subject = item1.Short_form;
                             subject_id = item1.Subject_id;
+                            if (subjectIdToName.ContainsKey(subject))
+                                subject = subject + " (" + subject_id + ")";
                             SubjectPicker.Items.Add(subject);
                             subjectIdToName.Add(subject, System.Convert.ToInt16(subject_id));
                         }

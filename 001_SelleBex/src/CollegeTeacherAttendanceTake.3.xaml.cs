@@ -96,8 +96,10 @@ namespace SelleBex
                         subject = dynJson1.Short_form;
                         subject_id = dynJson1.Subject_id;
                         
+                        if (subjectIdToName.ContainsKey(subject))
+                            subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
-                        // Subject short forms must be unique, or Add throws.
+                        // A repeated short form carries its subject id, so Add never meets a key twice.
                         subjectIdToName.Add(subject,
                             Convert.ToInt16(subject_id));
                     }
@@ -118,6 +120,8 @@ namespace SelleBex
                         subject = dynJson1.Short_form;
                         subject_id = dynJson1.Subject_id;
 
+                        if (subjectIdToName.ContainsKey(subject))
+                            subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
                         subjectIdToName.Add(subject,
                             Convert.ToInt16(subject_id));
