@@ -405,9 +405,8 @@ namespace SelleBex
             layout.Children.Add(backImage);
              
             Content = layout;
-            // Receives images picked in the native gallery. The handler is registered on
-            // Application.Current, so it outlives this page's layout.
-            MessagingCenter.Subscribe<App, List<SelleBex.Helpers.ImageDataContainer>>(Application.Current, "ImagesSelected",
+            // Receives images picked in the native gallery, until the page is torn down.
+            MessagingCenter.Subscribe<App, List<SelleBex.Helpers.ImageDataContainer>>(this, "ImagesSelected",
                 (senderApp, imagesData) =>
                 {                
                     try
@@ -512,7 +511,7 @@ namespace SelleBex
 			{
 				base.OnDisappearing ();
 
-				MessagingCenter.Unsubscribe<App,List<string>>(this, "ImagesSelected");
+				MessagingCenter.Unsubscribe<App, List<SelleBex.Helpers.ImageDataContainer>>(this, "ImagesSelected");
 
 				// After this teardown the page has no content. Coming back to the same instance
 				// would show an empty screen.

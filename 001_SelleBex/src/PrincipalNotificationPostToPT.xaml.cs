@@ -521,7 +521,7 @@ namespace SelleBex
 
 			// Receives image batches from the platform picker via App. Batches arriving after flag
 			// is set to 1 are dropped until the next radio tap resets it to 0.
-			MessagingCenter.Subscribe<App,List<ImageDataContainer>>(Application.Current,"ImagesSelected", (sender,imagesData) =>
+			MessagingCenter.Subscribe<App,List<ImageDataContainer>>(this,"ImagesSelected", (sender,imagesData) =>
 			{
 				
 				try
@@ -729,9 +729,7 @@ namespace SelleBex
 			if (gallary == "")
 			{
 				base.OnDisappearing();
-				// The Unsubscribe call uses a different type pair and sender than the Subscribe
-				// call.
-				MessagingCenter.Unsubscribe<App, List<string>>(this, "ImagesSelected");
+				MessagingCenter.Unsubscribe<App, List<ImageDataContainer>>(this, "ImagesSelected");
 				Content = null;
 				NotificationEntry = null;
 				NotificationTitleEntry = null;

@@ -696,7 +696,7 @@ namespace SelleBex
             // Images picked in the gallery arrive here from App. Only a batch that comes while
             // flag is 0 is stored. After it, flag is 1, so later batches are ignored until the Url
             // or gallery tap resets flag.
-            MessagingCenter.Subscribe<App, List<ImageDataContainer>>((App)Xamarin.Forms.Application.Current, "ImagesSelected", (s, imagesData) =>
+            MessagingCenter.Subscribe<App, List<ImageDataContainer>>(this, "ImagesSelected", (s, imagesData) =>
             {
                 try
                 {
@@ -818,7 +818,7 @@ namespace SelleBex
             if (gallary == "")
             {
                 base.OnDisappearing();
-                MessagingCenter.Unsubscribe<App, List<string>>(this, "ImagesSelected");
+                MessagingCenter.Unsubscribe<App, List<ImageDataContainer>>(this, "ImagesSelected");
                 // Dropping Content and the controls releases the page's views. Any handler that
                 // runs after this and touches them will hit null.
                 this.Content = null;
