@@ -3,7 +3,7 @@ using static SchoolServer.Db;
 
 namespace SchoolServer;
 
-/// <summary>Answers each ActionType in the shape its caller in 001_SelleBex/src/NetOps parses:
+/// <summary>Answers each ActionType in the shape its caller in SelleBex/src/NetOps parses:
 /// raw text, a JSON string literal (DeserializeObject&lt;string&gt;), or a JSON array.</summary>
 public static class Api
 {
