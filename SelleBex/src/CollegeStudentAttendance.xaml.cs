@@ -292,7 +292,7 @@ namespace SelleBex
         /// This maps the short form to the subject id. The picker only gives back the displayed
         /// text, so this map is how that text is turned into an id.
         /// </summary>
-        Dictionary<string, short> subjectIdToName = new Dictionary<string, short>();
+        Dictionary<string, short> subjectNameToId = new Dictionary<string, short>();
 
 
         MyPicker monthPicker, subjectPicker;
@@ -368,12 +368,12 @@ namespace SelleBex
                 {
                     SubjectName = data.Short_form;
                     Subject_Id = data.Subject_id;
-                    if (subjectIdToName.ContainsKey(SubjectName))
+                    if (subjectNameToId.ContainsKey(SubjectName))
                         SubjectName = SubjectName + " (" + Subject_Id + ")";
                     subjectPicker.Items.Add(SubjectName);
                     // Convert.ToInt16 throws FormatException for a non-numeric Subject_id and
                     // OverflowException above 32767. A null Subject_id becomes 0.
-                    subjectIdToName.Add(SubjectName, Convert.ToInt16(Subject_Id));
+                    subjectNameToId.Add(SubjectName, Convert.ToInt16(Subject_Id));
                 }
             }
 
@@ -487,7 +487,7 @@ namespace SelleBex
                     string selectItem = subjectPicker.Items[subjectPicker.SelectedIndex];
                     // The key is the subject's short form shown in the picker. A repeated short
                     // form is shown with its subject id in brackets, so each key stays distinct.
-                    SubId = subjectIdToName[selectItem];
+                    SubId = subjectNameToId[selectItem];
 
                     // Picking a subject reloads only when a month is already chosen. The month
                     // handler, in turn, asks for a subject, so either order ends with one fetch.

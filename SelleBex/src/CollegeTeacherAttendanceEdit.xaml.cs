@@ -293,9 +293,9 @@ namespace SelleBex
         string ImageSourceName=string.Empty;
          public static int flag=new int();
         Dictionary<string, short> nameToId = new Dictionary<string, short>();
-        Dictionary<string, short> divToDivsionaName = new Dictionary<string, short>();
-        Dictionary<string, short> SpecIdToName = new Dictionary<string, short>();
-        Dictionary<string, short> subjectIdToName = new Dictionary<string, short>();
+        Dictionary<string, short> divisionNameToId = new Dictionary<string, short>();
+        Dictionary<string, short> specializationNameToId = new Dictionary<string, short>();
+        Dictionary<string, short> subjectNameToId = new Dictionary<string, short>();
         public int divisionId = new int(), standardId = new int();
         private string date = string.Empty, MonthYear = string.Empty, standard_id = string.Empty, status = string.Empty;
 
@@ -975,14 +975,14 @@ namespace SelleBex
                         // its dictionary are filled together.
                         standardId = nameToId[selectedClass];
                         string selectedSubject = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                        subId = subjectIdToName[selectedSubject];
+                        subId = subjectNameToId[selectedSubject];
                         string hour = TimehourPicker.Items[TimehourPicker.SelectedIndex];
                         hourvalue = hourpair[hour];
                         string minute = TimeminutePicker.Items[TimeminutePicker.SelectedIndex];
                         minutevalue = minutepair[minute];
                         string Atime = hourvalue + minutevalue;
                         string div = divisionPicker.Items[divisionPicker.SelectedIndex];
-                        divisionId = divToDivsionaName[div];
+                        divisionId = divisionNameToId[div];
 
                         var resultAM11 = await NetOps.NetSync.checkAtteAllreadycollege(btntodaysDate.Text, standardId, divisionId.ToString(), "NoSpec", subId.ToString(), Atime);
 
@@ -1021,13 +1021,13 @@ namespace SelleBex
                     string selectedClass = classPicker.Items[classPicker.SelectedIndex];
                     standardId = nameToId[selectedClass];
                     string selectedSubject = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                    subId = subjectIdToName[selectedSubject];
+                    subId = subjectNameToId[selectedSubject];
                     string hour = TimehourPicker.Items[TimehourPicker.SelectedIndex];
                     hourvalue = hourpair[hour];
                     string minute = TimeminutePicker.Items[TimeminutePicker.SelectedIndex];
                     minutevalue = minutepair[minute];
                     string Atime = hourvalue + minutevalue;
-                    specId = SpecIdToName[selectedSpecialization];
+                    specId = specializationNameToId[selectedSpecialization];
 
                     var resultAM11 = await NetOps.NetSync.checkAtteAllreadycollege(btntodaysDate.Text, standardId, "NoDiv", specId.ToString(), subId.ToString(), Atime);
 
@@ -1072,9 +1072,9 @@ namespace SelleBex
                 // Dependent pickers and their maps are cleared before refilling. Dictionary.Add
                 // throws on a repeated key, so a server list with duplicate names throws here too.
                 divisionPicker.Items.Clear();
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 SpecializationPicker.Items.Clear();
-                SpecIdToName.Clear();
+                specializationNameToId.Clear();
                 string t = classPicker.Items[classPicker.SelectedIndex];
                 int s = (nameToId[t]);
                 // "No Specialization" is always item 0. Other code compares against this exact
@@ -1089,7 +1089,7 @@ namespace SelleBex
                     SpecializationPicker.Items.Add(specialization);
                     // Convert.ToInt16 throws OverflowException for ids above 32767 and
                     // FormatException for non-numeric text.
-                    SpecIdToName.Add(specialization, Convert.ToInt16(specialization_id));
+                    specializationNameToId.Add(specialization, Convert.ToInt16(specialization_id));
 
                 }
 
@@ -1108,7 +1108,7 @@ namespace SelleBex
                     if (p.standard_id == s.ToString())
                     {
                         divisionPicker.Items.Add(div);
-                        divToDivsionaName.Add(div, Convert.ToInt16(divid));
+                        divisionNameToId.Add(div, Convert.ToInt16(divid));
 
                     }
 
@@ -1130,7 +1130,7 @@ namespace SelleBex
             if (SpecializationPicker.SelectedIndex != -1)
             {
                 SubjectPicker.Items.Clear();
-                subjectIdToName.Clear();
+                subjectNameToId.Clear();
                 // Assumes a class is selected. With no class selected, SelectedIndex is -1 and the
                 // indexer throws.
                 string t = classPicker.Items[classPicker.SelectedIndex];
@@ -1144,10 +1144,10 @@ namespace SelleBex
                     {
                         subject = p.Short_form;
                         subject_id = p.Subject_id;
-                        if (subjectIdToName.ContainsKey(subject))
+                        if (subjectNameToId.ContainsKey(subject))
                             subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
-                        subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
+                        subjectNameToId.Add(subject, Convert.ToInt16(subject_id));
 
                     }
                     listViewStudent.ItemsSource = null;
@@ -1159,16 +1159,16 @@ namespace SelleBex
                 }
                 else
                 {
-                    int specId = SpecIdToName[spcNam];
+                    int specId = specializationNameToId[spcNam];
                     dynJsonSubject = NetOps.NetSync.FetchSubject(s.ToString(), specId.ToString(), schoolid.ToString());
                     foreach (var p in dynJsonSubject)
                     {
                         subject = p.Short_form;
                         subject_id = p.Subject_id;
-                        if (subjectIdToName.ContainsKey(subject))
+                        if (subjectNameToId.ContainsKey(subject))
                             subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
-                        subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
+                        subjectNameToId.Add(subject, Convert.ToInt16(subject_id));
                     }
                     listViewStudent.ItemsSource = null;
                     listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));

@@ -53,11 +53,11 @@ namespace SelleBex
 		string standard_id = string.Empty;
 		private Dictionary<string, short> nameToId = new Dictionary<string, short>();
 
-		private Dictionary<string, short> divToDivsionaName = new System.Collections.Generic.Dictionary<string,short>();
+		private Dictionary<string, short> divisionNameToId = new System.Collections.Generic.Dictionary<string,short>();
 
-		private Dictionary<string, short> SpecIdToName = new System.Collections.Generic.Dictionary<string, short>();
+		private Dictionary<string, short> specializationNameToId = new System.Collections.Generic.Dictionary<string, short>();
 
-		private System.Collections.Generic.Dictionary<string, short> subjectIdToName = new System.Collections.Generic.Dictionary<string,short>();
+		private System.Collections.Generic.Dictionary<string, short> subjectNameToId = new System.Collections.Generic.Dictionary<string,short>();
 		public string specialization,specialization_id;
 		public string subject,subject_id;
 
@@ -515,9 +515,9 @@ namespace SelleBex
                     // refilling. Otherwise the Add calls below would throw on names that are
                     // already present.
                     divisionPicker.Items.Clear();
-                    divToDivsionaName.Clear();
+                    divisionNameToId.Clear();
                     SpecializationPicker.Items.Clear();
-                    SpecIdToName.Clear();
+                    specializationNameToId.Clear();
                     string selectedValue = classPicker.Items[classPicker.SelectedIndex];
                     int standardId = nameToId[selectedValue];
                     CollegeTeacherAttendanceTake.standardId = standardId;
@@ -530,7 +530,7 @@ namespace SelleBex
                         specialization = itemSpec.Specialization_name;
                         specialization_id = itemSpec.Specialization_id;
                         SpecializationPicker.Items.Add(specialization);
-                        SpecIdToName.Add(specialization, System.Convert.ToInt16(specialization_id));
+                        specializationNameToId.Add(specialization, System.Convert.ToInt16(specialization_id));
                     }
                     // Divisions were fetched once for the whole school in the constructor. Here
                     // they are filtered to the chosen class by comparing standard_id as a string.
@@ -545,7 +545,7 @@ namespace SelleBex
                             // Division names must be unique within a class, because a duplicate
                             // makes Dictionary.Add throw. That exception is caught below and shows
                             // the generic alert.
-                            divToDivsionaName.Add(div, System.Convert.ToInt16(div_id));
+                            divisionNameToId.Add(div, System.Convert.ToInt16(div_id));
                         }
                     }
 
@@ -572,13 +572,13 @@ namespace SelleBex
             if (SpecializationPicker.SelectedIndex != -1)
             {
                 SubjectPicker.Items.Clear();
-                subjectIdToName.Clear();
+                subjectNameToId.Clear();
                 string selectedValue = classPicker.Items[classPicker.SelectedIndex];
                 int standardId = nameToId[selectedValue];
                 string specvalue = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
                 // The marker text must match the item added in classPicker_SelectedIndexChanged
                 // exactly. Changing one without the other sends a specialization name to
-                // SpecIdToName, and the lookup throws KeyNotFound.
+                // specializationNameToId, and the lookup throws KeyNotFound.
                 if (specvalue == "No Specialization")
                 {
                     dynJsonSubject = NetSync.FetchSubject(standardId.ToString(), "NoSpec", schoolid.ToString());
@@ -586,12 +586,12 @@ namespace SelleBex
                     {
                         subject = item1.Short_form;
                         subject_id = item1.Subject_id;
-                        if (subjectIdToName.ContainsKey(subject))
+                        if (subjectNameToId.ContainsKey(subject))
                             subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
                         // Subjects are keyed by short form; a repeated short form is shown with
                         // its subject id in brackets, so each key stays distinct.
-                        subjectIdToName.Add(subject, System.Convert.ToInt16(subject_id));
+                        subjectNameToId.Add(subject, System.Convert.ToInt16(subject_id));
                     }
                     // Changing the specialization clears both result lists, so rows from an
                     // earlier query are not left bound. Their visibility is left unchanged.
@@ -609,16 +609,16 @@ namespace SelleBex
                 else
                 {
                     {
-                        int speId = SpecIdToName[specvalue];
+                        int speId = specializationNameToId[specvalue];
                         dynJsonSubject = NetSync.FetchSubject(standardId.ToString(), speId.ToString(), schoolid.ToString());
                         foreach (var item1 in dynJsonSubject)
                         {
                             subject = item1.Short_form;
                             subject_id = item1.Subject_id;
-                            if (subjectIdToName.ContainsKey(subject))
+                            if (subjectNameToId.ContainsKey(subject))
                                 subject = subject + " (" + subject_id + ")";
                             SubjectPicker.Items.Add(subject);
-                            subjectIdToName.Add(subject, System.Convert.ToInt16(subject_id));
+                            subjectNameToId.Add(subject, System.Convert.ToInt16(subject_id));
                         }
                         listViewStudent.ItemsSource = null;
                         listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
@@ -705,7 +705,7 @@ namespace SelleBex
                         CollegeTeacherAttendanceShow.standardId = StdId;
 
                         string selectedsubject = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                        CollegeTeacherAttendanceShow.subId = subjectIdToName[selectedsubject];
+                        CollegeTeacherAttendanceShow.subId = subjectNameToId[selectedsubject];
                         string selectedvalspeci = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
                         // "No Specialization" is the first item added by
                         // classPicker_SelectedIndexChanged. It selects the division path and the
@@ -720,7 +720,7 @@ namespace SelleBex
                             else
                             {
                                 string selecteddivision = divisionPicker.Items[divisionPicker.SelectedIndex];
-                                int DivId = divToDivsionaName[selecteddivision];
+                                int DivId = divisionNameToId[selecteddivision];
                                 CollegeTeacherAttendanceShow.divisionId = DivId;
                                 // The student list is built only in the else branch. If no
                                 // division is picked, the alert shows and then dynJsonStudent
@@ -731,7 +731,7 @@ namespace SelleBex
                         }
                         else
                         {
-                            int SpecId = SpecIdToName[selectedvalspeci];
+                            int SpecId = specializationNameToId[selectedvalspeci];
                             CollegeTeacherAttendanceShow.specId = SpecId;
 
                             dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo,CollegeTeacherAttendanceShow.standardId,"NoDiv", btntodaysDate.Text, CollegeTeacherAttendanceShow.specId.ToString());
@@ -772,7 +772,7 @@ namespace SelleBex
                             CollegeTeacherAttendanceShow.standardId = StdId;
 
                             string selectedsubject = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                            CollegeTeacherAttendanceShow.subId = subjectIdToName[selectedsubject];
+                            CollegeTeacherAttendanceShow.subId = subjectNameToId[selectedsubject];
 
 
                             string selectedhour = TimehourPicker.Items[TimehourPicker.SelectedIndex];
@@ -786,7 +786,7 @@ namespace SelleBex
                             string time = string.Concat(hourvalue.ToString(), minutevalue.ToString());
 
                             string selecteddivision = divisionPicker.Items[divisionPicker.SelectedIndex];
-                            int DivId = divToDivsionaName[selecteddivision];
+                            int DivId = divisionNameToId[selecteddivision];
                             CollegeTeacherAttendanceShow.divisionId = DivId;
                             // The reply is only tested for containing "OK", and "OK" here means no
                             // attendance exists for that date, lesson and subject. Any other
@@ -819,7 +819,7 @@ namespace SelleBex
                         CollegeTeacherAttendanceShow.standardId = StdId;
 
                         string selectedsubject = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                        CollegeTeacherAttendanceShow.subId = subjectIdToName[selectedsubject];
+                        CollegeTeacherAttendanceShow.subId = subjectNameToId[selectedsubject];
 
                         string selectedhour = TimehourPicker.Items[TimehourPicker.SelectedIndex];
                         hourvalue = hourpair[selectedhour];
@@ -827,7 +827,7 @@ namespace SelleBex
                         string selectedminute = TimeminutePicker.Items[TimeminutePicker.SelectedIndex];
                         minutevalue = minutepair[selectedminute];
                         string time = string.Concat(hourvalue.ToString(), minutevalue.ToString());
-                        int SpecId = SpecIdToName[selectedvalspeci];
+                        int SpecId = specializationNameToId[selectedvalspeci];
                         CollegeTeacherAttendanceShow.specId = SpecId;
 
                         if ((await NetSync.checkAtteAllreadycollege(btntodaysDate.Text, CollegeTeacherAttendanceShow.standardId, "NoDiv", CollegeTeacherAttendanceShow.specId.ToString(), CollegeTeacherAttendanceShow.subId.ToString(), time)).Contains("OK"))

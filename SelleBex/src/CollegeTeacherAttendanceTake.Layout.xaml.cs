@@ -24,9 +24,9 @@ namespace SelleBex
         string status = string.Empty;
         string schoolLogo = string.Empty;
         Dictionary<string, short> nameToId = new Dictionary<string, short>();
-        Dictionary<string, short> divToDivsionaName = new Dictionary<string, short>();
-        Dictionary<string, short> SpecIdToName = new Dictionary<string, short>();
-        Dictionary<string, short> subjectIdToName = new Dictionary<string, short>();
+        Dictionary<string, short> divisionNameToId = new Dictionary<string, short>();
+        Dictionary<string, short> specializationNameToId = new Dictionary<string, short>();
+        Dictionary<string, short> subjectNameToId = new Dictionary<string, short>();
 
         Dictionary<string, string> hourpair = new Dictionary<string, string>();
         Dictionary<string, string> minutepair = new Dictionary<string, string>();

@@ -28,9 +28,9 @@ namespace SelleBex
                 // The old lists and maps are cleared first so that entries from the previous class
                 // don't remain and the Add calls below don't hit duplicate keys.
                 divisionPicker.Items.Clear();
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 SpecializationPicker.Items.Clear();
-                SpecIdToName.Clear();
+                specializationNameToId.Clear();
                 var cname = classPicker.Items[classPicker.SelectedIndex];
                 var classid = nameToId[cname];
                 SpecializationPicker.Items.Add("No Specialization");
@@ -44,7 +44,7 @@ namespace SelleBex
                     SpecializationPicker.Items.Add(specialization);
                     // Dictionary.Add throws if two specializations share a name. Convert.ToInt16
                     // throws for ids outside -32768..32767.
-                    SpecIdToName.Add(specialization,
+                    specializationNameToId.Add(specialization,
                         Convert.ToInt16(specialization_id));
                 }
 
@@ -61,7 +61,7 @@ namespace SelleBex
                     {
                         divisionPicker.Items.Add(div_name);
                         // Division names must be unique within a class, or Add throws.
-                        divToDivsionaName.Add(div_name,
+                        divisionNameToId.Add(div_name,
                             Convert.ToInt16(div_id));
                     }
 
@@ -80,7 +80,7 @@ namespace SelleBex
             {
                 // Subjects are cleared for the same reason before they are fetched again.
                 SubjectPicker.Items.Clear();
-                subjectIdToName.Clear();
+                subjectNameToId.Clear();
                 var cname = classPicker.Items[classPicker.SelectedIndex];
                 var classid = nameToId[cname];
                 var sname = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
@@ -96,11 +96,11 @@ namespace SelleBex
                         subject = dynJson1.Short_form;
                         subject_id = dynJson1.Subject_id;
                         
-                        if (subjectIdToName.ContainsKey(subject))
+                        if (subjectNameToId.ContainsKey(subject))
                             subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
                         // A repeated short form carries its subject id, so Add never meets a key twice.
-                        subjectIdToName.Add(subject,
+                        subjectNameToId.Add(subject,
                             Convert.ToInt16(subject_id));
                     }
                     listViewStudent.ItemsSource = null;
@@ -113,17 +113,17 @@ namespace SelleBex
                 }
                 else
                 {
-                    var sid = SpecIdToName[sname];
+                    var sid = specializationNameToId[sname];
                     dynJsonSubject = NetSync.FetchSubject(classid.ToString(), sid.ToString(), schoolid.ToString());
                     foreach (var dynJson1 in dynJsonSubject)
                     {
                         subject = dynJson1.Short_form;
                         subject_id = dynJson1.Subject_id;
 
-                        if (subjectIdToName.ContainsKey(subject))
+                        if (subjectNameToId.ContainsKey(subject))
                             subject = subject + " (" + subject_id + ")";
                         SubjectPicker.Items.Add(subject);
-                        subjectIdToName.Add(subject,
+                        subjectNameToId.Add(subject,
                             Convert.ToInt16(subject_id));
                     }
                     listViewStudent.ItemsSource = null;

@@ -45,7 +45,7 @@ namespace SelleBex
                         standardId = nameToId[classSelection];
 
                         var subselection = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                        subId = subjectIdToName[subselection];
+                        subId = subjectNameToId[subselection];
 
                         //for time
                         var hourSelcted = TimehourPicker.Items[TimehourPicker.SelectedIndex];
@@ -60,7 +60,7 @@ namespace SelleBex
                         // gives "95".
                         var hourandMinuteSelected = (hourvalue).ToString() + (minutevalue).ToString();
                         var divisionSelection = divisionPicker.Items[divisionPicker.SelectedIndex];
-                        divisionId = divToDivsionaName[divisionSelection];
+                        divisionId = divisionNameToId[divisionSelection];
 
 
                         // The existence check uses the date shown on the button, which the
@@ -112,7 +112,7 @@ namespace SelleBex
                     standardId = nameToId[classSelection];
 
                     var subselection = SubjectPicker.Items[SubjectPicker.SelectedIndex];
-                    subId = subjectIdToName[subselection];
+                    subId = subjectNameToId[subselection];
 
                     //for time
                     var hourSelcted = TimehourPicker.Items[TimehourPicker.SelectedIndex];
@@ -126,7 +126,7 @@ namespace SelleBex
 
                     // This lookup is keyed by the text shown in the specialization picker, so that
                     // text has to match a key in the map.
-                    specId = SpecIdToName[specification];
+                    specId = specializationNameToId[specification];
 
                     // In this branch "NoDiv" goes in the division slot and the specialization id
                     // goes in the following slot, the reverse of the no-specialization call.

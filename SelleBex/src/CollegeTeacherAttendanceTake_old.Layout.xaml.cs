@@ -21,9 +21,9 @@ namespace SelleBex
 		/// display text, so two classes with the same name cannot both be stored.
 		/// </summary>
 		Dictionary<string, short> nameToId = new Dictionary<string, short>();
-		Dictionary<string, short> divToDivsionaName = new Dictionary<string, short> ();
-		Dictionary<string, short> SpecIdToName = new Dictionary<string, short>();
-		Dictionary<string, short> subjectIdToName = new Dictionary<string, short>();
+		Dictionary<string, short> divisionNameToId = new Dictionary<string, short> ();
+		Dictionary<string, short> specializationNameToId = new Dictionary<string, short>();
+		Dictionary<string, short> subjectNameToId = new Dictionary<string, short>();
 		/// <summary>
 		/// Hour and minute picker data. Keys are the picker item texts; values hold the text form
 		/// of each choice.

@@ -36,9 +36,9 @@ namespace SelleBex
 				// Dependent pickers and their name-to-id maps are emptied before refilling, since
 				// Dictionary.Add throws on a repeated key.
 				divisionPicker.Items.Clear();
-				divToDivsionaName.Clear();
+				divisionNameToId.Clear();
 				SubjectPicker.Items.Clear();
-				subjectIdToName.Clear();
+				subjectNameToId.Clear();
 				var val = classPicker.Items[classPicker.SelectedIndex];
 				Int16 indexK = nameToId[val];
 				var val2 = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
@@ -52,7 +52,7 @@ namespace SelleBex
 						subject = json.Subject_name;
 						subject_id = json.Subject_id;
 						SubjectPicker.Items.Add(subject);
-						subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
+						subjectNameToId.Add(subject, Convert.ToInt16(subject_id));
 					}
 					foreach (var jt in dynJsonDiv)
 					{
@@ -63,7 +63,7 @@ namespace SelleBex
 						if (indexK.ToString() == jt.standard_id)
 						{
 							divisionPicker.Items.Add(div_name);
-							divToDivsionaName.Add(div_name, Convert.ToInt16(div_id));
+							divisionNameToId.Add(div_name, Convert.ToInt16(div_id));
 
 						}
 						divisionPicker.SelectedIndex = -1;
@@ -75,14 +75,14 @@ namespace SelleBex
 				}
 				else
 				{
-					var val3 = SpecIdToName[val2];
+					var val3 = specializationNameToId[val2];
 					dynJsonSubject = NetSync.FetchSubject(indexK.ToString(), val3.ToString(), schoolid.ToString());
 					foreach (var json in dynJsonSubject)
 					{
 						subject = json.Subject_name;
 						subject_id = json.Subject_id;
 						SubjectPicker.Items.Add(subject);
-						subjectIdToName.Add(subject, Convert.ToInt16(subject_id));
+						subjectNameToId.Add(subject, Convert.ToInt16(subject_id));
 					}
 					foreach (var jt in dynJsonDiv)
 					{
@@ -91,7 +91,7 @@ namespace SelleBex
 						if (indexK.ToString() == jt.standard_id)
 						{
 							divisionPicker.Items.Add(div_name);
-							divToDivsionaName.Add(div_name, Convert.ToInt16(div_id));
+							divisionNameToId.Add(div_name, Convert.ToInt16(div_id));
 						}
 					}
 					divisionPicker.SelectedIndex = -1;
@@ -108,14 +108,14 @@ namespace SelleBex
 				string className = classPicker.Items[classPicker.SelectedIndex];
 				className = className.ToLower();
 				// Students are fetched by the id of the selected division.
-				var indexK = divToDivsionaName[divisionPicker.Items[divisionPicker.SelectedIndex]];
+				var indexK = divisionNameToId[divisionPicker.Items[divisionPicker.SelectedIndex]];
 				var allStudentDynjson = NetSync.FetchStudentList(schoolid.ToString(), "Attendance_Student_Fetch", "division_id", Convert.ToString(indexK), "Bool");
 				List<Student> CollegeStudentAttendanceModelVar = new List<Student>();
 
 				foreach (var json in allStudentDynjson)
 				{
 					// Students are filtered client side by specialization id, compared as strings.
-					var val = SpecIdToName[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]];
+					var val = specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]];
 					if (Convert.ToString(val) == json.specialization_id)
 
 					{

@@ -130,7 +130,7 @@ namespace SelleBex
 
                 var selected_sub = SubjectPicker.Items[SubjectPicker.SelectedIndex];
 
-                subId = subjectIdToName[selected_sub];
+                subId = subjectNameToId[selected_sub];
 
                
 
@@ -148,7 +148,7 @@ namespace SelleBex
 
                 if (selectedSpec != "No Specialization")
                 {
-                    specId = SpecIdToName[selectedSpec];
+                    specId = specializationNameToId[selectedSpec];
                     // This branch matches the save call: a chosen specialization sends "NoDiv"
                     // with the spec id, and "No Specialization" sends the division id with
                     // "NoSpec", as SaveBtn_Clicked does. The check and the save therefore pass
@@ -160,7 +160,7 @@ namespace SelleBex
                     // Reads divisionPicker.SelectedIndex without checking it against -1; the guard
                     // above covers only the other four pickers.
                     var selectedDiv = divisionPicker.Items[divisionPicker.SelectedIndex];
-                    divisionId = divToDivsionaName[selectedDiv];
+                    divisionId = divisionNameToId[selectedDiv];
                     visibility = await NetSync.checkAtteAllreadycollege(btntodaysDate.Text, standardId, divisionId.ToString(), "NoSpec", subId.ToString(), attendanceTime);
                 }
 
@@ -177,7 +177,7 @@ namespace SelleBex
                 {
                     if (selectedSpec != "No Specialization")
                     {
-                        specId = SpecIdToName[selectedSpec];
+                        specId = specializationNameToId[selectedSpec];
 
                         // The student list is fetched for today's date, not for
                         // btntodaysDate.Text, so a different date picked on the calendar does not
@@ -187,7 +187,7 @@ namespace SelleBex
                     else
                     {
                         var selectedDiv = divisionPicker.Items[divisionPicker.SelectedIndex];
-                        divisionId = divToDivsionaName[selectedDiv];
+                        divisionId = divisionNameToId[selectedDiv];
                         dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo, standardId, divisionId.ToString(), DateTime.Now.ToString("dd-MMM-yyyy"), "NoSpec");
                     }
 
@@ -237,7 +237,7 @@ namespace SelleBex
 
 
                 var selectedDiv = divisionPicker.Items[divisionPicker.SelectedIndex];
-                divisionId = divToDivsionaName[selectedDiv];
+                divisionId = divisionNameToId[selectedDiv];
 
 
 

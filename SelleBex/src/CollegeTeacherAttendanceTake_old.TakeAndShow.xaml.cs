@@ -280,7 +280,7 @@ namespace SelleBex
                         // Holiday rows never reach this block, so working_day is always "1" here.
                         myArray1["working_day"] = image.ClassId == "holiday" ? "0" : "1";
                         myArray1["event"] = TimehourPicker.Items[TimehourPicker.SelectedIndex] + ":" + TimeminutePicker.Items[TimeminutePicker.SelectedIndex];
-                        myArray1["specialization"] = SpecIdToName[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString();
+                        myArray1["specialization"] = specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString();
                         myArray1["standard"] = nameToId[classPicker.Items[classPicker.SelectedIndex]].ToString();
                         // The subject and the division mapping id are sent as picker positions,
                         // not looked-up ids, so the order of the picker items must match what the
@@ -358,7 +358,7 @@ namespace SelleBex
         async public void showstudents()
         {
 
-            string studjson = await NetSyncTeacher.FetchStudentList(DateTime.Now.ToString("yyyy-MM-dd"), nameToId[classPicker.Items[classPicker.SelectedIndex]].ToString()  , SpecIdToName[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString(), schoolid.ToString(), divToDivsionaName[divisionPicker.Items[divisionPicker.SelectedIndex]].ToString(), sub:SubjectPicker.SelectedIndex.ToString());
+            string studjson = await NetSyncTeacher.FetchStudentList(DateTime.Now.ToString("yyyy-MM-dd"), nameToId[classPicker.Items[classPicker.SelectedIndex]].ToString()  , specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString(), schoolid.ToString(), divisionNameToId[divisionPicker.Items[divisionPicker.SelectedIndex]].ToString(), sub:SubjectPicker.SelectedIndex.ToString());
             userId = existingUserDetails.TeacherOperations.GetUserId();
             Console.WriteLine("user id="+userId.ToString());
             dynJsonstudlist = JsonConvert.DeserializeObject(studjson);
@@ -425,14 +425,14 @@ namespace SelleBex
             if (classPicker.SelectedIndex != -1)
             {
                 divisionPicker.Items.Clear();
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 SpecializationPicker.Items.Clear();
-                SpecIdToName.Clear();
+                specializationNameToId.Clear();
                 string index = classPicker.Items[classPicker.SelectedIndex];
                 var std = nameToId[index];
 
 
-                // "No Specialization" is added to the picker but not to SpecIdToName, so picking
+                // "No Specialization" is added to the picker but not to specializationNameToId, so picking
                 // it makes the lookup in showstudents and insertAtten throw.
                 SpecializationPicker.Items.Add("No Specialization");
 
@@ -448,7 +448,7 @@ namespace SelleBex
                     SpecializationPicker.Items.Add(specialization);
                     // Add throws if two specializations share a name, and each id must fit in a
                     // 16-bit integer.
-                    SpecIdToName.Add(specialization, Convert.ToInt16(specialization_id));
+                    specializationNameToId.Add(specialization, Convert.ToInt16(specialization_id));
                 }
 
 
@@ -463,7 +463,7 @@ namespace SelleBex
                     {
                         divisionPicker.Items.Add(div);
                         // A repeated division name for the same class throws on Add.
-                        divToDivsionaName.Add(div, Convert.ToInt16(div_id));
+                        divisionNameToId.Add(div, Convert.ToInt16(div_id));
                     }
                     divisionPicker.SelectedIndex = -1;
                     listViewStudent.ItemsSource = null;

@@ -42,7 +42,7 @@ namespace SelleBex
 		string standard_id = string.Empty;
 		string standard = string.Empty;
 		Dictionary<string, Int16> nameToId = new Dictionary<string, Int16>();
-		Dictionary<string, Int16> divToDivsionaName = new Dictionary<string, Int16>();
+		Dictionary<string, Int16> divisionNameToId = new Dictionary<string, Int16>();
 		string gallary = string.Empty;
 		public static string url = string.Empty;
 		public static string msg = string.Empty;
@@ -235,7 +235,7 @@ namespace SelleBex
 
                 }
 
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 divisionPicker.Items.Clear();
 
                 foreach (var item in dynJsonDiv)
@@ -245,7 +245,7 @@ namespace SelleBex
                     if (item.standard_id == _standard_id.ToString())
                     {
                         divisionPicker.Items.Add(divisionName);
-                        divToDivsionaName.Add(divisionName, Convert.ToInt16(division_id));
+                        divisionNameToId.Add(divisionName, Convert.ToInt16(division_id));
                     }
                     // This check runs for every division row, including rows of other standards.
                     if (division_id == _division_id.ToString())
@@ -514,7 +514,7 @@ namespace SelleBex
                         standard_id = nameToId[standardsName];
 
                         divisionName = divisionPicker.Items[divisionPicker.SelectedIndex];
-                        division_id = divToDivsionaName[divisionName];
+                        division_id = divisionNameToId[divisionName];
                         mediaAccess = redioPicker.Items[redioPicker.SelectedIndex];
                     }
 
@@ -788,7 +788,7 @@ namespace SelleBex
                 // Both the list and the name-to-id map are cleared first, so Dictionary.Add below
                 // sees no names from the previous class.
                 divisionPicker.Items.Clear();
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 var standards = classPicker.Items[classPicker.SelectedIndex];
 				Int16 std = nameToId[standards];
 
@@ -802,7 +802,7 @@ namespace SelleBex
 					{
 						divisionPicker.Items.Add(divisionName);
 						// Two divisions with the same name under one class would make Add throw.
-						divToDivsionaName.Add(divisionName, Convert.ToInt16(division_Id));
+						divisionNameToId.Add(divisionName, Convert.ToInt16(division_Id));
 					}
 
 				}
@@ -917,7 +917,7 @@ namespace SelleBex
                                     Int16 std = nameToId[standards];
 
                                     var Divisions = divisionPicker.Items[divisionPicker.SelectedIndex];
-                                    Int16 div = divToDivsionaName[Divisions];
+                                    Int16 div = divisionNameToId[Divisions];
 
                                     var fileImageSource = (fristHalfSelectRadio.Source as FileImageSource);
                                     if (fileImageSource != null)

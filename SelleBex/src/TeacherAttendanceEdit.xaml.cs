@@ -38,7 +38,7 @@ namespace SelleBex
         public static string selectedDate;
 
         Dictionary<string, Int16> nameToId = new Dictionary<string, Int16>();
-        Dictionary<string, Int16> divToDivsionaName = new Dictionary<string, Int16>();
+        Dictionary<string, Int16> divisionNameToId = new Dictionary<string, Int16>();
 
         public ObservableCollection<Student> student { get; set; }
 
@@ -837,7 +837,7 @@ namespace SelleBex
             {
                 //Clear the division list and fill it with the divisions of the selected class
                 divisionPicker.Items.Clear();
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
 
                 string selectedClass = classPicker.Items[classPicker.SelectedIndex];
                 var stdId = nameToId[selectedClass];
@@ -857,7 +857,7 @@ namespace SelleBex
                         divisionPicker.Items.Add(division);
                         // Division names must be unique within one class, or Dictionary.Add
                         // throws.
-                        divToDivsionaName.Add(division, Convert.ToInt16(division_id));
+                        divisionNameToId.Add(division, Convert.ToInt16(division_id));
                     }
 
                 }
@@ -882,7 +882,7 @@ namespace SelleBex
                 standardId = nameToId[selectedClass];
 
                 var selectedDivision = divisionPicker.Items[divisionPicker.SelectedIndex];
-                divisionId = divToDivsionaName[selectedDivision];
+                divisionId = divisionNameToId[selectedDivision];
 
                 var okString = await NetSync.checkAtteAllready(btntodaysDate.Text, standardId, divisionId);
 
@@ -898,7 +898,7 @@ namespace SelleBex
                 {
                     // flag is 1 while a list loaded from a picker selection is shown.
                     flag = 1;
-                    divisionId = divToDivsionaName[selectedDivision];
+                    divisionId = divisionNameToId[selectedDivision];
 
                     // The student list is fetched only after the server confirms that attendance
                     // exists for the date, class and division.

@@ -21,7 +21,7 @@ namespace SelleBex
 		private string standard_id = string.Empty;
 		private int school_id;
 		private Dictionary<String, short> nameToId = new Dictionary<String, short>();
-		private Dictionary<String, short> divToDivsionaName = new Dictionary<String, short>();
+		private Dictionary<String, short> divisionNameToId = new Dictionary<String, short>();
 
 		public static int divisionId;
 		public static int standardId;
@@ -221,7 +221,7 @@ namespace SelleBex
 				if (classPicker.SelectedIndex != -1)
 				{
 					divisionPicker.Items.Clear();
-					divToDivsionaName.Clear();
+					divisionNameToId.Clear();
 					string standardname = classPicker.Items[classPicker.SelectedIndex];
 					// This local shadows the static standardId, so picking a class does not update
 					// TeacherAttendanceShow.standardId. Only TeacherAttendanceTake.standardId is
@@ -242,7 +242,7 @@ namespace SelleBex
 							// Dictionary.Add throws on a repeated division name within one class.
 							// The catch below then shows the generic alert, and the rest of the
 							// division and month lists is not built.
-							divToDivsionaName.Add(name, Convert.ToInt16(id));
+							divisionNameToId.Add(name, Convert.ToInt16(id));
 						}
 					}
 					// The month list is rebuilt from the server for every class choice, so a month
@@ -274,7 +274,7 @@ namespace SelleBex
 					TeacherAttendanceShow.standardId = nameToId[std];
 
 					string div = divisionPicker.Items[divisionPicker.SelectedIndex];
-					TeacherAttendanceShow.divisionId = divToDivsionaName[div];
+					TeacherAttendanceShow.divisionId = divisionNameToId[div];
 
 					String state = await NetSync.checkAtteAllready(btntodaysDate.Text, TeacherAttendanceShow.standardId, TeacherAttendanceShow.divisionId);
 					// A reply containing "OK" is treated as no attendance recorded for the date.

@@ -118,7 +118,7 @@ namespace SelleBex
 		public static List<String> StudentSecondHalflist;
 		string status = string.Empty;
 		Dictionary<String, Int16> nameToId = new Dictionary<String, Int16>();
-		Dictionary<String, Int16> divToDivsionaName = new Dictionary<String, Int16>();
+		Dictionary<String, Int16> divisionNameToId = new Dictionary<String, Int16>();
 		string schoolLogo = string.Empty;
 		public ListView listViewStudent;
 		MyPicker classPicker;
@@ -1204,7 +1204,7 @@ namespace SelleBex
 			if (classPicker.SelectedIndex != -1)
 			{
 				divisionPicker.Items.Clear();
-				divToDivsionaName.Clear();
+				divisionNameToId.Clear();
 
 				foreach (dynamic standardss in dynJsonDiv)
 				{
@@ -1220,7 +1220,7 @@ namespace SelleBex
 						divisionPicker.Items.Add(divisionName);
 						// Dictionary.Add throws if two divisions of one class share a name. The id
 						// must also fit in Int16.
-						divToDivsionaName.Add(divisionName, Convert.ToInt16(divisionId));
+						divisionNameToId.Add(divisionName, Convert.ToInt16(divisionId));
 					}
 					// Resetting the division selection makes the teacher pick a division again
 					// before any students load.
@@ -1243,7 +1243,7 @@ namespace SelleBex
 				string standardName = classPicker.Items[classPicker.SelectedIndex];
 				standardId = nameToId[standardName];
 				string divisionName = divisionPicker.Items[divisionPicker.SelectedIndex];
-				divisionId = divToDivsionaName[divisionName];
+				divisionId = divisionNameToId[divisionName];
 				// Date, standard and division go to the server before any students are fetched. A
 				// reply containing "AllReady" stops the load, so the list keeps whatever it showed
 				// before.

@@ -41,7 +41,7 @@ namespace SelleBex
         public ActivityIndicator indicator;
 
         Dictionary<string, short> nameToId = new Dictionary<string, short>();
-        Dictionary<string, short> divToDivsionaName = new Dictionary<string, short>();
+        Dictionary<string, short> divisionNameToId = new Dictionary<string, short>();
 
 
         public TeacherNotificationPost(string _mobileNo,int _school_id, string _type, int _standard_id, int _division_id,string _Text , string _selectRows)
@@ -194,7 +194,7 @@ namespace SelleBex
 
                 // The divisions filled by the class handler are cleared and rebuilt here, so the
                 // Add calls below do not throw on duplicate names.
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 divisionPicker.Items.Clear();
                 foreach (dynamic item in dynJsonDiv)
                 {
@@ -203,7 +203,7 @@ namespace SelleBex
                     if (item.standard_id == _standard_id.ToString())
                     {
                         divisionPicker.Items.Add(division);
-                        divToDivsionaName.Add(division, Convert.ToInt16(temp));
+                        divisionNameToId.Add(division, Convert.ToInt16(temp));
                     }
 
                     // The division is selected by matching division_id, the same way the class is
@@ -477,7 +477,7 @@ namespace SelleBex
                 // Ids are looked up by the displayed names, so the pickers and both maps must have
                 // been filled from the same data.
                 var standardid = nameToId[_class];
-                var divisionid = divToDivsionaName[_division];
+                var divisionid = divisionNameToId[_division];
                 serverRes = await new NetOps.NetSync().SaveNotification(mobileNo, school_id, standardid, divisionid, notificationEntry.Text, radioText, selectRows, filepath1);
                 // Only the exact reply "success" counts as sent. Any other reply shows the retry
                 // message.
@@ -585,7 +585,7 @@ namespace SelleBex
                         int standardid = nameToId[_class];
 
                         string _division = divisionPicker.Items[divisionPicker.SelectedIndex];
-                        int divisionid = divToDivsionaName[_division];
+                        int divisionid = divisionNameToId[_division];
 
                         Navigation.PushPopupAsync(popuppage = new StudListPopUp("Notification", standardid, divisionid, notificationEntry.Text, mobileNo, school_id, "_filepath", ""), true);
                     }
@@ -606,7 +606,7 @@ namespace SelleBex
             {
 
                 divisionPicker.Items.Clear();
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
                 string text = classPicker.Items[classPicker.SelectedIndex];
                 int standardid = nameToId[text];
 
@@ -618,7 +618,7 @@ namespace SelleBex
                     {
                         divisionPicker.Items.Add(division);
                         // Dictionary.Add throws if a class has two divisions with the same name.
-                        divToDivsionaName.Add(division, Convert.ToInt16(division_id));
+                        divisionNameToId.Add(division, Convert.ToInt16(division_id));
                     }
                 }
                 flag = 1;

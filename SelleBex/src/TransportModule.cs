@@ -36,7 +36,7 @@ namespace SelleBex
         /// </summary>
         Dictionary<string, Int16> nameToId = new Dictionary<string, Int16>();
         public ListView listViewStudent;
-        Dictionary<string, Int16> divToDivsionaName = new Dictionary<string, Int16>();
+        Dictionary<string, Int16> divisionNameToId = new Dictionary<string, Int16>();
 
         TransportModuleDescription popup;
         /// <summary>
@@ -216,7 +216,7 @@ namespace SelleBex
 
                 //Adding divisions of the selected class
 
-                divToDivsionaName.Clear();
+                divisionNameToId.Clear();
 
                 string selectedstandard = classPicker.Items[classPicker.SelectedIndex];
 
@@ -237,7 +237,7 @@ namespace SelleBex
                     if (member.standard_id == standardid.ToString())
                     {
                         divisionPicker.Items.Add(divisionItem);
-                        divToDivsionaName.Add(divisionItem, Convert.ToInt16(divisionId));
+                        divisionNameToId.Add(divisionItem, Convert.ToInt16(divisionId));
                     }
                 }
             }
@@ -253,7 +253,7 @@ namespace SelleBex
                 standardId = nameToId[selectedstandard];
 
                 string indexedDivisionPicker = divisionPicker.Items[divisionPicker.SelectedIndex];
-                divisionId = divToDivsionaName[indexedDivisionPicker];
+                divisionId = divisionNameToId[indexedDivisionPicker];
 
                 if (type == "Teacher")
                 {
