@@ -16,7 +16,7 @@ namespace SelleBex
         string selectRows = string.Empty, filepath1 = string.Empty, ImageSourceName = string.Empty, emailId = string.Empty, schoolLogo = string.Empty, mobileNo = string.Empty;
         int school_id;
         public ActivityIndicator indicator;
-        Image fristHalfSelectRadio;
+        Image urlRadio;
         
         public PrincipalKnowledgePost(string _emailId, string _schoolLogo, string _mobileNo, int _school_id)
         {
@@ -97,7 +97,7 @@ namespace SelleBex
                     // The radio image's file name is the only record of whether "Url" was chosen.
                     // A source that is not a FileImageSource leaves ImageSourceName at its
                     // previous value.
-                    var FistHalfSelectRadio = fristHalfSelectRadio.Source as FileImageSource;
+                    var FistHalfSelectRadio = urlRadio.Source as FileImageSource;
                     if (FistHalfSelectRadio != null)
                     {
                         ImageSourceName = FistHalfSelectRadio.File;
@@ -175,10 +175,10 @@ namespace SelleBex
                ImageSource.FromFile("rec.png"),
                ImageSource.FromFile("Images/rec.png"));
 
-            fristHalfSelectRadio = new Image { Aspect = Aspect.Fill };
+            urlRadio = new Image { Aspect = Aspect.Fill };
 
 
-            fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"),
+            urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"),
                ImageSource.FromFile("R1stHalfUnSelect.png"),
                ImageSource.FromFile("Images/R1stHalfSelect.png"));
 
@@ -189,7 +189,7 @@ namespace SelleBex
             {
                 Constants.flag = 0;
                 TeacherAssignmentPost.url = "";
-                var FistHalfSelectRadio = fristHalfSelectRadio.Source as FileImageSource;
+                var FistHalfSelectRadio = urlRadio.Source as FileImageSource;
                 if (FistHalfSelectRadio != null)
                 {
                     ImageSourceName = FistHalfSelectRadio.File;
@@ -199,7 +199,7 @@ namespace SelleBex
                 // unselects it; only clear() does.
                 if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
                 {
-                    fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"),
+                    urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"),
                       ImageSource.FromFile("R1stHalfSelect.png"),
                       ImageSource.FromFile("Images/R1stHalfSelect.png"));
                 }
@@ -217,7 +217,7 @@ namespace SelleBex
             Label urltxt = new Label { FontSize = 14, TextColor = Color.White };
             urltxt.GestureRecognizers.Add(cbkurl);
             urltxt.Text = "Url";
-            fristHalfSelectRadio.GestureRecognizers.Add(cbkurl);
+            urlRadio.GestureRecognizers.Add(cbkurl);
 
             AbsoluteLayout layout = new AbsoluteLayout();
             // With AbsoluteLayoutFlags.All, every rectangle is proportional to the layout. For
@@ -244,7 +244,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(indicator, new Rectangle(0.5, 0.5, 0.3, 0.3));
 
 
-            AbsoluteLayout.SetLayoutBounds(fristHalfSelectRadio, new Rectangle(0.12, .37, .055, .035));
+            AbsoluteLayout.SetLayoutBounds(urlRadio, new Rectangle(0.12, .37, .055, .035));
             AbsoluteLayout.SetLayoutBounds(urltxt, new Rectangle(0.22, .397, .199, .08));
             AbsoluteLayout.SetLayoutFlags(lblArchives, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(lblPreVivew, AbsoluteLayoutFlags.All);
@@ -262,11 +262,11 @@ namespace SelleBex
 
             AbsoluteLayout.SetLayoutFlags(indicator, AbsoluteLayoutFlags.All);
 
-            AbsoluteLayout.SetLayoutFlags(fristHalfSelectRadio, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(urltxt, AbsoluteLayoutFlags.All);
             // Children added later draw on top. Each editor is added after its background box, and
             // the indicator is added near the end so it overlays the form.
-            layout.Children.Add(fristHalfSelectRadio);
+            layout.Children.Add(urlRadio);
             layout.Children.Add(urltxt);
             layout.Children.Add(lblArchives);
 
@@ -341,14 +341,14 @@ namespace SelleBex
 
             // ImageSourceName is refreshed before the source is replaced, so it holds the
             // pre-reset file name.
-            var FistHalfSelectRadio = fristHalfSelectRadio.Source as FileImageSource;
+            var FistHalfSelectRadio = urlRadio.Source as FileImageSource;
             if (FistHalfSelectRadio != null)
             {
                 ImageSourceName = FistHalfSelectRadio.File;
             }
 
 
-            fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"),
+            urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"),
                              ImageSource.FromFile("R1stHalfUnSelect.png"),
                              ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 
@@ -393,7 +393,7 @@ namespace SelleBex
             Content = null;
             knowledgeEntry = null;
             knowledgeTitleEntry = null;
-            fristHalfSelectRadio = null;
+            urlRadio = null;
             GC.Collect();
         }
 

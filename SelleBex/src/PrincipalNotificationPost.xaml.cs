@@ -22,7 +22,7 @@ namespace SelleBex
         Editor NotificationTitleEntry;
         Editor NotificationEntry;
         public ActivityIndicator indicator;
-        Image secondHalfSelectRadio, fristHalfSelectRadio;
+        Image galleryRadio, urlRadio;
         string ImageSourceName = string.Empty, type = string.Empty;
         string mobileNo = string.Empty;
         string emailId = string.Empty;
@@ -96,17 +96,17 @@ namespace SelleBex
             var titleBackground = new Image { Aspect = Aspect.Fill };
             titleBackground.Source = Device.OnPlatform(ImageSource.FromFile("rec.png"), ImageSource.FromFile("rec.png"), ImageSource.FromFile("Images/rec.png"));
 
-            fristHalfSelectRadio = new Image { Aspect = Aspect.Fill };
-            fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
-            secondHalfSelectRadio = new Image { Aspect = Aspect.Fill };
-            secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+            urlRadio = new Image { Aspect = Aspect.Fill };
+            urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+            galleryRadio = new Image { Aspect = Aspect.Fill };
+            galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
             // When the page opens with _Media set to "Gallery", a fresh gallery radio replaces the
             // unselected one. This happens before gesture recognizers and layout bounds are
             // attached, so the replacement is the image that gets them.
             if (_Media == "Gallery")
             {
-                secondHalfSelectRadio = new Image { Aspect = Aspect.Fill };
-                secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+                galleryRadio = new Image { Aspect = Aspect.Fill };
+                galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
             }
             var galleryLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Gallery" };
             var urlLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Url" };
@@ -119,7 +119,7 @@ namespace SelleBex
                     // the popup.
                     TeacherAssignmentPost.url = "";
                     Constants.flag = 0;
-                    var fr = fristHalfSelectRadio.Source as FileImageSource;
+                    var fr = urlRadio.Source as FileImageSource;
                     if (fr != null)
                     {
                         ImageSourceName = fr.File;
@@ -129,16 +129,16 @@ namespace SelleBex
                     // selected file name.
                     if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
                     {
-                        fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+                        urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
                     }
-                    var fs = secondHalfSelectRadio.Source as FileImageSource;
+                    var fs = galleryRadio.Source as FileImageSource;
                     if (fs != null)
                     {
                         ImageSourceName = fs.File;
                     }
                     if (ImageSourceName.ToString() == "R1stHalfSelect.png")
                     { 
-                        secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+                        galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
                     }  
                     // The lists are cleared before the popup opens. This keeps URL mode and
                     // gallery mode from both carrying attachments at the same send.
@@ -147,7 +147,7 @@ namespace SelleBex
                     camera();
                 };
             urlLabel.GestureRecognizers.Add(camtapGestureRecognizer);
-            fristHalfSelectRadio.GestureRecognizers.Add(camtapGestureRecognizer);
+            urlRadio.GestureRecognizers.Add(camtapGestureRecognizer);
 
             var gallery1tapGestureRecognizer = new TapGestureRecognizer();
             // Selecting gallery mode mirrors the URL handler, with the radios swapped. It then
@@ -163,23 +163,23 @@ namespace SelleBex
                     }
                 TeacherAssignmentPost.url = "";
                     Constants.flag = 0;
-                    var fs = secondHalfSelectRadio.Source as FileImageSource;
+                    var fs = galleryRadio.Source as FileImageSource;
                     if (fs != null)
                     {
                         ImageSourceName = fs.File;
                     }                   
                     if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
                     {
-                        secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+                        galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
                     }
-                    var fr = fristHalfSelectRadio.Source as FileImageSource;
+                    var fr = urlRadio.Source as FileImageSource;
                     if (fr != null)
                     {
                         ImageSourceName = fr.File;
                     }               
                     if (ImageSourceName.ToString() == "R1stHalfSelect.png")
                     { 
-                        fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+                        urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
                     }
                 var status = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
                 // Permission is requested only when it is not already granted. Otherwise no prompt
@@ -196,7 +196,7 @@ namespace SelleBex
                     DependencyService.Get<IMediaService>().OpenGallery();
                 };
             galleryLabel.GestureRecognizers.Add(gallery1tapGestureRecognizer);
-            secondHalfSelectRadio.GestureRecognizers.Add(gallery1tapGestureRecognizer);
+            galleryRadio.GestureRecognizers.Add(gallery1tapGestureRecognizer);
 
             var sendtapGestureRecognizer = new TapGestureRecognizer();
             // Handles the send tap. It works out which attachment mode is active, checks
@@ -218,7 +218,7 @@ namespace SelleBex
                 bool bool_url = false;
                 // The chosen mode is not kept in a field. It is read back from the radio images by
                 // comparing their file names with "R1stHalfSelect.png".
-                var fr = fristHalfSelectRadio.Source as FileImageSource;
+                var fr = urlRadio.Source as FileImageSource;
                 if (fr != null)
                 {
                     ImageSourceName = fr.File;
@@ -229,7 +229,7 @@ namespace SelleBex
                 }
                 // ImageSourceName is reused for both radios. If this source is not a
                 // FileImageSource, the value from the first radio is checked again.
-                var fs = secondHalfSelectRadio.Source as FileImageSource;
+                var fs = galleryRadio.Source as FileImageSource;
                 if (fs != null)
                 {
                     ImageSourceName = fs.File;
@@ -345,10 +345,10 @@ namespace SelleBex
 
             // The gallery radio sits at x 0.42 and the URL radio at x 0.1. Each shares a row with
             // its label at y 0.37 to 0.387.
-            AbsoluteLayout.SetLayoutBounds(secondHalfSelectRadio, new Rectangle(0.42, 0.37, 0.055, 0.035));
+            AbsoluteLayout.SetLayoutBounds(galleryRadio, new Rectangle(0.42, 0.37, 0.055, 0.035));
             AbsoluteLayout.SetLayoutBounds (galleryLabel, new Rectangle (0.6, 0.387, 0.199, 0.08));
 
-            AbsoluteLayout.SetLayoutBounds(fristHalfSelectRadio, new Rectangle(0.1, 0.37, 0.055, 0.035));
+            AbsoluteLayout.SetLayoutBounds(urlRadio, new Rectangle(0.1, 0.37, 0.055, 0.035));
             AbsoluteLayout.SetLayoutBounds (urlLabel, new Rectangle (0.2, 0.387, 0.15, 0.08));
 
             AbsoluteLayout.SetLayoutBounds(entryBackground, new Rectangle(0.5, 0.65, 0.8, 0.38));
@@ -362,9 +362,9 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutFlags(notification, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(titleBackground, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags (NotificationTitleEntry, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(secondHalfSelectRadio, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(galleryRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags (galleryLabel, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(fristHalfSelectRadio, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags (urlLabel, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(entryBackground, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(NotificationEntry, AbsoluteLayoutFlags.All);
@@ -383,9 +383,9 @@ namespace SelleBex
             layout.Children.Add(notification);
             layout.Children.Add(titleBackground);
             layout.Children.Add(NotificationTitleEntry);
-            layout.Children.Add(secondHalfSelectRadio);
+            layout.Children.Add(galleryRadio);
             layout.Children.Add(galleryLabel);
-            layout.Children.Add(fristHalfSelectRadio);
+            layout.Children.Add(urlRadio);
             layout.Children.Add(urlLabel);
             layout.Children.Add(entryBackground);
             layout.Children.Add(NotificationEntry);
@@ -485,18 +485,18 @@ namespace SelleBex
             filepath1 = "";
             filepath = "";
             TeacherAssignmentPost.url = "";
-            var fs = secondHalfSelectRadio.Source as FileImageSource;
+            var fs = galleryRadio.Source as FileImageSource;
             if (fs != null)
             {
                 ImageSourceName = fs.File;
             }
-            secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
-            var fr = fristHalfSelectRadio.Source as FileImageSource;
+            galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+            var fr = urlRadio.Source as FileImageSource;
             if (fr != null)
             {
                 ImageSourceName = fr.File;
             }
-            fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+            urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
             Constants.SelecetedImageePath.Clear();
             Constants._images.Clear();
         }
@@ -518,8 +518,8 @@ namespace SelleBex
 				Content = null;
 				NotificationEntry = null;
 				NotificationTitleEntry = null;
-				fristHalfSelectRadio = null;
-				secondHalfSelectRadio = null;
+				urlRadio = null;
+				galleryRadio = null;
 				Constants._images.Clear ();
 				GC.Collect ();               
 			}

@@ -28,8 +28,8 @@ namespace SelleBex
 		Editor NotificationEntry;
 		string ImageSourceName = string.Empty;
 		public ActivityIndicator indicator;
-		Image secondHalfSelectRadio;
-		Image fristHalfSelectRadio;
+		Image galleryRadio;
+		Image urlRadio;
 		int school_id;
 		string type = string.Empty;
 		string notificationtype = string.Empty;
@@ -129,29 +129,29 @@ namespace SelleBex
 
 			var galleryImage = new Image {Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("rec.png"), ImageSource.FromFile("rec.png"), ImageSource.FromFile("Images/rec.png")) };
 
-			fristHalfSelectRadio = new Image {Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"))};
+			urlRadio = new Image {Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"))};
 
-			secondHalfSelectRadio = new Image {Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"))};
+			galleryRadio = new Image {Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"))};
 			// When the page is rebuilt with _Media "Gallery", the gallery radio is recreated in
 			// its selected state so the selection survives the rebuild.
 			if (_Media == "Gallery")
 			{
-				secondHalfSelectRadio = new Image { Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png")) };
+				galleryRadio = new Image { Aspect = Aspect.Fill, Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png")) };
 			}
 			var galleryImageLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Gallery"};
 
-			var filesImageLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Url"};
+			var urlImageLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Url"};
 
-			var TapGestureRecognizerGalleryImage = new TapGestureRecognizer();
+			var TapGestureRecognizerUrl = new TapGestureRecognizer();
 			// The "Url" radio handler. The radio state is read back from the image file name, so
 			// the state strings must match the file names passed to FromFile exactly.
-			TapGestureRecognizerGalleryImage.Tapped += (s, e) =>
+			TapGestureRecognizerUrl.Tapped += (s, e) =>
 			{
 				TeacherAssignmentPost.url = "";
 				// Flag 0 lets the ImagesSelected handler accept the next batch. Flag 1 makes it
 				// ignore further batches until a tap resets it.
 				Constants.flag = 0;
-				var source = fristHalfSelectRadio.Source as FileImageSource;
+				var source = urlRadio.Source as FileImageSource;
 				if (source != null)
 				{
 					ImageSourceName = source.File;
@@ -160,16 +160,16 @@ namespace SelleBex
 				// FileImageSource, the previous value is compared instead.
 				if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
 				{
-					fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+					urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
 				}
-				var source1 = secondHalfSelectRadio.Source as FileImageSource;
+				var source1 = galleryRadio.Source as FileImageSource;
 				if (source1 != null)
 				{
 					ImageSourceName = source1.File;
 				}
 				if (ImageSourceName.ToString() == "R1stHalfSelect.png")
 				{
-					secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+					galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 				}
 				// Switching to a link drops any images already picked, so a link and images are
 				// never sent together from one selection.
@@ -177,13 +177,13 @@ namespace SelleBex
 				Constants.SelecetedImageePath.Clear();
 				camera();
 			};
-			filesImageLabel.GestureRecognizers.Add(TapGestureRecognizerGalleryImage);
-			fristHalfSelectRadio.GestureRecognizers.Add(TapGestureRecognizerGalleryImage);
+			urlImageLabel.GestureRecognizers.Add(TapGestureRecognizerUrl);
+			urlRadio.GestureRecognizers.Add(TapGestureRecognizerUrl);
 
-			var TapGestureRecognizerFiles = new TapGestureRecognizer();
+			var TapGestureRecognizerGallery = new TapGestureRecognizer();
 			// The "Gallery" radio handler. Marking gallary as "open" on iOS stops OnDisappearing
 			// from tearing the page down while the native picker covers it.
-			TapGestureRecognizerFiles.Tapped += async (s, e) =>
+			TapGestureRecognizerGallery.Tapped += async (s, e) =>
 			{ 
 				switch (Device.RuntimePlatform)
 				{
@@ -195,23 +195,23 @@ namespace SelleBex
 				}
 				TeacherAssignmentPost.url = "";
 				Constants.flag = 0;
-				var source = secondHalfSelectRadio.Source as FileImageSource;
+				var source = galleryRadio.Source as FileImageSource;
 				if (source != null)
 				{
 					ImageSourceName = source.File;
 				}
 				if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
 				{
-					secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+					galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
 				}
-				var source1 = fristHalfSelectRadio.Source as FileImageSource;
+				var source1 = urlRadio.Source as FileImageSource;
 				if (source1 != null)
 				{
 					ImageSourceName = source1.File;
 				}
 				if (ImageSourceName.ToString() == "R1stHalfSelect.png")
 				{
-					fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+					urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 				}
 				// If the request is refused, the gallery is still opened. The returned status is
 				// never checked.
@@ -225,8 +225,8 @@ namespace SelleBex
 				Constants.SelecetedImageePath.Clear();
 				DependencyService.Get<IMediaService>().OpenGallery();
 			};
-			galleryImageLabel.GestureRecognizers.Add(TapGestureRecognizerFiles);
-			secondHalfSelectRadio.GestureRecognizers.Add(TapGestureRecognizerFiles);
+			galleryImageLabel.GestureRecognizers.Add(TapGestureRecognizerGallery);
+			galleryRadio.GestureRecognizers.Add(TapGestureRecognizerGallery);
 
 			var TapGestureRecognizerSend = new TapGestureRecognizer();
 			// The send handler. It checks inputs, posts the notice, and then uploads each selected
@@ -245,7 +245,7 @@ namespace SelleBex
 				var gallaryAttachment = false;
 				// The short delay gives the indicator a chance to appear before the checks run.
 				await Task.Delay(300);
-				var source = fristHalfSelectRadio.Source as FileImageSource;
+				var source = urlRadio.Source as FileImageSource;
 				if (source != null)
 				{
 					ImageSourceName = source.File;
@@ -254,7 +254,7 @@ namespace SelleBex
 				{
 					Attachment = true;
 				}
-				var source1 = secondHalfSelectRadio.Source as FileImageSource;
+				var source1 = galleryRadio.Source as FileImageSource;
 				if (source1 != null)
 				{
 					ImageSourceName = source1.File;
@@ -410,7 +410,7 @@ namespace SelleBex
 														0.27 ,
 														0.8,
 														0.1));
-			AbsoluteLayout.SetLayoutBounds(secondHalfSelectRadio,
+			AbsoluteLayout.SetLayoutBounds(galleryRadio,
 														new Rectangle(
 														Device.OnPlatform(0.42, 0.42, 0.42),
 														0.37 ,
@@ -422,13 +422,13 @@ namespace SelleBex
 														0.387 ,
 														0.199,
 														0.08));
-			AbsoluteLayout.SetLayoutBounds(fristHalfSelectRadio,
+			AbsoluteLayout.SetLayoutBounds(urlRadio,
 														new Rectangle(
 														Device.OnPlatform(0.1, 0.1, 0.1),
 														0.37 ,
 														Device.OnPlatform(0.055,0.055, 0.055),
 														Device.OnPlatform(0.035, 0.035, 0.035)));
-			AbsoluteLayout.SetLayoutBounds(filesImageLabel,
+			AbsoluteLayout.SetLayoutBounds(urlImageLabel,
 														new Rectangle(
 														0.2,
 														0.387 ,
@@ -486,10 +486,10 @@ namespace SelleBex
 			AbsoluteLayout.SetLayoutFlags(redioPicker, AbsoluteLayoutFlags.All);
 			AbsoluteLayout.SetLayoutFlags(galleryLabel, AbsoluteLayoutFlags.All);
 			AbsoluteLayout.SetLayoutFlags(NotificationTitleEntry, AbsoluteLayoutFlags.All);
-			AbsoluteLayout.SetLayoutFlags(secondHalfSelectRadio, AbsoluteLayoutFlags.All);
+			AbsoluteLayout.SetLayoutFlags(galleryRadio, AbsoluteLayoutFlags.All);
 			AbsoluteLayout.SetLayoutFlags(galleryImageLabel, AbsoluteLayoutFlags.All);
-			AbsoluteLayout.SetLayoutFlags(fristHalfSelectRadio, AbsoluteLayoutFlags.All);
-			AbsoluteLayout.SetLayoutFlags(filesImageLabel, AbsoluteLayoutFlags.All);
+			AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
+			AbsoluteLayout.SetLayoutFlags(urlImageLabel, AbsoluteLayoutFlags.All);
 			AbsoluteLayout.SetLayoutFlags(filesImage, AbsoluteLayoutFlags.All);
 			AbsoluteLayout.SetLayoutFlags(NotificationEntry, AbsoluteLayoutFlags.All);
 			AbsoluteLayout.SetLayoutFlags(downloadFileImage, AbsoluteLayoutFlags.All);			
@@ -506,10 +506,10 @@ namespace SelleBex
 			absoluteForCarousel.Children.Add(notificationLabel);
 			absoluteForCarousel.Children.Add(galleryLabel);
 			absoluteForCarousel.Children.Add(NotificationTitleEntry);
-			absoluteForCarousel.Children.Add(secondHalfSelectRadio);
+			absoluteForCarousel.Children.Add(galleryRadio);
 			absoluteForCarousel.Children.Add(galleryImageLabel);
-			absoluteForCarousel.Children.Add(fristHalfSelectRadio);
-			absoluteForCarousel.Children.Add(filesImageLabel);
+			absoluteForCarousel.Children.Add(urlRadio);
+			absoluteForCarousel.Children.Add(urlImageLabel);
 			absoluteForCarousel.Children.Add(filesImage);
 			absoluteForCarousel.Children.Add(NotificationEntry);
 			absoluteForCarousel.Children.Add(filesImage);
@@ -584,18 +584,18 @@ namespace SelleBex
 			NotificationEntry.Text = "";
 			NotificationTitleEntry.Text = "";
 			redioPicker.SelectedIndex=-1;
-			var galleryse = secondHalfSelectRadio.Source as FileImageSource;
+			var galleryse = galleryRadio.Source as FileImageSource;
 			if(galleryse !=null)
 			{
 				ImageSourceName = galleryse.File;
 			}
-			secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
-			var source1 = fristHalfSelectRadio.Source as FileImageSource;
+			galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+			var source1 = urlRadio.Source as FileImageSource;
 			if (source1 != null)
 			{
 				ImageSourceName = source1.File;
 			}
-			fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+			urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 			Constants.SelecetedImageePath.Clear();
 			Constants._images.Clear();
 			CategoryListPopUp.selectRows = "";
@@ -635,14 +635,14 @@ namespace SelleBex
 						CategoryListPopUp.selectRows = "";
 						if (redioPicker.Items[redioPicker.SelectedIndex] == "Multiple Category")
 						{
-							var source = fristHalfSelectRadio.Source as FileImageSource;
+							var source = urlRadio.Source as FileImageSource;
 							if (source != null)
 							{
 								ImageSourceName = source.File;
 							}
 							// st1 and st2 are computed but never used.
 							var st1 = ImageSourceName.ToString() == "R1stHalfSelect.png";
-							var source1 = secondHalfSelectRadio.Source as FileImageSource;
+							var source1 = galleryRadio.Source as FileImageSource;
 							if (source1 != null)
 							{
 								ImageSourceName = source1.File;
@@ -656,13 +656,13 @@ namespace SelleBex
 						CategoryListPopUp.selectRows = "";
 						if (redioPicker.Items[redioPicker.SelectedIndex] == "Multiple Teacher")
 						{
-							var source = fristHalfSelectRadio.Source as FileImageSource;
+							var source = urlRadio.Source as FileImageSource;
 							if (source != null)
 							{
 								ImageSourceName = source.File;
 							}
 							var st1 = ImageSourceName.ToString() == "R1stHalfSelect.png";
-							var source1 = secondHalfSelectRadio.Source as FileImageSource;
+							var source1 = galleryRadio.Source as FileImageSource;
 							if (source1 != null)
 							{
 								ImageSourceName = source1.File;
@@ -733,8 +733,8 @@ namespace SelleBex
 				Content = null;
 				NotificationEntry = null;
 				NotificationTitleEntry = null;
-				fristHalfSelectRadio = null; ;
-				secondHalfSelectRadio = null; ;
+				urlRadio = null; ;
+				galleryRadio = null; ;
 				Constants._images.Clear();
 				GC.Collect();
 

@@ -29,8 +29,8 @@ namespace SelleBex
 		MyPicker divisionPicker;
 		MyPicker redioPicker;
 		Editor assignmentEntry;
-		Image secondHalfSelectRadio;
-		Image fristHalfSelectRadio;
+		Image galleryRadio;
+		Image urlRadio;
 		public ActivityIndicator indicator;
 		string filepath = string.Empty;
 		string filepath1 = string.Empty;
@@ -306,13 +306,13 @@ namespace SelleBex
             // The radio state is held only in the image file name. "R1stHalfSelect.png" means
             // chosen and "R1stHalfUnSelect.png" means not chosen. The tap and send handlers read
             // it back from FileImageSource.File.
-            fristHalfSelectRadio = new Xamarin.Forms.Image
+            urlRadio = new Xamarin.Forms.Image
             {
                 Aspect = Aspect.Fill,
                 Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"))
             };
 
-            secondHalfSelectRadio = new Xamarin.Forms.Image
+            galleryRadio = new Xamarin.Forms.Image
             {
                 Aspect = Aspect.Fill,
                 Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"))
@@ -323,7 +323,7 @@ namespace SelleBex
             // Swapping them after that would drop the taps.
             if (_Media == "Camera")
             {
-                fristHalfSelectRadio = new Xamarin.Forms.Image
+                urlRadio = new Xamarin.Forms.Image
                 {
                     Aspect = Aspect.Fill,
                     Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"))
@@ -333,7 +333,7 @@ namespace SelleBex
 
             if (_Media == "Gallery")
             {
-                secondHalfSelectRadio = new Xamarin.Forms.Image
+                galleryRadio = new Xamarin.Forms.Image
                 {
                     Aspect = Aspect.Fill,
                     Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"))
@@ -362,7 +362,7 @@ namespace SelleBex
                 Constants.flag = 0;
                 url = "";
                 msg = "";
-                var fileImageSource3 = (fristHalfSelectRadio.Source as FileImageSource);
+                var fileImageSource3 = (urlRadio.Source as FileImageSource);
                 if (fileImageSource3 != null)
                 {
                     ImageSourceName = fileImageSource3.File;
@@ -372,10 +372,10 @@ namespace SelleBex
                 // was read, and the comparison uses that.
                 if ((ImageSourceName).ToString() == "R1stHalfUnSelect.png")
                 {
-                    fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+                    urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
                 }
 
-                var fileImageSource2 = (secondHalfSelectRadio.Source as FileImageSource);
+                var fileImageSource2 = (galleryRadio.Source as FileImageSource);
                 if (fileImageSource2 != null)
                 {
                     ImageSourceName = fileImageSource2.File;
@@ -383,7 +383,7 @@ namespace SelleBex
 
                 if ((ImageSourceName).ToString() == "R1stHalfSelect.png")
                 {
-                    secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+                    galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
                 }
                 // The gallery picks are cleared, so a link and gallery images are never sent
                 // together from this tap.
@@ -393,11 +393,11 @@ namespace SelleBex
             };
             urlLbl.GestureRecognizers.Add(urltap);
 
-            fristHalfSelectRadio.GestureRecognizers.Add(urltap);
+            urlRadio.GestureRecognizers.Add(urltap);
 
             var galarytap = new TapGestureRecognizer();
             cameraLbl.GestureRecognizers.Add(galarytap);
-            secondHalfSelectRadio.GestureRecognizers.Add(galarytap);
+            galleryRadio.GestureRecognizers.Add(galarytap);
 
             // The gallery tap is the mirror of the Url tap. It selects the second radio, clears
             // the first, resets the url and msg, and opens the platform gallery.
@@ -418,7 +418,7 @@ namespace SelleBex
                 msg = "";
                 Constants.flag = 0;
 
-                var fileImageSource = (secondHalfSelectRadio.Source as FileImageSource);
+                var fileImageSource = (galleryRadio.Source as FileImageSource);
                 if (fileImageSource != null)
                 {
                     ImageSourceName = fileImageSource.File;
@@ -426,10 +426,10 @@ namespace SelleBex
 
                 if ((ImageSourceName).ToString() == "R1stHalfUnSelect.png")
                 {
-                    secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
+                    galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
                 }
 
-                var fileImageSource1 = (fristHalfSelectRadio.Source as FileImageSource);
+                var fileImageSource1 = (urlRadio.Source as FileImageSource);
                 if (fileImageSource1 != null)
                 {
                     ImageSourceName = fileImageSource1.File;
@@ -437,7 +437,7 @@ namespace SelleBex
 
                 if ((ImageSourceName).ToString() == "R1stHalfSelect.png")
                 {
-                    fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+                    urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
                 }
 
                 var status = await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Storage);
@@ -484,7 +484,7 @@ namespace SelleBex
                 await Task.Delay(300);
                 try
                 {
-                    var fileImageSource = (fristHalfSelectRadio.Source as FileImageSource);
+                    var fileImageSource = (urlRadio.Source as FileImageSource);
                     if (fileImageSource != null)
                     {
                         ImageSourceName = fileImageSource.File;
@@ -495,7 +495,7 @@ namespace SelleBex
                         cameraValue = true;
                     }
 
-                    var fileImageSource1 = (secondHalfSelectRadio.Source as FileImageSource);
+                    var fileImageSource1 = (galleryRadio.Source as FileImageSource);
                     if (fileImageSource1 != null)
                     {
                         ImageSourceName = fileImageSource1.File;
@@ -599,10 +599,10 @@ namespace SelleBex
             };
             sendUserName_Imgage.GestureRecognizers.Add(sendTap);
 
-            absoluteLayout.Children.Add(fristHalfSelectRadio);
+            absoluteLayout.Children.Add(urlRadio);
             absoluteLayout.Children.Add(urlLbl);
 
-            absoluteLayout.Children.Add(secondHalfSelectRadio);
+            absoluteLayout.Children.Add(galleryRadio);
             absoluteLayout.Children.Add(cameraLbl);
             absoluteLayout.Children.Add(archiveButton);
             absoluteLayout.Children.Add(previewButton);
@@ -653,9 +653,9 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(divisionPicker, new Rectangle(0.24, 0.29, 0.99, 0.1));
             AbsoluteLayout.SetLayoutBounds(scheduleMulti_Imgage, new Rectangle(0.24, 0.16, 0.99, 0.1));
             AbsoluteLayout.SetLayoutBounds(scheduleOne_Imgage, new Rectangle(0.24, 0.29, 0.99, 0.1));
-            AbsoluteLayout.SetLayoutBounds(fristHalfSelectRadio, new Rectangle(0.04, 0.41, 0.055, 0.035));
+            AbsoluteLayout.SetLayoutBounds(urlRadio, new Rectangle(0.04, 0.41, 0.055, 0.035));
             AbsoluteLayout.SetLayoutBounds(urlLbl, new Rectangle(0.12 , 0.427, 0.199, 0.08));
-            AbsoluteLayout.SetLayoutBounds(secondHalfSelectRadio, new Rectangle(0.53, 0.41, 0.055, 0.035));
+            AbsoluteLayout.SetLayoutBounds(galleryRadio, new Rectangle(0.53, 0.41, 0.055, 0.035));
             AbsoluteLayout.SetLayoutBounds(cameraLbl, new Rectangle(0.72, 0.427, 0.199, 0.08));
             AbsoluteLayout.SetLayoutBounds(mediaLbl, new Rectangle(0.25, 0.4, 0.99, 0.05));
             AbsoluteLayout.SetLayoutBounds(mediaType_Imgage, new Rectangle(0.24, 0.4, 0.99, 0.05));
@@ -666,9 +666,9 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(sendUserName_Imgage, new Rectangle(0.5, 0.92, 0.45, 0.1));
 
 
-            AbsoluteLayout.SetLayoutFlags(fristHalfSelectRadio, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(urlLbl, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(secondHalfSelectRadio, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(galleryRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(cameraLbl, AbsoluteLayoutFlags.All);
 
             AbsoluteLayout.SetLayoutFlags(archiveButton, AbsoluteLayoutFlags.All);
@@ -753,7 +753,7 @@ namespace SelleBex
             divisionPicker.SelectedIndex = -1;
             redioPicker.SelectedIndex = -1;
 
-            var fileImageSource = (secondHalfSelectRadio.Source as FileImageSource);
+            var fileImageSource = (galleryRadio.Source as FileImageSource);
             if (fileImageSource != null)
             {
                 ImageSourceName = fileImageSource.File;
@@ -761,16 +761,16 @@ namespace SelleBex
 
             // Both radios are set back to unselected, so the next send requires a new media choice
             // or none.
-            secondHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+            galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 
 
-            var fileImageSource1 = (fristHalfSelectRadio.Source as FileImageSource);
+            var fileImageSource1 = (urlRadio.Source as FileImageSource);
             if (fileImageSource1 != null)
             {
                 ImageSourceName = fileImageSource1.File;
             }
 
-            fristHalfSelectRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
+            urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 
             Constants.SelecetedImageePath.Clear();
             Constants._images.Clear();
@@ -828,8 +828,8 @@ namespace SelleBex
                 this.assignmentEntry = null;
                 this.dynJson = null;
                 this.dynJsonDiv = null;
-                this.secondHalfSelectRadio = null;
-                this.fristHalfSelectRadio = null;
+                this.galleryRadio = null;
+                this.urlRadio = null;
                 GC.Collect();
             }
         }
@@ -919,7 +919,7 @@ namespace SelleBex
                                     var Divisions = divisionPicker.Items[divisionPicker.SelectedIndex];
                                     Int16 div = divisionNameToId[Divisions];
 
-                                    var fileImageSource = (fristHalfSelectRadio.Source as FileImageSource);
+                                    var fileImageSource = (urlRadio.Source as FileImageSource);
                                     if (fileImageSource != null)
                                     {
                                         ImageSourceName = fileImageSource.File;
@@ -934,7 +934,7 @@ namespace SelleBex
                                     }
 
 
-                                    var fileImageSource1 = (secondHalfSelectRadio.Source as FileImageSource);
+                                    var fileImageSource1 = (galleryRadio.Source as FileImageSource);
                                     if (fileImageSource1 != null)
                                     {
                                         ImageSourceName = fileImageSource1.File;

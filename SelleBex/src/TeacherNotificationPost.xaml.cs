@@ -18,7 +18,7 @@ namespace SelleBex
     {     
         int flag = 0, flag1 = 0, flag2 = 0;
         int school_id = 0;
-        private Image fristHalfSelectRadio;
+        private Image urlRadio;
 
         string filepath1 = string.Empty;
         string ImageSourceName = string.Empty;
@@ -298,7 +298,7 @@ namespace SelleBex
                 ImageSource.FromFile("Images/rec.png"))
             };
 
-            fristHalfSelectRadio = new Image
+            urlRadio = new Image
             {
                 Aspect = Aspect.Fill,
                 Source = Device.OnPlatform<ImageSource>(
@@ -318,7 +318,7 @@ namespace SelleBex
             {
                 Constants.flag = 0;
                 TeacherAssignmentPost.url = "";
-                var firstHalfSelectRadioSpurceRes = fristHalfSelectRadio.Source as FileImageSource;
+                var firstHalfSelectRadioSpurceRes = urlRadio.Source as FileImageSource;
                 if (firstHalfSelectRadioSpurceRes != null)
                 {
                     ImageSourceName = firstHalfSelectRadioSpurceRes.File;
@@ -328,7 +328,7 @@ namespace SelleBex
                 // place that unselects it.
                 if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
                 {
-                    fristHalfSelectRadio.Source = Device.OnPlatform<ImageSource>(
+                    urlRadio.Source = Device.OnPlatform<ImageSource>(
                         ImageSource.FromFile("R1stHalfSelect.png"),
                         ImageSource.FromFile("R1stHalfSelect.png"),
                         ImageSource.FromFile("Images/R1stHalfSelect.png")); 
@@ -338,7 +338,7 @@ namespace SelleBex
                 camera();
             };
             lblFirstHalfDay.GestureRecognizers.Add(attachment);
-            fristHalfSelectRadio.GestureRecognizers.Add(attachment);
+            urlRadio.GestureRecognizers.Add(attachment);
 
 
 
@@ -352,7 +352,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(classPicker, new Rectangle(.24, .16, .99, .1));
             AbsoluteLayout.SetLayoutBounds(divisionPicker, new Rectangle(.24, .29, .99, .1));
 
-            AbsoluteLayout.SetLayoutBounds(fristHalfSelectRadio, new Rectangle(.04, .41, .055, .035));
+            AbsoluteLayout.SetLayoutBounds(urlRadio, new Rectangle(.04, .41, .055, .035));
             AbsoluteLayout.SetLayoutBounds(lblFirstHalfDay, new Rectangle(.12, .427, .199, .08));
             AbsoluteLayout.SetLayoutBounds(notificationEntry, new Rectangle(.24, .57, .99, .2));
             AbsoluteLayout.SetLayoutBounds(imgBlue5, new Rectangle(.24, .57, .99, .22));
@@ -377,7 +377,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutFlags(redioPicker, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(imgLogoTeacher, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(indicator, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(fristHalfSelectRadio, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(lblFirstHalfDay, AbsoluteLayoutFlags.All);
 
             // This centres the indicator and gives it 30% of the page width and height. It is
@@ -393,7 +393,7 @@ namespace SelleBex
             layOut.Children.Add(imgBlue3);
             layOut.Children.Add(classPicker);
             layOut.Children.Add(divisionPicker);
-            layOut.Children.Add(fristHalfSelectRadio);
+            layOut.Children.Add(urlRadio);
             layOut.Children.Add(lblFirstHalfDay);
             layOut.Children.Add(notificationEntry);
             layOut.Children.Add(redioPicker);
@@ -436,7 +436,7 @@ namespace SelleBex
                 // run.
                 await Task.Delay(300);
                 Boolean imagePreview = false;
-                var firstHalfSelectRadioSpurceRes = fristHalfSelectRadio.Source as FileImageSource;
+                var firstHalfSelectRadioSpurceRes = urlRadio.Source as FileImageSource;
                 if (firstHalfSelectRadioSpurceRes != null)
                 {
                     ImageSourceName = firstHalfSelectRadioSpurceRes.File;
@@ -512,13 +512,13 @@ namespace SelleBex
             divisionPicker.SelectedIndex = -1;
             redioPicker.SelectedIndex = -1;
 
-            var firstHalfSelectRadioSpurceRes = fristHalfSelectRadio.Source as FileImageSource;
+            var firstHalfSelectRadioSpurceRes = urlRadio.Source as FileImageSource;
             if (firstHalfSelectRadioSpurceRes != null)
             {
                 ImageSourceName = firstHalfSelectRadioSpurceRes.File;
             }
             // Putting the radio back to unselected switches off link mode for the next send.
-            fristHalfSelectRadio.Source = Device.OnPlatform<ImageSource>(
+            urlRadio.Source = Device.OnPlatform<ImageSource>(
                         ImageSource.FromFile("R1stHalfUnSelect.png"),
                         ImageSource.FromFile("R1stHalfUnSelect.png"),
                         ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
