@@ -182,15 +182,15 @@ namespace SelleBex
                         VerticalOptions = LayoutOptions.Fill,
                         HorizontalOptions = LayoutOptions.Fill
                     };
-                    var lblSendNotification = new TapGestureRecognizer();
-                    lblSendNotification.Tapped += async (s, e) =>
+                    var studentListTap = new TapGestureRecognizer();
+                    studentListTap.Tapped += async (s, e) =>
                     {
 
                         // The student list is fetched again on every tap; nothing is cached.
                         var ajson = await NetSync.Student_list(_assignmentId, "Assignment");
                         await Navigation.PushPopupAsync(new PreviewStudListPopUp(ajson), true);
                     };
-                    lblteachername.GestureRecognizers.Add(lblSendNotification);
+                    lblteachername.GestureRecognizers.Add(studentListTap);
                 }
                 else
                 {

@@ -1135,8 +1135,8 @@ namespace SelleBex
                 // indexer throws.
                 string t = classPicker.Items[classPicker.SelectedIndex];
                 int s = (nameToId[t]);
-                string spcNam = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
-                if (spcNam == "No Specialization")
+                string specializationName = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
+                if (specializationName == "No Specialization")
                 {
                     dynJsonSubject = NetOps.NetSync.FetchSubject(s.ToString(), "NoSpec", schoolid.ToString());
                     foreach (var p in dynJsonSubject)
@@ -1159,7 +1159,7 @@ namespace SelleBex
                 }
                 else
                 {
-                    int specId = specializationNameToId[spcNam];
+                    int specId = specializationNameToId[specializationName];
                     dynJsonSubject = NetOps.NetSync.FetchSubject(s.ToString(), specId.ToString(), schoolid.ToString());
                     foreach (var p in dynJsonSubject)
                     {

@@ -49,14 +49,14 @@ namespace SelleBex
 			else
 			{
 				// Throws if no specialization is selected, because SelectedIndex is then -1.
-				string _res1 = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
+				string selectedSpecialization = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
 				string timeString = hourvalue + minutevalue;
 
 				String strServerResult = string.Empty;
 
 				// A "No Specialization" entry sends the division id with "NoSpec", while any
 				// specialization sends its id with "NoDiv".
-				if (_res1 == "No Specialization")
+				if (selectedSpecialization == "No Specialization")
 				{
 					strServerResult = await NetSync.saveStudentAttendanceCollege(btntodaysDate.Text, string.Join(",", StudentFristHalfPresent.ToArray()),
 								  string.Join(",", StudentFristHalfAbsent.ToArray()),

@@ -352,8 +352,8 @@ namespace SelleBex
 							string title = json5[1].care;
 							string msg = json5[2].attention;
 							string cancel = json5[3].cancel;
-							var tumse_na_ho_payega = await DisplayActionSheet(title, msg, cancel, "Refresh", "Reset");
-							if (tumse_na_ho_payega == "Refresh")
+							var choice = await DisplayActionSheet(title, msg, cancel, "Refresh", "Reset");
+							if (choice == "Refresh")
 							{
 								var shikayat = await DependencyService.Get<IProgressDialog>().ShowDialog("loading...");
 								// Editing reopens only when division, class and subject ids are
@@ -371,7 +371,7 @@ namespace SelleBex
 								DependencyService.Get<IProgressDialog>().HideDialog();
 
 							}
-							else if (tumse_na_ho_payega == "Reset")
+							else if (choice == "Reset")
 							{
 								// Reset clears only the pickers; the static ids and time values
 								// keep their old values until clearDate runs.

@@ -128,16 +128,16 @@ namespace SelleBex
             // from that item's ToString().
             check.SetBinding(Button.CommandParameterProperty, new Binding("."));
             check.Clicked += (sender, e) => {
-                var op = (Button)sender;
-               op.Image = "check.png";
-                object abc = op.CommandParameter;
-                var parent = op.ParentView;
+                var button = (Button)sender;
+               button.Image = "check.png";
+                object parameter = button.CommandParameter;
+                var parent = button.ParentView;
                 var parent1 = parent.ParentView;
                 var parent2 = parent1.ParentView;
                 // The cast assumes the page is exactly three ParentView steps above the button.
                 // Any other nesting makes the cast throw, or a null parent throws first.
-                var gndparent= ((ContentPage)parent2);
-                gndparent.DisplayAlert("button Clicked", String.Format("{0} button was clicked", abc), "OK");
+                var page= ((ContentPage)parent2);
+                page.DisplayAlert("button Clicked", String.Format("{0} button was clicked", parameter), "OK");
             };
 
 
@@ -146,14 +146,14 @@ namespace SelleBex
             cross = new Button { BorderRadius = 6, Text = "O", BackgroundColor = Color.Gray,HorizontalOptions = LayoutOptions.EndAndExpand };
             cross.SetBinding(Button.CommandParameterProperty, new Binding("."));
             cross.Clicked += (sender, e) => {
-                var op = (Button)sender;
-                op.Text = "X";
-                object abc = op.CommandParameter;
-                var parent = op.ParentView;
+                var button = (Button)sender;
+                button.Text = "X";
+                object parameter = button.CommandParameter;
+                var parent = button.ParentView;
                 var parent1 = parent.ParentView;
                 var parent2 = parent1.ParentView;
-                var gndparent = ((ContentPage)parent2);
-                gndparent.DisplayAlert("button  Clicked", String.Format("{0} button was clicked", abc), "OK");
+                var page = ((ContentPage)parent2);
+                page.DisplayAlert("button  Clicked", String.Format("{0} button was clicked", parameter), "OK");
             };
 
             cellWrapper.Orientation = StackOrientation.Horizontal;

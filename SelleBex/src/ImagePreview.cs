@@ -40,7 +40,7 @@ namespace SelleBex
                 BackgroundImage = "tea_bg.png";
             }
 
-            ZoomImage imgEqu = new ZoomImage
+            ZoomImage zoomImage = new ZoomImage
             {
                 Aspect = Aspect.AspectFit,
                 HeightRequest = 600,
@@ -51,11 +51,11 @@ namespace SelleBex
             // null or empty. A url that is not absolute makes the Uri constructor throw.
             if (string.IsNullOrEmpty(url))
             {
-                imgEqu.Source = img.Source;
+                zoomImage.Source = img.Source;
             }
             else
             {
-                imgEqu.Source = ImageSource.FromUri(new Uri(url));
+                zoomImage.Source = ImageSource.FromUri(new Uri(url));
             }
 
             var btn_back = new Image
@@ -90,10 +90,10 @@ namespace SelleBex
 
             AbsoluteLayout layout = new AbsoluteLayout();
             AbsoluteLayout.SetLayoutBounds(btn_back, new Rectangle(0.02, 0.05, 0.1, 0.05));
-            AbsoluteLayout.SetLayoutBounds(imgEqu, new Rectangle(0, 0.2, 1, 1));
+            AbsoluteLayout.SetLayoutBounds(zoomImage, new Rectangle(0, 0.2, 1, 1));
             AbsoluteLayout.SetLayoutFlags(btn_back, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(imgEqu, AbsoluteLayoutFlags.All);
-            layout.Children.Add(imgEqu);
+            AbsoluteLayout.SetLayoutFlags(zoomImage, AbsoluteLayoutFlags.All);
+            layout.Children.Add(zoomImage);
             layout.Children.Add(btn_back);
 
             // The tap handler is attached after the layout is built; the order has no effect here.

@@ -107,14 +107,14 @@ namespace SelleBex
                     ImageSource.FromFile("backbtn.png"),
                     ImageSource.FromFile("backbtn.png"),
                     ImageSource.FromFile("Images/backbtn.png"));
-            var imgEvent = new TapGestureRecognizer();
-            imgEvent.Tapped += (s, e) =>
+            var backTap = new TapGestureRecognizer();
+            backTap.Tapped += (s, e) =>
             {
                 // The back tap pushes a fresh list page modally instead of popping, so the modal
                 // stack grows by one on each visit.
                 Navigation.PushModalAsync(new ParentKnowledge(_type, _mobileNo, _school_id, _studentId, _schoolLogo, _emailId));
             };
-            img.GestureRecognizers.Add(imgEvent);
+            img.GestureRecognizers.Add(backTap);
             AbsoluteLayout absolute = new AbsoluteLayout();
             // Proportional bounds: x 1%, height half the layout; a y of 1.1 lies past the bottom
             // edge by the proportional rule.

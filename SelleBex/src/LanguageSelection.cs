@@ -26,16 +26,16 @@ namespace SelleBex
                 this.BackgroundImage = "bgblack.png";
             }
 
-            MyPicker selCitypicker = new MyPicker
+            MyPicker languagePicker = new MyPicker
             {
                 Title = "Select Language",
 
                 VerticalOptions = LayoutOptions.CenterAndExpand
             };
             // Item order fixes the selected index: 0 English, 1 Marathi, 2 Hindi.
-            selCitypicker.Items.Add("English");
-            selCitypicker.Items.Add("मराठी");
-            selCitypicker.Items.Add("हिंदी");
+            languagePicker.Items.Add("English");
+            languagePicker.Items.Add("मराठी");
+            languagePicker.Items.Add("हिंदी");
             Label lblLanguage = new Label
             {
                 Text = "Select Language ",
@@ -49,12 +49,12 @@ namespace SelleBex
             AbsoluteLayout absolute = new AbsoluteLayout();
             // Picker and label overlap near the centre; the picker is added last so it draws above
             // the label.
-            AbsoluteLayout.SetLayoutBounds(selCitypicker, new Rectangle(0.5, 0.52, 0.9, 0.1));
+            AbsoluteLayout.SetLayoutBounds(languagePicker, new Rectangle(0.5, 0.52, 0.9, 0.1));
             AbsoluteLayout.SetLayoutBounds(lblLanguage, new Rectangle(0.53, 0.50, 0.5, 0.18));
-            AbsoluteLayout.SetLayoutFlags(selCitypicker, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(languagePicker, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(lblLanguage, AbsoluteLayoutFlags.All);
             absolute.Children.Add(lblLanguage);
-            absolute.Children.Add(selCitypicker);
+            absolute.Children.Add(languagePicker);
             if(_type!="")
             {
                 Image img = new Image { Aspect = Aspect.Fill };
@@ -62,12 +62,12 @@ namespace SelleBex
                         ImageSource.FromFile("backbtn.png"),
                         ImageSource.FromFile("backbtn.png"),
                         ImageSource.FromFile("Images/backbtn.png"));
-                var imgEvent = new TapGestureRecognizer();
-                imgEvent.Tapped += (s, e) =>
+                var backTap = new TapGestureRecognizer();
+                backTap.Tapped += (s, e) =>
                 {
                     Navigation.PushModalAsync(new Dashboard(_type, _mobileNo, _school_id, _studentId, _schoolLogo, _emailId));
                 };
-                img.GestureRecognizers.Add(imgEvent);
+                img.GestureRecognizers.Add(backTap);
                 AbsoluteLayout.SetLayoutBounds(img, new Rectangle(0.01, 0.04, 0.075, 0.05));
                 AbsoluteLayout.SetLayoutFlags(img, AbsoluteLayoutFlags.All);
                 absolute.Children.Add(img);
@@ -76,7 +76,7 @@ namespace SelleBex
 
             // The handler is attached after the content is built, and the index is never read: any
             // pick only sets the saved flag to true.
-            selCitypicker.SelectedIndexChanged += (object sender, EventArgs args) =>
+            languagePicker.SelectedIndexChanged += (object sender, EventArgs args) =>
             {
                 // The alert is not awaited, so navigation starts at once while it is showing.
                 DisplayAlert("Language", "Language selected successfully", "OK");

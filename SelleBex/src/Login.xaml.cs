@@ -156,7 +156,7 @@ namespace SelleBex
 
 					registerClick.GestureRecognizers.Add(registerClickTapped);
 
-                    	Image TeaImage = new Image()
+                    	Image loginImage = new Image()
                     	{
                         	Aspect = Aspect.AspectFit,
 						Source = Device.OnPlatform(ImageSource.FromFile("login.png"),
@@ -215,7 +215,7 @@ namespace SelleBex
 						}
 						
 					};
-					TeaImage.GestureRecognizers.Add(loginTapped);
+					loginImage.GestureRecognizers.Add(loginTapped);
 
                     	AbsoluteLayout absoluteLayout = new AbsoluteLayout();
                     	AbsoluteLayout.SetLayoutBounds(emailIcon, new Rectangle(0.03, 0.19, 0.075, 0.05));
@@ -224,7 +224,7 @@ namespace SelleBex
 						AbsoluteLayout.SetLayoutBounds(passEntry, new Rectangle(0.5, 0.28, 0.8, 0.1));
 						AbsoluteLayout.SetLayoutBounds(accountTypeIcon, new Rectangle(0.03, 0.4, 0.075, 0.05));
 						AbsoluteLayout.SetLayoutBounds(accountType, new Rectangle(0.5, 0.39, 0.8, 0.1));
-						AbsoluteLayout.SetLayoutBounds(TeaImage, new Rectangle (0.5, 0.55, 0.5, 0.1));
+						AbsoluteLayout.SetLayoutBounds(loginImage, new Rectangle (0.5, 0.55, 0.5, 0.1));
 						AbsoluteLayout.SetLayoutBounds(registerClick, new Rectangle(0.65, 0.7, 0.7, 0.1));
 						
 						AbsoluteLayout.SetLayoutBounds(forgotPassword, new Rectangle(0.35, 0.8, 0.3, 0.1));
@@ -238,7 +238,7 @@ namespace SelleBex
 						AbsoluteLayout.SetLayoutFlags(passEntry, AbsoluteLayoutFlags.All);
 						AbsoluteLayout.SetLayoutFlags(accountTypeIcon, AbsoluteLayoutFlags.All);
 						AbsoluteLayout.SetLayoutFlags(accountType, AbsoluteLayoutFlags.All);
-						AbsoluteLayout.SetLayoutFlags(TeaImage, AbsoluteLayoutFlags.All);
+						AbsoluteLayout.SetLayoutFlags(loginImage, AbsoluteLayoutFlags.All);
 						AbsoluteLayout.SetLayoutFlags(registerClick, AbsoluteLayoutFlags.All);
 						AbsoluteLayout.SetLayoutFlags(forgotPassword, AbsoluteLayoutFlags.All);
 						AbsoluteLayout.SetLayoutFlags(forgotAccount, AbsoluteLayoutFlags.All);
@@ -251,7 +251,7 @@ namespace SelleBex
 						absoluteLayout.Children.Add(emailEntry);
 						absoluteLayout.Children.Add(passEntry);
 						absoluteLayout.Children.Add(accountType);
-						absoluteLayout.Children.Add(TeaImage);
+						absoluteLayout.Children.Add(loginImage);
 						absoluteLayout.Children.Add(registerClick);
 						absoluteLayout.Children.Add(forgotPassword);
 						absoluteLayout.Children.Add(forgotAccount);

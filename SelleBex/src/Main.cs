@@ -21,7 +21,7 @@ namespace SelleBex
 			int flag = 0;
 			Com.OneSignal.OneSignal.Current.StartInit ("YOUR_ONESIGNAL_APP_ID").EndInit ();
 			// Any stored registration hint row sets flag, so the registration tooltip is skipped.
-			foreach (HintStatus Hic in db.fetchRegisterHintStatus ()) {
+			foreach (HintStatus hint in db.fetchRegisterHintStatus ()) {
 				flag = 1;
 				break;
 			}
@@ -29,19 +29,19 @@ namespace SelleBex
 			if (flag == 1) {
 				flag = 0;
 				// flag is reused here: it stays 0 only when no registration row exists.
-				foreach (RegistrationTable Ric in db.fetchregistrationdetails ()) {
+				foreach (RegistrationTable registration in db.fetchregistrationdetails ()) {
 					flag = 1;
-					int  loginhf = 0;
+					int  hasLoginHint = 0;
 
 					// A stored login hint sends the user straight to Login for the first
 					// registration row, and the loop stops there.
 					foreach (HintStatus login in db.fetchLoginHintStatus ()) {
-						loginhf = 1;
+						hasLoginHint = 1;
 					}
 
-					if (loginhf == 1) {
+					if (hasLoginHint == 1) {
 
-						Navigation.PushModalAsync (new Login ("Forgot Passwoord", Ric.accountType));
+						Navigation.PushModalAsync (new Login ("Forgot Passwoord", registration.accountType));
 						break;
 					} else {
 						Navigation.PushModalAsync (new ToolTip ("Log In", "", 0, 0, "", ""));

@@ -220,7 +220,7 @@ namespace SelleBex
 			if (NotificationFromPrincipal.notificationtype == "Parent") {
 				lblteachername.Text = "Category List";
 			}
-			var stack43 = new StackLayout
+			var contentStack = new StackLayout
 			{
 				Children = { }
 			};
@@ -240,15 +240,15 @@ namespace SelleBex
 			// All values are proportional to the layout, so the back button keeps its relative
 			// place and size on any screen.
 			absolutecircle.Children.Add(backbtn, new Rectangle(0.01, 1.1, 0.075, 0.5), AbsoluteLayoutFlags.All);
-			stack43.Children.Add(absolutecircle);
-			stack43.Children.Add(logotext);
-			stack43.Children.Add(lbl);
-			stack43.Children.Add(lblMessage);
-			stack43.Children.Add(notification_DateLabel);
+			contentStack.Children.Add(absolutecircle);
+			contentStack.Children.Add(logotext);
+			contentStack.Children.Add(lbl);
+			contentStack.Children.Add(lblMessage);
+			contentStack.Children.Add(notification_DateLabel);
 			// The recipient label is added only when a notification type is set and it is not
 			// "All".
 			if (NotificationFromPrincipal.notificationtype != "" && NotificationFromPrincipal.notificationtype != "All") {
-				stack43.Children.Add (lblteachername);
+				contentStack.Children.Add (lblteachername);
 			}
 
 
@@ -273,14 +273,14 @@ namespace SelleBex
 					} 
 				};
 				url1lable.GestureRecognizers.Add (url1Tap);
-				stack43.Children.Add (url1lable);
+				contentStack.Children.Add (url1lable);
 			}
 
-			stack43.Children.Add(stackImages);
-			stack43.Children.Add(indicator);
-			stack43.Children.Add(lbldummy);
-			stack43.Spacing = 20;
-			scrollView = new ScrollView { Content = stack43 };
+			contentStack.Children.Add(stackImages);
+			contentStack.Children.Add(indicator);
+			contentStack.Children.Add(lbldummy);
+			contentStack.Spacing = 20;
+			scrollView = new ScrollView { Content = contentStack };
 			Content = scrollView;
 		}
 

@@ -66,12 +66,12 @@ namespace SelleBex
 				BackgroundColor = Color.Transparent,
 				TextColor = Color.FromHex("#FFC300")
 			};
-			var lspl_tap = new TapGestureRecognizer();
-			lspl_tap.Tapped += (object s, EventArgs e) =>
+			var categoryListTap = new TapGestureRecognizer();
+			categoryListTap.Tapped += (object s, EventArgs e) =>
 			{
 				Rg.Plugins.Popup.Extensions.NavigationExtension.PushPopupAsync(Navigation, new PreviewCategoryListPopUp(CategoryListPopUp.selectRows), true);
 			};
-			categoryLbl.GestureRecognizers.Add(lspl_tap);
+			categoryLbl.GestureRecognizers.Add(categoryListTap);
 			// The label reads "Teacher List" for every notification type except "Parent".
 			if (NotificationFromPrincipal.notificationtype == "Parent")
 			{
@@ -139,19 +139,18 @@ namespace SelleBex
 			}
 			AbsoluteLayout.SetLayoutFlags(backButton, AbsoluteLayoutFlags.All);
 			absP.Children.Add(backButton);
-			AbsoluteLayout cball = new AbsoluteLayout();
-			cball.Children.Add(stackImages);
-			cball.Children.Add(absP);
-			cball.Padding = new Thickness(0, 20, 0, 0);
-			cball.VerticalOptions = LayoutOptions.StartAndExpand;
-			cball.HorizontalOptions = LayoutOptions.StartAndExpand;
-			var scrllviw = cball;
+			AbsoluteLayout contentLayout = new AbsoluteLayout();
+			contentLayout.Children.Add(stackImages);
+			contentLayout.Children.Add(absP);
+			contentLayout.Padding = new Thickness(0, 20, 0, 0);
+			contentLayout.VerticalOptions = LayoutOptions.StartAndExpand;
+			contentLayout.HorizontalOptions = LayoutOptions.StartAndExpand;
 			// The image stack and the overlay scroll together whether or not a link exists.
 			if (linkLbl.Text != "Link : ")
 			{
 				ScrollView scvw = new ScrollView
 				{
-					Content = (scrllviw)
+					Content = (contentLayout)
 				};
 				Content = scvw;
 			}
@@ -159,7 +158,7 @@ namespace SelleBex
 			{
 				ScrollView scvw = new ScrollView
 				{
-					Content = (scrllviw)
+					Content = (contentLayout)
 				};
 				Content = scvw;
 			}

@@ -267,20 +267,20 @@ namespace SelleBex
             // Only the tap on the register image reaches this after field checks; the Register
             // button calls straight in, so SelectedIndex may still be -1 here and Items[-1] would
             // throw.
-            String numb = await NetSync.checkMobileNO(_mobileNo, this.emailEntry.Text, this.passEntry.Text, accountType.Items[accountType.SelectedIndex]);
+            String reply = await NetSync.checkMobileNO(_mobileNo, this.emailEntry.Text, this.passEntry.Text, accountType.Items[accountType.SelectedIndex]);
 
             // The reply is matched by substring in this order, so a reply containing several
             // markers takes the first branch listed; any other non-empty reply is treated as the
             // verification code handed to OTP.
-            if (numb.Contains("AllReadyRegister"))
+            if (reply.Contains("AllReadyRegister"))
             {
                 await DisplayAlert("", "You are already registered user , kindly Login", "OK");
             }
-            else if (numb.Contains("failed"))
+            else if (reply.Contains("failed"))
             {
                 await DisplayAlert("", "Mobile number not register on web,Contact your school administrator", "OK");
             }
-            else if(numb.Contains("Administrator"))
+            else if(reply.Contains("Administrator"))
             {
                 // Only the suspended branch keeps the number in mobileNO.
                 this.mobileNO = _mobileNo;
@@ -291,9 +291,9 @@ namespace SelleBex
 
                 // An empty reply reaches this point because it contains none of the markers, and
                 // is reported as an unregistered account rather than opening verification.
-                if (!String.IsNullOrEmpty(numb))
+                if (!String.IsNullOrEmpty(reply))
                 {
-                    await Navigation.PushModalAsync(new OTP(accountType.Items[accountType.SelectedIndex], numb, mobileNoEntry.Text, 0, 0, "", emailEntry.Text, passEntry.Text));
+                    await Navigation.PushModalAsync(new OTP(accountType.Items[accountType.SelectedIndex], reply, mobileNoEntry.Text, 0, 0, "", emailEntry.Text, passEntry.Text));
                 }
                 else
                 {

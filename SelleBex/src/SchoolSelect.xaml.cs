@@ -82,16 +82,16 @@ namespace SelleBex
                 TextColor = Color.White,
                 FontSize = 22
             };
-            var gestureGvmssCnxnRecognizer = new TapGestureRecognizer();
+            var logoutTap = new TapGestureRecognizer();
             // Logout clears the stored registration and returns to the splash screen.
-            gestureGvmssCnxnRecognizer.Tapped += (s, e) =>
+            logoutTap.Tapped += (s, e) =>
             {
                 var database = new Skooldb();
                 database.Deleteregistrationdetails();
                 database.Deleteregistrationdetails();
                 Navigation.PushModalAsync(new SplashScreen());
             };
-            Label0Logout.GestureRecognizers.Add(gestureGvmssCnxnRecognizer);
+            Label0Logout.GestureRecognizers.Add(logoutTap);
 
             Label LabelProfile = new Label()
             {

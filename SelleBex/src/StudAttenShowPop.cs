@@ -386,7 +386,7 @@ namespace SelleBex
                         standardId = item.std_ids;
                         if (TeacherAttendanceTake.standardId == standardId)
                         {
-                            string cmpd = string.Empty;
+                            string selectedDay = string.Empty;
 
                             strD = item.description;
                             date = item.date;
@@ -394,9 +394,9 @@ namespace SelleBex
                             // The match is by string, so holiday dates must be stored exactly as
                             // "dd MMM yyyy". Month names come from the current culture, so "05 Mar
                             // 2024" matches only where the culture uses English abbreviations.
-                            cmpd = Convert.ToDateTime(calendar.SelectedDate).ToString("dd MMM yyyy");
+                            selectedDay = Convert.ToDateTime(calendar.SelectedDate).ToString("dd MMM yyyy");
 
-                            if (date == cmpd)
+                            if (date == selectedDay)
                             { DisplayAlert("Holiday", strD, "Ok"); }
 
                             
@@ -408,25 +408,25 @@ namespace SelleBex
 
             };
             #region Month Image 
-            var mberDedLeftRmrk = new Image();
+            var monthHeaderImage = new Image();
             // Both branches set the same image and bounds. Only "Holiday" below replaces them.
             if (type == "Teacher")
             {
-                mberDedLeftRmrk.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("montdate.png"), ImageSource.FromFile("montdate.png"), ImageSource.FromFile("Images/montdate.png"));
-                AbsoluteLayout.SetLayoutBounds(mberDedLeftRmrk, new Rectangle(0.5, 0.055,3.6, 0.22));
+                monthHeaderImage.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("montdate.png"), ImageSource.FromFile("montdate.png"), ImageSource.FromFile("Images/montdate.png"));
+                AbsoluteLayout.SetLayoutBounds(monthHeaderImage, new Rectangle(0.5, 0.055,3.6, 0.22));
             }
             else
             {
-                mberDedLeftRmrk.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("montdate.png"), ImageSource.FromFile("montdate.png"), ImageSource.FromFile("Images/montdate.png"));
-                AbsoluteLayout.SetLayoutBounds(mberDedLeftRmrk, new Rectangle(0.5, 0.055,3.6, 0.22));
+                monthHeaderImage.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("montdate.png"), ImageSource.FromFile("montdate.png"), ImageSource.FromFile("Images/montdate.png"));
+                AbsoluteLayout.SetLayoutBounds(monthHeaderImage, new Rectangle(0.5, 0.055,3.6, 0.22));
             }
 
             // This runs after the block above and overrides it, because "Holiday" falls into that
             // block's else branch.
             if (type == "Holiday")
             {
-                mberDedLeftRmrk.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("holidaycalendar.png"), ImageSource.FromFile("holidaycalendar.png"), ImageSource.FromFile("Images/holidaycalendar.png"));
-                AbsoluteLayout.SetLayoutBounds(mberDedLeftRmrk, new Rectangle(0.5, 0.06, 2.1, 0.16));
+                monthHeaderImage.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("holidaycalendar.png"), ImageSource.FromFile("holidaycalendar.png"), ImageSource.FromFile("Images/holidaycalendar.png"));
+                AbsoluteLayout.SetLayoutBounds(monthHeaderImage, new Rectangle(0.5, 0.06, 2.1, 0.16));
             }
 
 
@@ -498,14 +498,14 @@ namespace SelleBex
             var lay = new AbsoluteLayout();
             AbsoluteLayout.SetLayoutBounds(calendar, new Rectangle(0.4, 0.65, 1.01, 0.6));
             AbsoluteLayout.SetLayoutFlags(calendar, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(mberDedLeftRmrk, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(monthHeaderImage, AbsoluteLayoutFlags.All);
             // Children are added in z-order. The month image is added last, so it is drawn over
             // the calendar and the back button.
             lay.Children.Add(layoutHead);
             lay.Children.Add(calendar);
 
 
-            lay.Children.Add(mberDedLeftRmrk);
+            lay.Children.Add(monthHeaderImage);
 
             Content = lay;
 

@@ -62,9 +62,9 @@ namespace SelleBex
             {
 
                 // Only the first holiday record's std_ids is kept; the loop stops after one item.
-                foreach (var nvc in TeacherAttendanceTake.dynJsonHoliday)
+                foreach (var holiday in TeacherAttendanceTake.dynJsonHoliday)
                 {
-                    TeacherAttendanceTake.standardId = nvc.std_ids;
+                    TeacherAttendanceTake.standardId = holiday.std_ids;
                     break;
                 }
 
@@ -77,9 +77,9 @@ namespace SelleBex
             monthPicker.Title = "Select Month";
             if (dynJsonMonthYear != null)
             {
-                foreach (var nvc2 in dynJsonMonthYear)
+                foreach (var monthRow in dynJsonMonthYear)
                 {
-                    MonthYear = nvc2.MonthYear;
+                    MonthYear = monthRow.MonthYear;
                     if (!string.IsNullOrEmpty(MonthYear))
                     {
                         monthPicker.Items.Add(MonthYear);

@@ -1206,16 +1206,16 @@ namespace SelleBex
 				divisionPicker.Items.Clear();
 				divisionNameToId.Clear();
 
-				foreach (dynamic standardss in dynJsonDiv)
+				foreach (dynamic divisionRow in dynJsonDiv)
 				{
-					string divisionName = standardss.division;
-					string divisionId = standardss.division_id;
+					string divisionName = divisionRow.division;
+					string divisionId = divisionRow.division_id;
 					// This lookup does not depend on the loop variable, so it gives the same id on
 					// every pass. It throws KeyNotFoundException if the picker text was never
 					// added to nameToId.
 					var standid = nameToId[classPicker.Items[classPicker.SelectedIndex]];
-					string aa = standardss.standard_id;
-					if (aa == standid.ToString())
+					string rowStandardId = divisionRow.standard_id;
+					if (rowStandardId == standid.ToString())
 					{
 						divisionPicker.Items.Add(divisionName);
 						// Dictionary.Add throws if two divisions of one class share a name. The id

@@ -18,7 +18,7 @@ namespace SelleBex
                 Label empty = new Label { WidthRequest = 50, HeightRequest = 100 };
 
                 Label description = new Label() { };
-                Label h24height = new Label
+                Label messageLabel = new Label
                 {
 
                 };
@@ -36,7 +36,7 @@ namespace SelleBex
                 // The "msg" path is looked up on the row's item when the binding runs. If the item
                 // has no such property, the label stays blank.
                 description.SetBinding(Label.TextProperty, new Binding("msg"));
-               h24height.SetBinding(Label.TextProperty, new Binding("msg"));
+               messageLabel.SetBinding(Label.TextProperty, new Binding("msg"));
                 empty.SetBinding(Label.TextProperty, new Binding("msg"));
 
                 innerLayout.Children.Add(description);

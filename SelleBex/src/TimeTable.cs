@@ -81,25 +81,25 @@ namespace SelleBex
 			Image backBtn = new Image { Aspect = Aspect.Fill };
 			backBtn.Source = Device.OnPlatform<ImageSource>(ImageSource.FromFile("backbtn.png"), ImageSource.FromFile("backbtn.png"), ImageSource.FromFile("Images/backbtn.png"));
 
-			var tgrl = new TapGestureRecognizer();
-			tgrl.Tapped += (s, e) =>
+			var backTap = new TapGestureRecognizer();
+			backTap.Tapped += (s, e) =>
 			{
 				Navigation.PushModalAsync(new Dashboard("Parent",mobileNo,Convert.ToInt32(school_id),studentId,schoolLogo,""));
 			};
 
 
-			backBtn.GestureRecognizers.Add(tgrl);
+			backBtn.GestureRecognizers.Add(backTap);
 
 
-			var slTest = new AbsoluteLayout();
+			var backBar = new AbsoluteLayout();
 			// With AbsoluteLayoutFlags.All every value is a fraction of the layout: x 0.01, width
 			// 7.5%, height half, and y 1.1 places it at the bottom edge.
 			AbsoluteLayout.SetLayoutBounds(backBtn, new Rectangle(.01, 1.1, .075, .5));
 			AbsoluteLayout.SetLayoutFlags(backBtn, AbsoluteLayoutFlags.All);
 
-			slTest.Children.Add(backBtn);
+			backBar.Children.Add(backBtn);
 			var stack = new StackLayout();
-			stack.Children.Add(slTest);
+			stack.Children.Add(backBar);
 			stack.Children.Add(webImage);
 			stack.Children.Add(indicator);
 			stack.Spacing = 10;

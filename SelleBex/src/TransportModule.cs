@@ -396,8 +396,8 @@ namespace SelleBex
                         TransportModuleDescription.popUpOpenFlag = false;
 
                         var btn = (Button)sender;
-                        var selectedDate = btn.CommandParameter as Student;
-                        MessagingCenter.Send(this, "OpenPage", selectedDate.Student_id);
+                        var selectedStudent = btn.CommandParameter as Student;
+                        MessagingCenter.Send(this, "OpenPage", selectedStudent.Student_id);
                     };
 
                     var horizontalLayout = new StackLayout { BackgroundColor = Color.Transparent };

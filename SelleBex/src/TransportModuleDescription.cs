@@ -55,11 +55,11 @@ namespace SelleBex
 						// TransName is expected to hold four '-'-separated parts (title, vehicle
 						// number, driver, description); a missing part leaves its field empty. Any parts
 						// after the fourth are ignored.
-						string[] temp = TransName.Split ('-');
-						title = temp[0].ToString();
-						vechicleNO = temp.Length > 1 ? temp [1].ToString () : string.Empty;
-						driverName = temp.Length > 2 ? temp [2].ToString () : string.Empty;
-						Description = temp.Length > 3 ? temp [3].ToString () : string.Empty;
+						string[] parts = TransName.Split ('-');
+						title = parts[0].ToString();
+						vechicleNO = parts.Length > 1 ? parts [1].ToString () : string.Empty;
+						driverName = parts.Length > 2 ? parts [2].ToString () : string.Empty;
+						Description = parts.Length > 3 ? parts [3].ToString () : string.Empty;
 					}
 				}
 			}

@@ -113,8 +113,8 @@ namespace SelleBex
             ((View)logout).GestureRecognizers.Add(LogoutImageTap);
             // Continue tap: the notification count is fetched first, then passed to whichever page
             // opens.
-            var studentNameImage = new TapGestureRecognizer();
-            studentNameImage.Tapped += async (s, e) =>
+            var continueTap = new TapGestureRecognizer();
+            continueTap.Tapped += async (s, e) =>
             {
                 bool hintSeen = false;
                 string ntfnCount = string.Empty;
@@ -132,7 +132,7 @@ namespace SelleBex
                 else
                     await Navigation.PushModalAsync(new ToolTip("Principal Notification", mobileNo, school_id, studentId, schoolLogo, ntfnCount));
             };
-            ((View)cont).GestureRecognizers.Add(studentNameImage);
+            ((View)cont).GestureRecognizers.Add(continueTap);
             // The userLabel below gets layout flags but no bounds, so it is placed with the
             // default bounds.
             BackgroundImage = "bg.png";

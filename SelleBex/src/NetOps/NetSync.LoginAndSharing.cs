@@ -273,11 +273,11 @@ namespace SelleBex .NetOps
 
                 var statusAction = (await response.Content.ReadAsStringAsync()).Split(new char[] { ':' });
 
-                string filldueText = await response.Content.ReadAsStringAsync();
+                string reply = await response.Content.ReadAsStringAsync();
 
-                if (filldueText == "success")
+                if (reply == "success")
                 {
-                    return filldueText;
+                    return reply;
                 }
                 return "";
             }
@@ -314,13 +314,13 @@ namespace SelleBex .NetOps
 
                 var statusAction = (await response.Content.ReadAsStringAsync()).Split(new char[] { ':' });
 
-                string filldueText = await response.Content.ReadAsStringAsync();
+                string reply = await response.Content.ReadAsStringAsync();
 
-                if (filldueText == "success")
+                if (reply == "success")
                 {
-                    return filldueText;
+                    return reply;
                 }
-                return filldueText;
+                return reply;
             }
             catch (Exception exe)
             {

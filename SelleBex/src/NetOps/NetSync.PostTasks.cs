@@ -60,8 +60,8 @@ namespace SelleBex.NetOps
                 // The Content-Disposition header was already set above, so the header built by Add
                 // is not the one that names the part "file".
                 content.Add(_imageData, "RXImgfile", fileName);
-                var bob = await client.PostAsync(Constants.SERVER_POST_URL, content);
-                var res2 = await bob.Content.ReadAsStringAsync();
+                var response = await client.PostAsync(Constants.SERVER_POST_URL, content);
+                var res2 = await response.Content.ReadAsStringAsync();
                 // The comparison is exact and ordinal, so "Success" or a trailing newline counts
                 // as a failure.
                 if ("success" == res2)
@@ -83,18 +83,18 @@ namespace SelleBex.NetOps
 
         /// <summary>
         /// Same upload as the in-memory overload, but it reads the bytes from storage through
-        /// PCLStorage and sends fte.Name as the file name. The parameter order is the only thing
+        /// PCLStorage and sends pickedFile.Name as the file name. The parameter order is the only thing
         /// that tells the two overloads apart.
         /// </summary>
         public static async Task<string> PostTaskImageUpload(string filepath, int school_id, string mobileNo, string assignmentEntry)
         {
-            IFile fte = null;
+            IFile pickedFile = null;
             try
             {
                 // A missing file or one that cannot be read throws before any request is sent, and
                 // the caller gets "".
-                fte = await FileSystem.Current.GetFileFromPathAsync(filepath);
-                var file = await fte.OpenAsync(PCLStorage.FileAccess.Read);
+                pickedFile = await FileSystem.Current.GetFileFromPathAsync(filepath);
+                var file = await pickedFile.OpenAsync(PCLStorage.FileAccess.Read);
                 var imageData = ReadFully(file);
                 var client = new HttpClient();
                 var content = new MultipartFormDataContent();
@@ -123,10 +123,10 @@ namespace SelleBex.NetOps
                 HttpContent _imageData = new ByteArrayContent(imageData);
                 _imageData.Headers.Add("Content-Type", "application/octet-stream");
                 _imageData.Headers.Add("Content-Disposition",
-                    "form-data; name=\"file\"; filename=\"" + fte.Name + "\"");
-                content.Add(_imageData, "RXImgfile", fte.Name);
-                var bob = await client.PostAsync(Constants.SERVER_POST_URL, content);
-                var res2 = await bob.Content.ReadAsStringAsync();
+                    "form-data; name=\"file\"; filename=\"" + pickedFile.Name + "\"");
+                content.Add(_imageData, "RXImgfile", pickedFile.Name);
+                var response = await client.PostAsync(Constants.SERVER_POST_URL, content);
+                var res2 = await response.Content.ReadAsStringAsync();
                 if ("success" == res2)
                     return res2;
                 else
@@ -141,7 +141,7 @@ namespace SelleBex.NetOps
             {
                 // Drops the file reference before collecting. The stream opened above is never
                 // disposed here.
-                fte = null;
+                pickedFile = null;
                 GC.Collect();
             }
         }
