@@ -62,9 +62,9 @@ namespace SelleBex
                     StartDay = DayOfWeek.Sunday
                     };
 
-                IsCollegetf(_school_id.ToString());
+                LoadIsCollege(_school_id.ToString());
 
-                // The branch depends on the "True" string that IsCollegetf stores in iscollege.
+                // The branch depends on the "True" string that LoadIsCollege stores in iscollege.
                 // Any other value, including an empty one, takes the school path.
                 if (iscollege == "True")
                 {
@@ -247,7 +247,7 @@ namespace SelleBex
                     int flag = 0;
                     // The college lookup is repeated on each tap, so the branch below reads
                     // whatever value iscollege currently holds.
-                    IsCollegetf(_school_id.ToString());
+                    LoadIsCollege(_school_id.ToString());
                     if (iscollege == "True")
                     {
                         // The raw SelectedDate string is stored on the shared page state before
@@ -337,7 +337,7 @@ namespace SelleBex
         /// <summary>
         /// This is async void, so the caller continues without waiting for iscollege to be set.
         /// </summary>
-        public async void IsCollegetf(String collegeid)
+        public async void LoadIsCollege(String collegeid)
         {
             iscollege = await NetSync.checkisCollege(collegeid.ToString());
         }

@@ -1040,13 +1040,13 @@ namespace SelleBex
                     else
                     {
                         flag = 1;
-                        // The specialization path uses GetStudListCollege1 with "NoDiv" in place
+                        // The specialization path uses GetStudListCollegeBySpecialization with "NoDiv" in place
                         // of a division id.
                         StudentFristHalflistPresent = new List<string>();
                         StudentFristHalflistAbsent = new List<string>();
                         StudentSecondHalflistPresent = new List<string>();
                         StudentSecondHalflistAbsent = new List<string>();
-                        dynJsonStudent = NetOps.NetSync.GetStudListCollege1(btntodaysDate.Text, standardId, "NoDiv", specId.ToString(), subId.ToString(), Atime);
+                        dynJsonStudent = NetOps.NetSync.GetStudListCollegeBySpecialization(btntodaysDate.Text, standardId, "NoDiv", specId.ToString(), subId.ToString(), Atime);
                         listViewStudent.ItemsSource = new StudentList(dynJsonStudent);
                         listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 

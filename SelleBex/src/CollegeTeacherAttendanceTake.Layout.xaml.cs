@@ -721,7 +721,7 @@ namespace SelleBex
             TapGestureRecognizer tapShow = new TapGestureRecognizer();
             tapShow.Tapped += (s, e) =>
             {
-                btnsbmStdClass_Clicked(s, e);
+                btnShowStudents_Clicked(s, e);
             };
 
             imgbtnShow.GestureRecognizers.Add(tapShow);

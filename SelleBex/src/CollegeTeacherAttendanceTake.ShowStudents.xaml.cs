@@ -16,7 +16,7 @@ namespace SelleBex
 {
     public partial class CollegeTeacherAttendanceTake : ContentPage
     {
-        private async void btnsbmStdClass_Clicked(object sender, EventArgs e)
+        private async void btnShowStudents_Clicked(object sender, EventArgs e)
         {
             if(classPicker.SelectedIndex == -1 || SpecializationPicker.SelectedIndex == -1 || SubjectPicker.SelectedIndex == -1 || TimehourPicker.SelectedIndex == -1 || TimeminutePicker.SelectedIndex == -1)
             {

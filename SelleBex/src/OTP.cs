@@ -124,7 +124,7 @@ namespace SelleBex
 			this.Content = layout;
 		}
 
-		void SomeMethod()
+		void ListenForPushIds()
 		{
 			OneSignal.Current.IdsAvailable(IdsAvailable);
 		}

@@ -46,7 +46,7 @@ namespace SelleBex
             }
             // mobileNo is read from the registration table first, so the push ID callback can send
             // it along with the device ID.
-            SomeMethod();
+            ListenForPushIds();
             dynJson = NetSync.FetchSchoolDetail(mobileNo, accountType);
             var pkrschoolName = new MyPicker { Title = "Select School", VerticalOptions = LayoutOptions.CenterAndExpand };
             foreach (var item in dynJson)
@@ -215,7 +215,7 @@ namespace SelleBex
                 service.closeApplication();
             return true;
         }
-        private void SomeMethod()
+        private void ListenForPushIds()
         {
             Com.OneSignal.OneSignal.Current.IdsAvailable(IdsAvailable);
         }

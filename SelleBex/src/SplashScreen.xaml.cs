@@ -178,7 +178,7 @@ namespace SelleBex
 
         }
 
-        private void SomeMethod()
+        private void ListenForPushIds()
         {
             OneSignal.Current.IdsAvailable(IdsAvailable);
         }

@@ -203,10 +203,10 @@ namespace SelleBex
     /// <summary>
     /// Popup hint shown over a demo background image.
     /// </summary>
-    public class WelcomeToolTipcs : Rg.Plugins.Popup.Pages.PopupPage
+    public class WelcomeToolTip : Rg.Plugins.Popup.Pages.PopupPage
     {
 
-        public WelcomeToolTipcs()
+        public WelcomeToolTip()
         {
             BackgroundImage = "demo.png";
 

@@ -781,7 +781,7 @@ namespace SelleBex.NetOps
         /// Sends the same ActionType as GetStudListCollege, so both reach the same server handler.
         /// This one skips the local date parse, so a bad date cannot throw before the request.
         /// </summary>
-        public static object GetStudListCollege1(string _date, int _standard_id, string _division_id, string _spec_id,string _sub_id,string _time1)
+        public static object GetStudListCollegeBySpecialization(string _date, int _standard_id, string _division_id, string _spec_id,string _sub_id,string _time1)
         {
             object obj = string.Empty;
             FormUrlEncodedContent _send = new FormUrlEncodedContent(new List<KeyValuePair<string, string>>());
@@ -817,7 +817,7 @@ namespace SelleBex.NetOps
 
 
         /// <summary>
-        /// Returns a List of StudentAttenClass1 on success. On failure it returns the boolean
+        /// Returns a List of CollegeAttendanceRow on success. On failure it returns the boolean
         /// false, not string.Empty, so callers must handle a bool result here.
         /// </summary>
         public static object StudentAttendanceFetchCollege(int _studentId, string _month, string _year,string _sub_id)
@@ -838,7 +838,7 @@ namespace SelleBex.NetOps
                 HttpClient httpClient = new HttpClient();
                 HttpResponseMessage response = httpClient.PostAsync(Constants.SERVER_POST_URL, _send).Result;
 
-                obj = JsonConvert.DeserializeObject<List<StudentAttenClass1>>(response.Content.ReadAsStringAsync().Result);
+                obj = JsonConvert.DeserializeObject<List<CollegeAttendanceRow>>(response.Content.ReadAsStringAsync().Result);
 
                 return obj;
             }

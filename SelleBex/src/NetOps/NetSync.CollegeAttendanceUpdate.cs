@@ -13,7 +13,7 @@ namespace SelleBex.NetOps
         /// Posts one college attendance batch as a form and returns the server's reply body, or ""
         /// when any step throws, so callers cannot tell a failure apart from an empty reply.
         /// </summary>
-        public async Task<string> test(string _date, string _StudentFristHalPresent, string _StudentFristHalAbsent, int _school_id, int _standardId, string _divisionId, string _mobileNo, string _spec_id, string _sub_id, string _time)
+        public async Task<string> PostCollegeAttendanceUpdate(string _date, string _StudentFristHalPresent, string _StudentFristHalAbsent, int _school_id, int _standardId, string _divisionId, string _mobileNo, string _spec_id, string _sub_id, string _time)
         {
             // Given an empty form so the finally block always has something to clear, even when
             // building the real form fails.

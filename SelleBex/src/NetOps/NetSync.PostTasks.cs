@@ -150,7 +150,7 @@ namespace SelleBex.NetOps
         /// Asks for the student list for an id and type. Returns the raw body, or "" on any
         /// exception.
         /// </summary>
-        public static async Task<string> PostTaskgetMsg(string _Id, string _Type)
+        public static async Task<string> PostTaskStudentList(string _Id, string _Type)
         {
             var res1 = "";
             List<KeyValuePair<string, string>> postData = new List<KeyValuePair<string, string>>();
@@ -274,7 +274,7 @@ namespace SelleBex.NetOps
         /// Checks whether the school is a college. Unlike the other calls, it returns "failed" on
         /// an exception, so callers can tell a failed request apart from an empty reply.
         /// </summary>
-        public static async Task<string> PostTaskStudentCheck(string _schoolID)
+        public static async Task<string> PostTaskCheckIsCollege(string _schoolID)
         {
             var res1 = "";
             FormUrlEncodedContent content = new FormUrlEncodedContent(new List<KeyValuePair<string, string>>());

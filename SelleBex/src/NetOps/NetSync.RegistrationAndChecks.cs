@@ -296,7 +296,7 @@ namespace SelleBex.NetOps
         /// One attendance row per subject and time. All fields are strings, so Status and
         /// monthcount arrive as the server's text and are not converted.
         /// </summary>
-        public class StudentAttenClass1
+        public class CollegeAttendanceRow
         {
             public string monthcount { get; set; }
             public string sub { get; set; }
