@@ -211,7 +211,7 @@ namespace SelleBex
                 {
                     // Back pushes a new modal Assignment page built from the stored arguments; it
                     // does not pop this page.
-                    Navigation.PushModalAsync(new Assignment(type, mobileNo,Convert.ToInt32(school_id),studentId, schoolLog));
+                    Navigation.PushModalAsync(new Assignment(type, mobileNo,school_id,studentId, schoolLog));
                 };
                 image.GestureRecognizers.Add(imgBackTap);
                 var absLayout = new AbsoluteLayout();
@@ -296,7 +296,7 @@ namespace SelleBex
             }
             else
             {
-                Navigation.PushModalAsync(new Assignment(type, mobileNo,Convert.ToInt32(school_id),studentId, schoolLog));
+                Navigation.PushModalAsync(new Assignment(type, mobileNo,school_id,studentId, schoolLog));
             }
             // Returning true stops the platform's default back handling.
             return true;

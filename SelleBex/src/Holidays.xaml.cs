@@ -158,7 +158,7 @@ namespace SelleBex
             {
                 var item = monthPicker.Items[monthPicker.SelectedIndex];
                 // The chosen month's text is passed to the popup together with the "Holiday" mode.
-                await Navigation.PushPopupAsync(popup = new StudAttenShowPop(Convert.ToInt32(studentId), monthPicker.Items[monthPicker.SelectedIndex], "Holiday", mobileNo, Convert.ToInt32(school_id), schoolLogo), true);
+                await Navigation.PushPopupAsync(popup = new StudAttenShowPop(studentId, monthPicker.Items[monthPicker.SelectedIndex], "Holiday", mobileNo, Convert.ToInt32(school_id), schoolLogo), true);
             }
         }
         protected override bool OnBackButtonPressed()

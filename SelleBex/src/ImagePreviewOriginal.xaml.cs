@@ -171,8 +171,8 @@ namespace SelleBex
                     Content = AbsoluteLayoutImage,
                 };
 
-                ((View)backLabel).GestureRecognizers.Add(backButtonTap);
-                ((View)AssignmentScrollView).GestureRecognizers.Add(pinchGesture);
+                backLabel.GestureRecognizers.Add(backButtonTap);
+                AssignmentScrollView.GestureRecognizers.Add(pinchGesture);
 
                 // Not awaited. It is issued before the view is on screen.
                 AssignmentScrollView.ScrollToAsync(tempImage, ScrollToPosition.MakeVisible, true);

@@ -158,7 +158,7 @@ namespace SelleBex
             tgrback.Tapped += (sender, e) => {
                 // Going back pushes a fresh Notification page modally instead of popping this one.
                 // Each step back therefore deepens the modal stack.
-                Navigation.PushModalAsync(new Notification(type,mobileNo,Convert.ToInt32(school_id),studentId,schoolLog));
+                Navigation.PushModalAsync(new Notification(type,mobileNo,school_id,studentId,schoolLog));
             };
 
             img.GestureRecognizers.Add(tgrback);
@@ -235,7 +235,7 @@ namespace SelleBex
             }
             else
             {
-                Navigation.PushModalAsync(new Notification(type, mobileNo, Convert.ToInt32(school_id), studentId, schoolLog));
+                Navigation.PushModalAsync(new Notification(type, mobileNo, school_id, studentId, schoolLog));
             }
 
             // Returning true consumes the hardware back press, so the platform never pops this

@@ -221,10 +221,9 @@ namespace SelleBex
         }
         private void IdsAvailable(string userID, string pushToken)
         {
-            var gcm_id = userID;
-            // The callback can run later than the constructor, so an empty string is sent rather
+                        // The callback can run later than the constructor, so an empty string is sent rather
             // than null if no number was found.
-            NetSync.UpdateGcmid(gcm_id, mobileNo ?? "", accountType);
+            NetSync.UpdateGcmid(userID, mobileNo ?? "", accountType);
         }
         protected override void OnDisappearing()
         {

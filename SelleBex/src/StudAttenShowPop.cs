@@ -131,14 +131,12 @@ namespace SelleBex
             // The text is parsed with the device culture by Convert.ToDateTime. For "Mar 2024" the
             // string is "3/3 /2024".
             calendar.StartDate = Convert.ToDateTime(NoOfMonth + "/" + NoOfMonth + " /" + splitMonth[1]);
-            dynamic dynjosn = TeacherAttendanceTake.dynJsonHoliday;
-
             // Only the first holiday entry whose std_ids matches TeacherAttendanceTake.standardId
             // sets the selectable range. This replaces the twelve-month MinDate set above. With no
             // match, that default stays and MaxDate is left unset.
             if (TeacherAttendanceTake.dynJsonHoliday != null)
             {
-                foreach (var item in dynjosn)
+                foreach (var item in TeacherAttendanceTake.dynJsonHoliday)
                 {
                     // This overwrites the standardId field. The field is reused as scratch by each
                     // loop and by the tap handler.
@@ -176,8 +174,7 @@ namespace SelleBex
             // LH, which the attendance list below does not handle.
             if (TeacherAttendanceTake.dynJsonHoliday != null)
             {
-                dynamic dynjosn2 = TeacherAttendanceTake.dynJsonHoliday;
-                foreach (var item in dynjosn2)
+                foreach (var item in TeacherAttendanceTake.dynJsonHoliday)
                 {
                     // These overwrite the range fields for every entry, matching or not. After the
                     // loop they hold the last entry's dates, not the range set on the calendar.

@@ -129,7 +129,7 @@ namespace SelleBex
 						string monthYear = monthPicker.Items[monthPicker.SelectedIndex];
 						// Convert.ToInt32 throws on a non-numeric student id, and no catch
 						// surrounds this call.
-						Navigation.PushPopupAsync(popup = new StudAttenShowPop(Convert.ToInt32(arg.ToString()), monthYear, "Teacher",mobileNo,Convert.ToInt32(school_id),schoolLogo));
+						Navigation.PushPopupAsync(popup = new StudAttenShowPop(Convert.ToInt32(arg.ToString()), monthYear, "Teacher",mobileNo,school_id,schoolLogo));
 					}
 					else
 						DisplayAlert("Attendance", "Please select a Month ", "Ok");

@@ -429,7 +429,7 @@ namespace SelleBex
 				{
 					foreach (var obj in dynJsonStudent)
 					{
-						studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+						studentId = Convert.ToInt32(obj.student_id);
 						if (StudentFristHalfPresent.Contains(studentId.ToString()))
 						{
 							StudentSecondHalfPresent.Remove(studentId.ToString());
@@ -471,7 +471,7 @@ namespace SelleBex
 				{
 					foreach (var obj in dynJsonStudent)
 					{
-						studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+						studentId = Convert.ToInt32(obj.student_id);
 						// Choosing second half drops those students from the first-half present
 						// list, so only second-half data remains marked present.
 						if (StudentFristHalfPresent.Contains(studentId.ToString()))
@@ -575,7 +575,7 @@ namespace SelleBex
 					{
 						foreach (var obj in dynJsonStudent)
 						{
-							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+							studentId = Convert.ToInt32(obj.student_id);
 							if (!StudentFristHalfPresent.Contains(studentId.ToString()))
 								StudentFristHalfPresent.Add(studentId.ToString());
 
@@ -600,7 +600,7 @@ namespace SelleBex
 					{
 						foreach (var obj in dynJsonStudent)
 						{
-							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+							studentId = Convert.ToInt32(obj.student_id);
 							StudentFristHalfPresent.Remove(studentId.ToString());
 
 						}
@@ -634,7 +634,7 @@ namespace SelleBex
 					{
 						foreach (var obj in dynJsonStudent)
 						{
-							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+							studentId = Convert.ToInt32(obj.student_id);
 							if (!StudentSecondHalfPresent.Contains(studentId.ToString()))
 								StudentSecondHalfPresent.Add(studentId.ToString());
 						}
@@ -652,7 +652,7 @@ namespace SelleBex
 					{
 						foreach (var obj in dynJsonStudent)
 						{
-							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+							studentId = Convert.ToInt32(obj.student_id);
 							StudentSecondHalfPresent.Remove(studentId.ToString());
 						}
 					}
@@ -677,7 +677,7 @@ namespace SelleBex
 			{
 				foreach (var obj in dynJsonStudent)
 				{
-					studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+					studentId = Convert.ToInt32(obj.student_id);
 					StudentFristHalfPresent.Add(studentId.ToString());
 					StudentSecondHalfPresent.Add(studentId.ToString());
 				}
@@ -1110,13 +1110,11 @@ namespace SelleBex
 			{
 				foreach (var obj in json)
 				{
-					dynamic jDivId = obj.division_id;
 					// The dynamic values are assigned to string first, so the JSON ids must arrive
 					// as text. Convert.ToInt32 then throws if one is not numeric.
-					string divisionIdn = jDivId;
+					string divisionIdn = obj.division_id;
 
-					dynamic jStandId = obj.standard_id;
-					string standId = jStandId;
+					string standId = obj.standard_id;
 
 					// standardId and divisionId are static and set by the picker handler before
 					// this runs. Rows for any other class or division are dropped, so a zero id
@@ -1275,7 +1273,7 @@ namespace SelleBex
 					{
 						foreach (var obj in dynJsonStudent)
 						{
-							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+							studentId = Convert.ToInt32(obj.student_id);
 							StudentFristHalfPresent.Add(studentId.ToString());
 							StudentSecondHalfPresent.Add(studentId.ToString());
 							
@@ -1388,7 +1386,7 @@ namespace SelleBex
 					{
 						foreach (var obj in dynJsonStudent)
 						{
-							studentId = Convert.ToInt32(Convert.ToInt32(obj.student_id));
+							studentId = Convert.ToInt32(obj.student_id);
 							StudentFristHalfPresent.Add(studentId.ToString());
 							StudentSecondHalfPresent.Add(studentId.ToString());
 						}

@@ -56,10 +56,10 @@ namespace SelleBex
 						// number, driver, description); a missing part leaves its field empty. Any parts
 						// after the fourth are ignored.
 						string[] parts = TransName.Split ('-');
-						title = parts[0].ToString();
-						vechicleNO = parts.Length > 1 ? parts [1].ToString () : string.Empty;
-						driverName = parts.Length > 2 ? parts [2].ToString () : string.Empty;
-						Description = parts.Length > 3 ? parts [3].ToString () : string.Empty;
+						title = parts[0];
+						vechicleNO = parts.Length > 1 ? parts [1] : string.Empty;
+						driverName = parts.Length > 2 ? parts [2] : string.Empty;
+						Description = parts.Length > 3 ? parts [3] : string.Empty;
 					}
 				}
 			}

@@ -62,11 +62,11 @@ namespace SelleBex
                 FontSize = 20,
                 TextColor = Color.White
             };
-            ((View)refresh).GestureRecognizers.Add(RefreshImageTap);
-            ((View)switchStudent).GestureRecognizers.Add(RefreshImageTap);
+            refresh.GestureRecognizers.Add(RefreshImageTap);
+            switchStudent.GestureRecognizers.Add(RefreshImageTap);
             schoolLogo = _schoolLogo;
-            school_id = Convert.ToInt32(_school_id);
-            studentId = Convert.ToInt32(_studentId);
+            school_id = _school_id;
+            studentId = _studentId;
             Label welcomeLabel = new Label
             {
                 Text = "Welcome",
@@ -110,7 +110,7 @@ namespace SelleBex
                 db.Deleteregistrationdetails();
                 Navigation.PushModalAsync(new Login("Login", "Account Type"));
             };
-            ((View)logout).GestureRecognizers.Add(LogoutImageTap);
+            logout.GestureRecognizers.Add(LogoutImageTap);
             // Continue tap: the notification count is fetched first, then passed to whichever page
             // opens.
             var continueTap = new TapGestureRecognizer();
@@ -132,7 +132,7 @@ namespace SelleBex
                 else
                     await Navigation.PushModalAsync(new ToolTip("Principal Notification", mobileNo, school_id, studentId, schoolLogo, ntfnCount));
             };
-            ((View)cont).GestureRecognizers.Add(continueTap);
+            cont.GestureRecognizers.Add(continueTap);
             // The userLabel below gets layout flags but no bounds, so it is placed with the
             // default bounds.
             BackgroundImage = "bg.png";
@@ -238,7 +238,7 @@ namespace SelleBex
                 await Navigation.PushModalAsync(new ToolTip("Forgot Password", "",0,0,"",""));
 
             };
-            ((View)continueLabel).GestureRecognizers.Add(callToolTip);
+            continueLabel.GestureRecognizers.Add(callToolTip);
             AbsoluteLayout AbsoluteLayoutMonth = new AbsoluteLayout();
             // No layout flags are set here, so these bounds are absolute device units.
             AbsoluteLayout.SetLayoutBounds(schoolDetails, new Rectangle(10, 200, 220, 30));

@@ -47,12 +47,9 @@ namespace SelleBex.NetOps
                 // .Result blocks the calling thread until the post completes, so this method is
                 // not fully asynchronous.
                 var response = client.PostAsync(Constants.SERVER_POST_URL, content).Result;
-                string responseString = await response.Content.ReadAsStringAsync();
-
-                // The body is read a second time; only this second read is returned.
                 String RecievedString =await response.Content.ReadAsStringAsync();
                 
-                   return RecievedString.ToString();
+                   return RecievedString;
 
 
 

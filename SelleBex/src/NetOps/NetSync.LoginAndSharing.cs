@@ -41,7 +41,7 @@ namespace SelleBex .NetOps
                 
 
                 var status = string.Empty;
-                status = result[0].ToString();
+                status = result[0];
                 if (status == "success")
                 {
                     returnResult =status;
@@ -49,7 +49,7 @@ namespace SelleBex .NetOps
                     List<string> parameter = new List<string>();
                     parameter.Add(emailEntry.ToString());
                     parameter.Add(passEntry.ToString());
-                    parameter.Add(result[1].ToString());
+                    parameter.Add(result[1]);
                     parameter.Add(accountType);
                     skooldb.insertRegistration(parameter);
                    

@@ -60,12 +60,12 @@ namespace SelleBex.NetOps
 
                 // If the body is just "success" with no ':', arrResult has one element, so
                 // arrResult[1] throws. The catch below then turns that into "failed".
-                if (arrResult[0].ToString() == "success")
+                if (arrResult[0] == "success")
                     return arrResult[1];
-                else if (arrResult[0].ToString() == "failed")
+                else if (arrResult[0] == "failed")
                     return "failed";
 
-                else if (arrResult[0].ToString() == "AllReadyRegister")
+                else if (arrResult[0] == "AllReadyRegister")
                     return "AllReadyRegister";
 
                 // Any other status prefix, including an empty body, is reported as "failed".
