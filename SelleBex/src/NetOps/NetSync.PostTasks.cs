@@ -209,7 +209,6 @@ namespace SelleBex.NetOps
                 HttpClient httpClient = new HttpClient();
                 HttpResponseMessage response = httpClient.PostAsync(Constants.SERVER_POST_URL, content).Result;
                 var res2 = await response.Content.ReadAsStringAsync();
-                string[] _strArr = res2.Split(':');
                 // Reads the same buffered content a second time, so the text is unchanged from the
                 // first read.
                 res2 = await response.Content.ReadAsStringAsync();
@@ -256,7 +255,6 @@ namespace SelleBex.NetOps
                 HttpClient          httpClient1 = new HttpClient();
                 HttpResponseMessage response    = httpClient1.PostAsync(Constants.SERVER_POST_URL, content).Result;
                 var res1 = await response.Content.ReadAsStringAsync();
-                var strs = res1.Split(':');
                 res1 = await response.Content.ReadAsStringAsync();
                 return (res1);
             }
@@ -287,7 +285,6 @@ namespace SelleBex.NetOps
                 HttpClient httpClient1 = new HttpClient();
                 HttpResponseMessage response = httpClient1.PostAsync(Constants.SERVER_POST_URL, content).Result;
                 var res21 = await response.Content.ReadAsStringAsync();
-                string[] strs = res21.Split(':');
                 // Reads the buffered body again and returns the same text the first read got.
                 return await response.Content.ReadAsStringAsync();
             }

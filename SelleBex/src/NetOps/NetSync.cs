@@ -252,7 +252,6 @@ namespace SelleBex.NetOps
                     };
                 content = new FormUrlEncodedContent(values);
                 string lsResponse = new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync().Result;
-                StudentDetails ssdata = new StudentDetails();
 
                 // The typed parse runs first. If the reply is not a JSON array that fits
                 // StudentDetails, it throws, and the method returns the empty string before the
@@ -303,7 +302,6 @@ namespace SelleBex.NetOps
                     };
                 content = new FormUrlEncodedContent(values);
                 string lsResponse = new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync().Result;
-                StudentDetails ssdata = new StudentDetails();
 
                 var gotSchoolDetails = JsonConvert.DeserializeObject<List<StudentDetails>>(lsResponse);
 
@@ -348,7 +346,6 @@ namespace SelleBex.NetOps
                     };
                 content = new FormUrlEncodedContent(values);
                 string lsResponse = new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync().Result;
-                StudentDetails ssdata = new StudentDetails();
 
                 // A reply that is not a StudentDetails array makes this method return the empty
                 // string.
@@ -398,7 +395,6 @@ namespace SelleBex.NetOps
                     };
                 content = new FormUrlEncodedContent(values);
                 string lsResponse = new HttpClient().PostAsync(Constants.SERVER_POST_URL, content).Result.Content.ReadAsStringAsync().Result;
-                StudentDetails ssdata = new StudentDetails();
 
                // Unlike the other fetches, this expects a single JSON object rather than an array.
                // An array reply throws here, and the caller gets string.Empty.
