@@ -97,10 +97,10 @@ namespace SelleBex
                     // The radio image's file name is the only record of whether "Url" was chosen.
                     // A source that is not a FileImageSource leaves ImageSourceName at its
                     // previous value.
-                    var FistHalfSelectRadio = urlRadio.Source as FileImageSource;
-                    if (FistHalfSelectRadio != null)
+                    var urlSource = urlRadio.Source as FileImageSource;
+                    if (urlSource != null)
                     {
-                        ImageSourceName = FistHalfSelectRadio.File;
+                        ImageSourceName = urlSource.File;
                     }
 
                     // This is an exact match on the bare file name. Any other name, including a
@@ -168,10 +168,10 @@ namespace SelleBex
                ImageSource.FromFile("rec.png"),
                ImageSource.FromFile("Images/rec.png"));
 
-            Image AssinmentBox = new Image { Aspect = Aspect.Fill };
+            Image knowledgeBox = new Image { Aspect = Aspect.Fill };
 
 
-            AssinmentBox.Source = Device.OnPlatform(ImageSource.FromFile("rec.png"),
+            knowledgeBox.Source = Device.OnPlatform(ImageSource.FromFile("rec.png"),
                ImageSource.FromFile("rec.png"),
                ImageSource.FromFile("Images/rec.png"));
 
@@ -189,10 +189,10 @@ namespace SelleBex
             {
                 Constants.flag = 0;
                 TeacherAssignmentPost.url = "";
-                var FistHalfSelectRadio = urlRadio.Source as FileImageSource;
-                if (FistHalfSelectRadio != null)
+                var urlSource = urlRadio.Source as FileImageSource;
+                if (urlSource != null)
                 {
-                    ImageSourceName = FistHalfSelectRadio.File;
+                    ImageSourceName = urlSource.File;
                 }
 
                 // This only moves the radio from unselected to selected. Tapping again never
@@ -206,9 +206,9 @@ namespace SelleBex
 
                 Constants._images.Clear();
                 Constants.SelecetedImageePath.Clear();
-                // camera() is async void and not awaited, so this handler returns before the popup
+                // OpenUrlList() is async void and not awaited, so this handler returns before the popup
                 // is shown.
-                camera();
+                OpenUrlList();
 
 
             };
@@ -235,7 +235,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(outerRecBox, new Rectangle(0.5, .27, .8, .10));
             AbsoluteLayout.SetLayoutBounds(knowledgeTitleEntry, new Rectangle(.5, .27, .8, .10));
 
-            AbsoluteLayout.SetLayoutBounds(AssinmentBox, new Rectangle(.5, .65, .8, .38));
+            AbsoluteLayout.SetLayoutBounds(knowledgeBox, new Rectangle(.5, .65, .8, .38));
             // This is shifted to .55 against the box's .5, which pushes the text inward from the
             // box's left edge.
             AbsoluteLayout.SetLayoutBounds(knowledgeEntry, new Rectangle(.55, .65, .8, .38));
@@ -254,7 +254,7 @@ namespace SelleBex
 
             AbsoluteLayout.SetLayoutFlags(knowledgeTitleEntry, AbsoluteLayoutFlags.All);
 
-            AbsoluteLayout.SetLayoutFlags(AssinmentBox, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(knowledgeBox, AbsoluteLayoutFlags.All);
 
             AbsoluteLayout.SetLayoutFlags(knowledgeEntry, AbsoluteLayoutFlags.All);
 
@@ -277,7 +277,7 @@ namespace SelleBex
             layout.Children.Add(lbl);
             layout.Children.Add(outerRecBox);
             layout.Children.Add(knowledgeTitleEntry);
-            layout.Children.Add(AssinmentBox);
+            layout.Children.Add(knowledgeBox);
             layout.Children.Add(knowledgeEntry);
             layout.Children.Add(img_submit);
 
@@ -311,7 +311,7 @@ namespace SelleBex
         /// This is async void with no awaiting caller. Exceptions must be caught here or they would
         /// escape to the UI thread.
         /// </summary>
-        public async void camera()
+        public async void OpenUrlList()
         {
             try
             {
@@ -341,10 +341,10 @@ namespace SelleBex
 
             // ImageSourceName is refreshed before the source is replaced, so it holds the
             // pre-reset file name.
-            var FistHalfSelectRadio = urlRadio.Source as FileImageSource;
-            if (FistHalfSelectRadio != null)
+            var urlSource = urlRadio.Source as FileImageSource;
+            if (urlSource != null)
             {
-                ImageSourceName = FistHalfSelectRadio.File;
+                ImageSourceName = urlSource.File;
             }
 
 

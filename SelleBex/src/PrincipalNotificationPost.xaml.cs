@@ -111,18 +111,18 @@ namespace SelleBex
             var galleryLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Gallery" };
             var urlLabel = new Label { FontSize = 14, TextColor = Color.White, Text = "Url" };
 
-            var camtapGestureRecognizer = new TapGestureRecognizer();
-            camtapGestureRecognizer.Tapped += (s, e) =>
+            var urlTap = new TapGestureRecognizer();
+            urlTap.Tapped += (s, e) =>
                 {                   
                     // Choosing URL mode drops any previous URL and picked images, and resets the
                     // flag so the next gallery result is accepted. The URL is then chosen again in
                     // the popup.
                     TeacherAssignmentPost.url = "";
                     Constants.flag = 0;
-                    var fr = urlRadio.Source as FileImageSource;
-                    if (fr != null)
+                    var urlSource = urlRadio.Source as FileImageSource;
+                    if (urlSource != null)
                     {
-                        ImageSourceName = fr.File;
+                        ImageSourceName = urlSource.File;
                     }               
                     // Only the unselected file name is swapped, so tapping an already selected
                     // radio leaves it as it is. The other radio is switched off when it shows the
@@ -131,10 +131,10 @@ namespace SelleBex
                     {
                         urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
                     }
-                    var fs = galleryRadio.Source as FileImageSource;
-                    if (fs != null)
+                    var gallerySource = galleryRadio.Source as FileImageSource;
+                    if (gallerySource != null)
                     {
-                        ImageSourceName = fs.File;
+                        ImageSourceName = gallerySource.File;
                     }
                     if (ImageSourceName.ToString() == "R1stHalfSelect.png")
                     { 
@@ -144,15 +144,15 @@ namespace SelleBex
                     // gallery mode from both carrying attachments at the same send.
                     Constants._images.Clear();
                     Constants.SelecetedImageePath.Clear();
-                    camera();
+                    OpenUrlList();
                 };
-            urlLabel.GestureRecognizers.Add(camtapGestureRecognizer);
-            urlRadio.GestureRecognizers.Add(camtapGestureRecognizer);
+            urlLabel.GestureRecognizers.Add(urlTap);
+            urlRadio.GestureRecognizers.Add(urlTap);
 
-            var gallery1tapGestureRecognizer = new TapGestureRecognizer();
+            var galleryTap = new TapGestureRecognizer();
             // Selecting gallery mode mirrors the URL handler, with the radios swapped. It then
             // asks for storage permission before the native picker opens.
-            gallery1tapGestureRecognizer.Tapped += async (s, e) =>
+            galleryTap.Tapped += async (s, e) =>
                 {
                     if (Device.RuntimePlatform == "iOS")
                     {
@@ -163,19 +163,19 @@ namespace SelleBex
                     }
                 TeacherAssignmentPost.url = "";
                     Constants.flag = 0;
-                    var fs = galleryRadio.Source as FileImageSource;
-                    if (fs != null)
+                    var gallerySource = galleryRadio.Source as FileImageSource;
+                    if (gallerySource != null)
                     {
-                        ImageSourceName = fs.File;
+                        ImageSourceName = gallerySource.File;
                     }                   
                     if (ImageSourceName.ToString() == "R1stHalfUnSelect.png")
                     {
                         galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"));
                     }
-                    var fr = urlRadio.Source as FileImageSource;
-                    if (fr != null)
+                    var urlSource = urlRadio.Source as FileImageSource;
+                    if (urlSource != null)
                     {
-                        ImageSourceName = fr.File;
+                        ImageSourceName = urlSource.File;
                     }               
                     if (ImageSourceName.ToString() == "R1stHalfSelect.png")
                     { 
@@ -195,8 +195,8 @@ namespace SelleBex
                     Constants.SelecetedImageePath.Clear();
                     DependencyService.Get<IMediaService>().OpenGallery();
                 };
-            galleryLabel.GestureRecognizers.Add(gallery1tapGestureRecognizer);
-            galleryRadio.GestureRecognizers.Add(gallery1tapGestureRecognizer);
+            galleryLabel.GestureRecognizers.Add(galleryTap);
+            galleryRadio.GestureRecognizers.Add(galleryTap);
 
             var sendtapGestureRecognizer = new TapGestureRecognizer();
             // Handles the send tap. It works out which attachment mode is active, checks
@@ -218,10 +218,10 @@ namespace SelleBex
                 bool bool_url = false;
                 // The chosen mode is not kept in a field. It is read back from the radio images by
                 // comparing their file names with "R1stHalfSelect.png".
-                var fr = urlRadio.Source as FileImageSource;
-                if (fr != null)
+                var urlSource = urlRadio.Source as FileImageSource;
+                if (urlSource != null)
                 {
-                    ImageSourceName = fr.File;
+                    ImageSourceName = urlSource.File;
                 }
                 if (ImageSourceName.ToString() == "R1stHalfSelect.png")
                 {
@@ -229,10 +229,10 @@ namespace SelleBex
                 }
                 // ImageSourceName is reused for both radios. If this source is not a
                 // FileImageSource, the value from the first radio is checked again.
-                var fs = galleryRadio.Source as FileImageSource;
-                if (fs != null)
+                var gallerySource = galleryRadio.Source as FileImageSource;
+                if (gallerySource != null)
                 {
-                    ImageSourceName = fs.File;
+                    ImageSourceName = gallerySource.File;
                 }
                 if (ImageSourceName.ToString() == "R1stHalfSelect.png")
                 {
@@ -458,7 +458,7 @@ namespace SelleBex
         /// <summary>
         /// Opens the url list popup for the notification
         /// </summary>
-        public async void camera()
+        public async void OpenUrlList()
         {
             try
             {
@@ -485,16 +485,16 @@ namespace SelleBex
             filepath1 = "";
             filepath = "";
             TeacherAssignmentPost.url = "";
-            var fs = galleryRadio.Source as FileImageSource;
-            if (fs != null)
+            var gallerySource = galleryRadio.Source as FileImageSource;
+            if (gallerySource != null)
             {
-                ImageSourceName = fs.File;
+                ImageSourceName = gallerySource.File;
             }
             galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
-            var fr = urlRadio.Source as FileImageSource;
-            if (fr != null)
+            var urlSource = urlRadio.Source as FileImageSource;
+            if (urlSource != null)
             {
-                ImageSourceName = fr.File;
+                ImageSourceName = urlSource.File;
             }
             urlRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
             Constants.SelecetedImageePath.Clear();

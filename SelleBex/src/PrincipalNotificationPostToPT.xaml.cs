@@ -175,7 +175,7 @@ namespace SelleBex
 				// never sent together from one selection.
 				Constants._images.Clear();
 				Constants.SelecetedImageePath.Clear();
-				camera();
+				OpenUrlList();
 			};
 			urlImageLabel.GestureRecognizers.Add(TapGestureRecognizerUrl);
 			urlRadio.GestureRecognizers.Add(TapGestureRecognizerUrl);
@@ -584,10 +584,10 @@ namespace SelleBex
 			NotificationEntry.Text = "";
 			NotificationTitleEntry.Text = "";
 			redioPicker.SelectedIndex=-1;
-			var galleryse = galleryRadio.Source as FileImageSource;
-			if(galleryse !=null)
+			var gallerySource = galleryRadio.Source as FileImageSource;
+			if(gallerySource !=null)
 			{
-				ImageSourceName = galleryse.File;
+				ImageSourceName = gallerySource.File;
 			}
 			galleryRadio.Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("R1stHalfUnSelect.png"), ImageSource.FromFile("Images/R1stHalfUnSelect.png"));
 			var source1 = urlRadio.Source as FileImageSource;
@@ -605,7 +605,7 @@ namespace SelleBex
 		/// Despite its name, this opens the UrlList popup where the link is chosen. The choice
 		/// comes back through TeacherAssignmentPost.url.
 		/// </summary>
-		public async void camera()
+		public async void OpenUrlList()
 		{
 			try
 			{

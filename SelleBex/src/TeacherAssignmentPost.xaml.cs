@@ -108,8 +108,8 @@ namespace SelleBex
                 TextColor = Color.White
             };
 
-            var camearaTap = new TapGestureRecognizer();
-            camearaTap.Tapped += (s, e) =>
+            var archiveTap = new TapGestureRecognizer();
+            archiveTap.Tapped += (s, e) =>
             {
                 if (!indicator.IsRunning)
                 {
@@ -126,7 +126,7 @@ namespace SelleBex
                     DisplayAlert("Assignment", Constants.progressMessge, "OK");
                 }
             };
-            archiveButton.GestureRecognizers.Add(camearaTap);
+            archiveButton.GestureRecognizers.Add(archiveTap);
 
             Label previewButton = new Label
             {
@@ -339,7 +339,7 @@ namespace SelleBex
                     Source = Device.OnPlatform(ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("R1stHalfSelect.png"), ImageSource.FromFile("Images/R1stHalfSelect.png"))
                 };
             }
-            var cameraLbl = new Label
+            var galleryLbl = new Label
             {
                 FontSize = 14,
                 TextColor = Color.White,
@@ -389,14 +389,14 @@ namespace SelleBex
                 // together from this tap.
                 Constants._images.Clear();
                 Constants.SelecetedImageePath.Clear();
-                camera();
+                OpenUrlList();
             };
             urlLbl.GestureRecognizers.Add(urltap);
 
             urlRadio.GestureRecognizers.Add(urltap);
 
             var galarytap = new TapGestureRecognizer();
-            cameraLbl.GestureRecognizers.Add(galarytap);
+            galleryLbl.GestureRecognizers.Add(galarytap);
             galleryRadio.GestureRecognizers.Add(galarytap);
 
             // The gallery tap is the mirror of the Url tap. It selects the second radio, clears
@@ -466,7 +466,7 @@ namespace SelleBex
                 // The static url is copied at tap time. Whatever it holds then is the link that
                 // gets sent.
                 filepath1 = url;
-                bool cameraValue = false, galaryValue = false;
+                bool urlChosen = false, galleryChosen = false;
 
 
                 string s = string.Empty;
@@ -492,7 +492,7 @@ namespace SelleBex
 
                     if ((ImageSourceName).ToString() == "R1stHalfSelect.png")
                     {
-                        cameraValue = true;
+                        urlChosen = true;
                     }
 
                     var fileImageSource1 = (galleryRadio.Source as FileImageSource);
@@ -503,7 +503,7 @@ namespace SelleBex
 
                     if ((ImageSourceName).ToString() == "R1stHalfSelect.png")
                     {
-                        galaryValue = true;
+                        galleryChosen = true;
                     }
 
                     // The picker values are read only when every field is filled. The same
@@ -530,11 +530,11 @@ namespace SelleBex
                     {
                         await DisplayAlert("Notification", "Please Select atleast one Student", "OK");
                     }
-                    else if (galaryValue && Constants.SelecetedImageePath.Count == 0)
+                    else if (galleryChosen && Constants.SelecetedImageePath.Count == 0)
                     {
                         await DisplayAlert("Notification", "Please Select Images", "OK");
                     }
-                    else if (cameraValue && filepath1 == "")
+                    else if (urlChosen && filepath1 == "")
                     {
                         await DisplayAlert("Notification", "Please Select Url", "OK");
                     }
@@ -547,9 +547,9 @@ namespace SelleBex
 
                         if (s == "success")
                         {
-                            if ((galaryValue && Constants.SelecetedImageePath.Count > 0) || (cameraValue && filepath1 != ""))
+                            if ((galleryChosen && Constants.SelecetedImageePath.Count > 0) || (urlChosen && filepath1 != ""))
                             {
-                                if (galaryValue && Constants.SelecetedImageePath.Count > 0)
+                                if (galleryChosen && Constants.SelecetedImageePath.Count > 0)
                                 {
                                     // Each path is uploaded on its own call, and s is overwritten
                                     // each time. With three images, only the third result decides
@@ -603,7 +603,7 @@ namespace SelleBex
             absoluteLayout.Children.Add(urlLbl);
 
             absoluteLayout.Children.Add(galleryRadio);
-            absoluteLayout.Children.Add(cameraLbl);
+            absoluteLayout.Children.Add(galleryLbl);
             absoluteLayout.Children.Add(archiveButton);
             absoluteLayout.Children.Add(previewButton);
             absoluteLayout.Children.Add(schoollogo);
@@ -656,7 +656,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(urlRadio, new Rectangle(0.04, 0.41, 0.055, 0.035));
             AbsoluteLayout.SetLayoutBounds(urlLbl, new Rectangle(0.12 , 0.427, 0.199, 0.08));
             AbsoluteLayout.SetLayoutBounds(galleryRadio, new Rectangle(0.53, 0.41, 0.055, 0.035));
-            AbsoluteLayout.SetLayoutBounds(cameraLbl, new Rectangle(0.72, 0.427, 0.199, 0.08));
+            AbsoluteLayout.SetLayoutBounds(galleryLbl, new Rectangle(0.72, 0.427, 0.199, 0.08));
             AbsoluteLayout.SetLayoutBounds(mediaLbl, new Rectangle(0.25, 0.4, 0.99, 0.05));
             AbsoluteLayout.SetLayoutBounds(mediaType_Imgage, new Rectangle(0.24, 0.4, 0.99, 0.05));
             AbsoluteLayout.SetLayoutBounds(assignmentEntry, new Rectangle(0.24, 0.57, 0.99, 0.2));
@@ -669,7 +669,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(urlLbl, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(galleryRadio, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(cameraLbl, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(galleryLbl, AbsoluteLayoutFlags.All);
 
             AbsoluteLayout.SetLayoutFlags(archiveButton, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(previewButton, AbsoluteLayoutFlags.All);
@@ -963,7 +963,7 @@ namespace SelleBex
 		/// async void, so any failure to open the UrlList popup has to be caught here. Nothing
 		/// outside can await it.
 		/// </summary>
-		public async void camera() { 
+		public async void OpenUrlList() { 
             try
             {
                 await Navigation.PushPopupAsync(new UrlList(type, mobileNo, school_id.ToString()), true);

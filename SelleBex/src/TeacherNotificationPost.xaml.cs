@@ -306,22 +306,22 @@ namespace SelleBex
                     ImageSource.FromFile("R1stHalfUnSelect.png"),
                     ImageSource.FromFile("Images/R1stHalfSelect.png"))
             };
-            var lblFirstHalfDay = new Label
+            var urlLabel = new Label
             {
                 FontSize = 14,
                 TextColor = Color.White,
                 Text = "Url"
             };
 
-            var attachment = new TapGestureRecognizer();
-            attachment.Tapped += (s, e) =>
+            var urlTap = new TapGestureRecognizer();
+            urlTap.Tapped += (s, e) =>
             {
                 Constants.flag = 0;
                 TeacherAssignmentPost.url = "";
-                var firstHalfSelectRadioSpurceRes = urlRadio.Source as FileImageSource;
-                if (firstHalfSelectRadioSpurceRes != null)
+                var urlSource = urlRadio.Source as FileImageSource;
+                if (urlSource != null)
                 {
-                    ImageSourceName = firstHalfSelectRadioSpurceRes.File;
+                    ImageSourceName = urlSource.File;
                 }
                 // Tapping only moves the radio from unselected to selected, never back. Each tap
                 // clears the link and attachments and reopens the URL list. clear() is the only
@@ -335,10 +335,10 @@ namespace SelleBex
                 }
                 Constants._images.Clear();
                 Constants.SelecetedImageePath.Clear();
-                camera();
+                OpenUrlList();
             };
-            lblFirstHalfDay.GestureRecognizers.Add(attachment);
-            urlRadio.GestureRecognizers.Add(attachment);
+            urlLabel.GestureRecognizers.Add(urlTap);
+            urlRadio.GestureRecognizers.Add(urlTap);
 
 
 
@@ -353,7 +353,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutBounds(divisionPicker, new Rectangle(.24, .29, .99, .1));
 
             AbsoluteLayout.SetLayoutBounds(urlRadio, new Rectangle(.04, .41, .055, .035));
-            AbsoluteLayout.SetLayoutBounds(lblFirstHalfDay, new Rectangle(.12, .427, .199, .08));
+            AbsoluteLayout.SetLayoutBounds(urlLabel, new Rectangle(.12, .427, .199, .08));
             AbsoluteLayout.SetLayoutBounds(notificationEntry, new Rectangle(.24, .57, .99, .2));
             AbsoluteLayout.SetLayoutBounds(imgBlue5, new Rectangle(.24, .57, .99, .22));
 
@@ -378,7 +378,7 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutFlags(imgLogoTeacher, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(indicator, AbsoluteLayoutFlags.All);
             AbsoluteLayout.SetLayoutFlags(urlRadio, AbsoluteLayoutFlags.All);
-            AbsoluteLayout.SetLayoutFlags(lblFirstHalfDay, AbsoluteLayoutFlags.All);
+            AbsoluteLayout.SetLayoutFlags(urlLabel, AbsoluteLayoutFlags.All);
 
             // This centres the indicator and gives it 30% of the page width and height. It is
             // added last so it draws above everything.
@@ -394,7 +394,7 @@ namespace SelleBex
             layOut.Children.Add(classPicker);
             layOut.Children.Add(divisionPicker);
             layOut.Children.Add(urlRadio);
-            layOut.Children.Add(lblFirstHalfDay);
+            layOut.Children.Add(urlLabel);
             layOut.Children.Add(notificationEntry);
             layOut.Children.Add(redioPicker);
             layOut.Children.Add(imgLogoTeacher);
@@ -436,10 +436,10 @@ namespace SelleBex
                 // run.
                 await Task.Delay(300);
                 Boolean imagePreview = false;
-                var firstHalfSelectRadioSpurceRes = urlRadio.Source as FileImageSource;
-                if (firstHalfSelectRadioSpurceRes != null)
+                var urlSource = urlRadio.Source as FileImageSource;
+                if (urlSource != null)
                 {
-                    ImageSourceName = firstHalfSelectRadioSpurceRes.File;
+                    ImageSourceName = urlSource.File;
                 }
                 // The radio image file name is the only record of whether the teacher chose to
                 // attach a link.
@@ -512,10 +512,10 @@ namespace SelleBex
             divisionPicker.SelectedIndex = -1;
             redioPicker.SelectedIndex = -1;
 
-            var firstHalfSelectRadioSpurceRes = urlRadio.Source as FileImageSource;
-            if (firstHalfSelectRadioSpurceRes != null)
+            var urlSource = urlRadio.Source as FileImageSource;
+            if (urlSource != null)
             {
-                ImageSourceName = firstHalfSelectRadioSpurceRes.File;
+                ImageSourceName = urlSource.File;
             }
             // Putting the radio back to unselected switches off link mode for the next send.
             urlRadio.Source = Device.OnPlatform<ImageSource>(
@@ -531,7 +531,7 @@ namespace SelleBex
         /// Opens the URL list popup. A failure while opening it is shown as an alert instead of
         /// being thrown.
         /// </summary>
-        public async void camera()
+        public async void OpenUrlList()
         {
             try
             {
