@@ -24,7 +24,6 @@ namespace SelleBex
         private int studentId;
         private string division_id = string.Empty;
         private string standard_id = string.Empty;
-        private View pageContent;
         public Events(string _mobileNo, int _school_id, int _studentId, string _schoolLogo)
         {
             schoolLog = _schoolLogo;
@@ -108,23 +107,12 @@ namespace SelleBex
             AbsoluteLayout.SetLayoutFlags(backBtn, (AbsoluteLayoutFlags.All));
             abslayout.Children.Add(backBtn);
             Content = abslayout;
-            pageContent = abslayout;
         }
 
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            if (Content == null)
-            {
-                Content = pageContent;
-            }
-        }
 
         protected override void OnDisappearing()
         {
-            Content = null;
-
+            // The content is kept: the page shows again when its event's details are closed.
             dynJson = null;
 
             GC.Collect();

@@ -21,7 +21,6 @@ namespace SelleBex
         private string schoolLogo = string.Empty;
         private string school_id = string.Empty;
         private MyPicker monthPicker = null;
-        private AbsoluteLayout pageLayout = null;
         /// <summary>
         /// Builds the whole page in code. The school id is kept as a string and turned back into an
         /// int whenever a Dashboard or popup is created.
@@ -143,7 +142,6 @@ namespace SelleBex
             layout.Children.Add(btn_back);
 
             this.Content = layout;
-            pageLayout = layout;
         }
 
         async void monthPicker_SelectedIndexChanged(object sender, EventArgs e)
@@ -178,22 +176,10 @@ namespace SelleBex
             return true;
         }
         
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            if (this.Content == null && pageLayout != null)
-            {
-                this.Content = pageLayout;
-                this.monthPicker = pageLayout.Children.OfType<MyPicker>().FirstOrDefault();
-            }
-        }
-
         protected override void OnDisappearing()
         {
-            // The content and the fetched data are detached every time the page is hidden,
-            // including when a popup covers it. The layout is kept and put back in OnAppearing.
-            this.Content = null;
-            this.monthPicker = null;
+            // The fetched data is released every time the page is hidden; the layout and its
+            // month picker are kept, so the page is whole when it shows again.
             this.dynJsonMonthYear = null;
             GC.Collect();
 

@@ -529,36 +529,10 @@ namespace SelleBex
 
     	}
 
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-			var layout = Content as AbsoluteLayout;
-			if (layout != null)
-			{
-				foreach (var child in layout.Children)
-				{
-					if (child is Picker)
-					{
-						accountType = (Picker)child;
-					}
-					else if (child is Entry)
-					{
-						var entry = (Entry)child;
-						if (entry.IsPassword)
-							passEntry = entry;
-						else
-							emailEntry = entry;
-					}
-				}
-			}
-        }
-
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-			emailEntry = null;
-			passEntry = null;
-			accountType = null;
+			// The entries and the picker are kept: a modal page opened from here returns to them.
 			GC.Collect();
         }
     }

@@ -27,7 +27,6 @@ namespace SelleBex
         String studentName = string.Empty;
         String mobileNo = string.Empty;
         String schoolLogo = string.Empty;
-        View savedContent;
         public StudentSelection ( int _id,  string _mobileNo, string _schoolLogo)
         {
             schoolLogo = _schoolLogo;
@@ -176,17 +175,9 @@ namespace SelleBex
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // The content is dropped when the page leaves the screen and kept aside, so showing
-            // the page again puts the same layout back.
-            if (Content != null) savedContent = Content;
-            Content = null;
+            // The content is kept, so the page is whole when it shows again.
             pkrStudentName = null;
             GC.Collect();
-        }
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            if (Content == null && savedContent != null) Content = savedContent;
         }
 	}
 }

@@ -94,22 +94,12 @@ namespace SelleBex
             listlayout.Children.Add(mInfoImage);
 
             Content = listlayout;
-            pageContent = listlayout;
-        }
-
-        View pageContent;
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-            if (Content == null)
-                Content = pageContent;
         }
 
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            Content = null;
+            // The content is kept, so the page is whole when it shows again.
             dynJson = null;
             GC.Collect();
         }
