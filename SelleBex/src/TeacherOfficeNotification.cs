@@ -79,9 +79,7 @@ namespace SelleBex
             var tapGestureRecognizer1 = new TapGestureRecognizer();
             tapGestureRecognizer1.Tapped += (s, e) =>
             {
-                if (Navigation.NavigationStack.Count > 1)
-                    Navigation.PopAsync();
-                else if (Navigation.ModalStack.Count > 0)
+                if (Navigation.ModalStack.Count > 0)
                     Navigation.PopModalAsync();
                 else
                 Navigation.PushModalAsync(new Dashboard("Teacher", mobileNo, school_id, studentId, _schoolLogo, "")
