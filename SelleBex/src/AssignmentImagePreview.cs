@@ -142,22 +142,11 @@ namespace SelleBex
             absLayout.VerticalOptions = LayoutOptions.StartAndExpand;
             absLayout.HorizontalOptions = LayoutOptions.StartAndExpand;
             // The header layout and stackImages are shown together whether or not there is a link.
-            if (url.Text != "Link : ")
+            ScrollView scroll = new ScrollView()
             {
-                ScrollView scroll1 = new ScrollView()
-                {
-                    Content = absLayout
-                };
-                Content = scroll1;
-            }
-            else
-            {
-                ScrollView scroll = new ScrollView()
-                {
-                    Content = absLayout
-                };
-                Content = scroll;
-            }
+                Content = absLayout
+            };
+            Content = scroll;
         }
         protected override void OnDisappearing()
         {

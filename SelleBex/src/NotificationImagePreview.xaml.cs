@@ -146,22 +146,11 @@ namespace SelleBex
 			contentLayout.VerticalOptions = LayoutOptions.StartAndExpand;
 			contentLayout.HorizontalOptions = LayoutOptions.StartAndExpand;
 			// The image stack and the overlay scroll together whether or not a link exists.
-			if (linkLbl.Text != "Link : ")
+			ScrollView scvw = new ScrollView
 			{
-				ScrollView scvw = new ScrollView
-				{
-					Content = (contentLayout)
-				};
-				Content = scvw;
-			}
-			else
-			{
-				ScrollView scvw = new ScrollView
-				{
-					Content = (contentLayout)
-				};
-				Content = scvw;
-			}
+				Content = (contentLayout)
+			};
+			Content = scvw;
 
 		}
 		protected override void OnDisappearing()
