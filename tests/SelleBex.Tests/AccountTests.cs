@@ -56,7 +56,9 @@ namespace SelleBex.Tests
                 app.WaitUntil(() => app.Find<Picker>().Items.Count == schools.Length, "the schools");
                 Assert.Equal(schools, app.Find<Picker>().Items.OrderBy(s => s));
                 RegistrationTable row = Assert.Single(Registrations(app));
-                Assert.Equal(("sanjay@parents.example", "sanjay789", "9000000003", "Parent"), (row.emailId, row.password, row.mobileNo, row.accountType));
+                Assert.Equal(("sanjay@parents.example", "9000000003", "Parent"), (row.emailId, row.mobileNo, row.accountType));
+                // The password is kept as a hash only: the database file does not hold it.
+                Assert.DoesNotContain("sanjay789", File.ReadAllText(Path.Combine(app.DataFolder, "SkoolAppDB.db3")));
                 // The two hints of the first start showed once: back from ForgotPassword the app went on to Login.
                 Assert.Equal(2, app.PagesShown.Count(p => p == "ToolTip"));
             }

@@ -8,6 +8,10 @@ namespace SelleBex.SkoolSQLite
         public int id { get; set; }
         public string emailId { get; set; }
         public string password { get; set; }
+        /// <summary>
+        /// The salt of the password's hash; empty on a row stored before passwords were hashed.
+        /// </summary>
+        public string passwordSalt { get; set; }
         public string mobileNo { get; set; }
         public string accountType { get; set; }
         public DateTime creatationTime { get; set; }

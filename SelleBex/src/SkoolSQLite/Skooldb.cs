@@ -2,6 +2,8 @@ namespace SelleBex.SkoolSQLite
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
+    using System.Security.Cryptography;
     using Xamarin.Forms;
     using SQLite;
     public class Skooldb
@@ -45,10 +47,13 @@ namespace SelleBex.SkoolSQLite
 
         public void insertRegistration(List<string> registrationtable)
         {
+            // The password is kept only as a salted hash, so the database file does not reveal it.
+            string salt = Convert.ToBase64String(RandomNumberGenerator.GetBytes(16));
             RegistrationTable newEntry = new RegistrationTable()
             {
                 emailId = registrationtable[0],
-                password = registrationtable[1],
+                password = HashPassword(registrationtable[1], salt),
+                passwordSalt = salt,
                 mobileNo = registrationtable[2],
                 accountType=registrationtable[3],
                 creatationTime=DateTime.Now
@@ -182,15 +187,23 @@ namespace SelleBex.SkoolSQLite
         }
 
         //check Password
+        // A row stored before passwords were hashed has no salt and still matches as written; every
+        // other row matches the hash of the password typed with its own salt.
         public IEnumerable<RegistrationTable> checkPassword(string password)
         {
 
-            return _connection.Query<RegistrationTable>("SELECT * FROM RegistrationTable where password=?", password);
+            return _connection.Query<RegistrationTable>("SELECT * FROM RegistrationTable where password=?", password).Where(r => string.IsNullOrEmpty(r.passwordSalt))
+                .Concat(fetchregistrationdetails().Where(r => !string.IsNullOrEmpty(r.passwordSalt) && r.password == HashPassword(password, r.passwordSalt)));
         }
         public IEnumerable<RegistrationTable> checkAccTypeEmailPassword(string emailId,string password,string accType)
         {
 
-            return _connection.Query<RegistrationTable>("SELECT * FROM RegistrationTable where emailId=? and password=? and accountType=?", emailId, password, accType);
+            return _connection.Query<RegistrationTable>("SELECT * FROM RegistrationTable where emailId=? and password=? and accountType=?", emailId, password, accType).Where(r => string.IsNullOrEmpty(r.passwordSalt))
+                .Concat(checkPassword(password).Where(r => r.emailId == emailId && r.accountType == accType && !string.IsNullOrEmpty(r.passwordSalt)));
+        }
+        static string HashPassword(string password, string salt)
+        {
+            return Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(password ?? "", Convert.FromBase64String(salt), 100000, HashAlgorithmName.SHA256, 32));
         }
         public IEnumerable<RegistrationTable> fetcmobileNoDetails()
         {
