@@ -145,8 +145,13 @@ namespace SelleBex
 					{
 						//Bind Setting Values For Profile Change
 						var response = await NetSync.ChangeProfile(_mobileNo, _accountType, flag.ToString(), passEntry.Text);
-						// The success alert shows whatever the server call returns, because the
-						// response is not examined.
+						// Only the reply "success" means the change was made; the form stays as it is
+						// for another try otherwise.
+						if (response != "success")
+						{
+							await DisplayAlert("", Constants.exceptionMessge, "OK");
+							return;
+						}
 						await DisplayAlert("", "Change done successfully . To use the new email id /  password , kindly request you to Logout and Login again ", "OK");
 						// Pushing a new instance resets the form to its first state, with no mode
 						// chosen and every input hidden.

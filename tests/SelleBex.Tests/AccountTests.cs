@@ -277,6 +277,10 @@ namespace SelleBex.Tests
 
                 app.TapTo<ChangeProfile>("Change Profile");
                 app.TapText("Password");
+                app.Type("Enter New Password", " ");               // the server refuses a blank one
+                app.TapText("submit.png");
+                app.WaitForOutput("[alert] : Something went wrong [OK]");
+                Assert.DoesNotContain("Change done successfully", app.Output);
                 app.Type("Enter New Password", "vikram222");
                 app.TapTo<ChangeProfile>("submit.png");
                 app.TapText("Email");
