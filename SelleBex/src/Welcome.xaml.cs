@@ -186,14 +186,13 @@ namespace SelleBex
             return true;
         }
         /// <summary>
-        /// Clearing Content drops the view tree when the page is hidden. The page shows nothing if
-        /// it is shown again, because the constructor alone builds it.
+        /// The content is kept when the page is hidden, so it is whole when it shows again; the
+        /// constructor alone builds it.
         /// </summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
 
-            Content = null;
             studentName = null;
 
             GC.Collect();

@@ -311,6 +311,13 @@ namespace SelleBex.Tests
                 app.TapTo<Welcome>("CONTINUE");
                 app.Find<Label>(l => l.Text == "Sara Sharma");
 
+                // Back from the next hint, which pops it: Welcome is whole again.
+                app.TapTo<ToolTip>("cont.png");
+                Page hint = app.CurrentPage;
+                app.OnMain(() => hint.SendBackButtonPressed());
+                app.WaitUntil(() => app.CurrentPage is Welcome, "Welcome again");
+                app.Find<Label>(l => l.Text == "Sara Sharma");
+
                 app.TapTo<Login>("Logout");
                 Assert.Empty(Registrations(app));
             }
