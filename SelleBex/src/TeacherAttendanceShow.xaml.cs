@@ -494,20 +494,19 @@ namespace SelleBex
 						default:
 							break;
 					}
+					// The calendar starts on the first of the month picked, in the year of the pick
+					// ("Mar 2018" gives 1 March 2018), whatever the culture. If no case matched,
+					// monthcount keeps its value from the previous selection because it is static.
+					calendar.StartDate = new DateTime(Convert.ToInt32(monthPicker.Items[monthPicker.SelectedIndex].Split(' ')[1]), monthcount, 1);
+					// This uses the static standardId and divisionId, which only the division handler
+					// sets. Choosing a class without then choosing a division leaves the previous
+					// class's ids here. The date sent is the button text in dd-MMM-yyyy form. A month
+					// list cleared for another class leaves no month picked, and nothing is reloaded.
+					dynJsonStudent = NetSync.GetStudListClassWise_withDate(mobileNo, standardId, divisionId, btntodaysDate.Text);
+					StudListPopUp.StudentList student = new StudListPopUp.StudentList(dynJsonStudent);
+					listViewStudent.ItemsSource = student;
+					listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
 				}
-				// The year is fixed at 2017 and only the month changes. The string is
-				// month/day/year, e.g. monthcount 3 gives "3/01/2017", and Convert.ToDateTime
-				// reads it using the current culture. If no case matched, monthcount keeps its
-				// value from the previous selection because it is static.
-				calendar.StartDate = Convert.ToDateTime(monthcount + "/01/2017");
-				// This uses the static standardId and divisionId, which only the division handler
-				// sets. Choosing a class without then choosing a division leaves the previous
-				// class's ids here. The date sent is the button text in dd-MMM-yyyy form.
-				dynJsonStudent = NetSync.GetStudListClassWise_withDate(mobileNo, standardId, divisionId, btntodaysDate.Text);
-				StudListPopUp.StudentList student = new StudListPopUp.StudentList(dynJsonStudent);
-				listViewStudent.ItemsSource = student;
-				listViewStudent.ItemTemplate = new DataTemplate(typeof(UserCell));
-
 			}
 			catch (Exception ex)
 			{

@@ -83,10 +83,18 @@ namespace SelleBex.Tests
                 app.TapTo<TeacherAttendanceShow>("showattendenceicon.png");
                 Pick(app, "1st", "A", day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
                 app.WaitUntil(() => Rows(app).All(r => r.EndsWith("Show Details")), "the month's list");
+                Assert.Equal(new DateTime(day.Year, day.Month, 1), app.OnMain(() => TeacherAttendanceShow.calendar.StartDate));
                 app.Tap(Mark(app, "Diya Patel", 0));
                 app.WaitForPage<StudAttenShowPop>();
                 Calendar calendar = app.Find<Calendar>();
                 Assert.Equal(Color.FromHex("#b2b2b2"), app.OnMain(() => calendar.SpecialDates.Single(d => d.Date == day).BackgroundColor));
+
+                // Another class empties the month list; nothing is loaded again for the class before.
+                app.TapTo<TeacherAttendanceShow>("backbtn.png");
+                int start = app.Output.Length;
+                Pick(app, "2nd");
+                app.WaitUntil(() => app.Output.Substring(start).Contains("templeteMonthFetch"), "the months of 2nd");
+                Assert.DoesNotContain("GetStudListClassWise_withDate", app.Output.Substring(start));
             }
         }
 
