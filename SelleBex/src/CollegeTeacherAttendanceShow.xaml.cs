@@ -260,11 +260,9 @@ namespace SelleBex
                         // month label throws IndexOutOfRange here, inside a MessagingCenter
                         // handler with no catch.
                         string[] montharray = monthpick.Split(' ');
-                        // The month part is not read from the tapped row. It reuses the static
-                        // monthcount that showstudents last set. If the month picker changed after
-                        // Show was pressed, the number sent can belong to another month than
-                        // montharray[1], the year of the current pick.
-                        dynJsonStudentAtt = NetSync.StudentAttendanceFetchCollege(Convert.ToInt32(arg), (monthcount).ToString(), montharray[1], subId.ToString());
+                        // The month and the year both come from the current pick, e.g. "Mar
+                        // 2018" sends 3 and 2018.
+                        dynJsonStudentAtt = NetSync.StudentAttendanceFetchCollege(Convert.ToInt32(arg), DateTime.ParseExact(montharray[0], "MMM", CultureInfo.InvariantCulture).Month.ToString(), montharray[1], subId.ToString());
                         var StudAttList = new ItemClass(dynJsonStudentAtt);
                         listViewStudentAtte.ItemsSource = StudAttList;
                         listViewStudentAtte.ItemTemplate = new DataTemplate(typeof(UserCell1));
@@ -687,11 +685,9 @@ namespace SelleBex
                             monthcount = 12;
                             break;
                     }
-                    // The calendar start date is built as "month/01/2017" and parsed with
-                    // Convert.ToDateTime, which uses the current culture. On a day-first culture,
-                    // a month of 4 reads as 4 January rather than 1 April. Months above 12 would
-                    // not parse at all there.
-                    calendar.StartDate = Convert.ToDateTime(monthcount+"/01/2017");
+                    // The calendar starts on the first of the month picked, in the year of the
+                    // pick ("Mar 2018" gives 1 March 2018), whatever the culture.
+                    calendar.StartDate = new DateTime(Convert.ToInt32(monthPicker.Items[monthPicker.SelectedIndex].Split(' ')[1]), monthcount, 1);
                     // This test can never be true, because the enclosing condition already
                     // required a specialization to be selected.
                     if (SpecializationPicker.SelectedIndex == -1)
@@ -716,16 +712,15 @@ namespace SelleBex
                             if (divisionPicker.SelectedIndex == -1)
                             {
                                 await DisplayAlert("Select", "Please make a selection", "OK");
+                                return;
                             }
                             else
                             {
                                 string selecteddivision = divisionPicker.Items[divisionPicker.SelectedIndex];
                                 int DivId = divisionNameToId[selecteddivision];
                                 CollegeTeacherAttendanceShow.divisionId = DivId;
-                                // The student list is built only in the else branch. If no
-                                // division is picked, the alert shows and then dynJsonStudent
-                                // keeps whatever it held before, which may be null, and
-                                // StudentList is built from it below.
+                                // With no division picked, the alert above ends the Show, so the
+                                // list below is never built from an earlier or null reply.
                                 dynJsonStudent = NetSync.GetStudListClassWise_withDatecollege(mobileNo,CollegeTeacherAttendanceShow.standardId,divisionId.ToString(), btntodaysDate.Text, "NoSpec");
                             }
                         }

@@ -225,10 +225,30 @@ namespace SelleBex.Tests
                 app.TapText("backbtn.png");                             // closes the list
                 app.TapTo<TeacherSubDashBoard>("backbtn.png");          // and in again for a student's month
                 app.TapTo<CollegeTeacherAttendanceShow>("showattendenceicon.png");
-                Pick(app, "SY BSc", null, "Physics", "QMECH", null, null, day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                // Shown for the month before, then the lecture's month picked: a row lists the month picked.
+                Pick(app, "SY BSc", null, "Physics", "QMECH", null, null, day.AddMonths(-1).ToString("MMM yyyy", CultureInfo.InvariantCulture));
                 ShowLecture(app, "GetStudListClassWise_withDatecollege");
+                Assert.Equal(new DateTime(day.AddMonths(-1).Year, day.AddMonths(-1).Month, 1), app.OnMain(() => CollegeTeacherAttendanceShow.calendar.StartDate));
+                Pick(app, null, null, null, null, null, null, day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
                 app.Tap(Mark(app, "Yash Pawar", 0));
                 app.WaitUntil(() => Rows(app).Contains(day.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture) + " 14:05 Absent"), "Yash's lecture in the month");
+            }
+        }
+
+        [Fact]
+        public void ViewingAMonthWithNoDivisionPickedAsksForOne()
+        {
+            using (AppSession app = SignIn.AsTeacher("Riverside College"))
+            {
+                app.TapTo<TeacherSubDashBoard>("attendenceicon.png");
+                app.TapTo<CollegeTeacherAttendanceShow>("showattendenceicon.png");
+                Pick(app, "FY BSc", null, "No Specialization", "PHY", null, null, DateTime.Today.ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                app.TapText("button_show.png");
+                app.WaitForOutput("[alert] Select: Please make a selection [OK]");
+                app.TapText("button_show.png");                         // the page still answers
+
+                app.WaitUntil(() => app.Output.Split("Please make a selection").Length == 3, "the alert again");
+                Assert.Empty(Cells(app));
             }
         }
 
