@@ -31,6 +31,7 @@ namespace SelleBex
         private dynamic dynJsonStudent;
         private StudAttenShowPop popup;
         private MyPicker monthPicker;
+        private Action<UserCell, string> openPage;
 
         public StudentAttendance(string _mobileNo, int _studentId, int _school_id, string _schoolLogo)
         {
@@ -91,8 +92,9 @@ namespace SelleBex
 
             // Each row's button sends "OpenPage" with a student id; the attendance popup opens
             // only when no such popup is already flagged open and a month is chosen, else it
-            // prompts for a month. The subscription is made per page instance against this page.
-            MessagingCenter.Subscribe<UserCell, string>(this, "OpenPage", async (sender, arg) =>
+            // prompts for a month. The subscription is made per page instance against this page,
+            // and made again whenever the page shows.
+            MessagingCenter.Subscribe<UserCell, string>(this, "OpenPage", openPage = async (sender, arg) =>
             {
                 if (!StudAttenShowPop.popUpOpenFlag && monthPicker.SelectedIndex != -1)
                 {
@@ -292,6 +294,8 @@ namespace SelleBex
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
+            MessagingCenter.Subscribe(this, "OpenPage", openPage);
             // When flag is 2, the list is reloaded for the date now shown on btntodaysDate, which
             // the calendar popup receives and may change.
             if(TeacherAttendanceEdit.flag == 2){
@@ -395,23 +399,17 @@ namespace SelleBex
 
 
         /// <summary>
-        /// Leaving the page empties its content and nulls its fields, and the page stops answering
-        /// "OpenPage", which the rows of a later attendance page send. A calendar popup also makes
-        /// this page disappear, so any later use of these fields after that point needs them
-        /// rebuilt.
+        /// Leaving the page drops its replies, and the page stops answering "OpenPage", which the
+        /// rows of a later attendance page send. The content and the views are kept, so the page
+        /// is whole, and answers its rows again, when it shows again.
         /// </summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
             MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
-            this.Content = null;
             this.dynJsonMonthYear = null;
             this.dynJsonStudAttendence = null;
-            this.calendar = null;
-            this.btntodaysDate = null;
-            this.listViewStudent = null;
             this.dynJsonStudent = null;
-            this.monthPicker = null;
             GC.Collect();
         }
     }

@@ -990,23 +990,11 @@ namespace SelleBex
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // Everything, including the static lists and btntodaysDate, is released when the page
-            // disappears. Only a new page instance rebuilds them.
-            Content = null;
-            classPicker = null;
-            divisionPicker = null;
-            dynJsonDiv = null;
-            StudentFristHalflistPresent = null;
-            StudentFristHalflistAbsent = null;
-            StudentSecondHalflistPresent = null;
-            StudentSecondHalflistAbsent = null;
-            StudentFristHalflist = null;
-            StudentSecondHalflist = null;
-            listViewStudent = null;
+            // Only what the constructor alone reads is released. The content, the pickers, the
+            // list, the static lists and btntodaysDate are kept, so the page is whole when it
+            // shows again.
             popuppage = null;
             todaysDate = null;
-            btntodaysDate = null;
-            dynJsonStudent = null;
             dynJsonClass = null;
             GC.Collect();
         }

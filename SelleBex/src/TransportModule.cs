@@ -345,22 +345,13 @@ namespace SelleBex
         }
 
         /// <summary>
-        /// Drops the page's references and data feeds when it disappears. Nothing here rebuilds
-        /// them.
+        /// Drops the student reply when the page disappears. The content, the pickers and the
+        /// class list are kept, so the page is whole when it shows again.
         /// </summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            Content = null;
-            classPicker = null;
-            divisionPicker = null;
-
-            dynJsonClassDiv = null;
             dynJsonStudent = null;
-
-            btntodaysDate = null;
-
-            listViewStudent = null;
 
             popup = null;
             GC.Collect();
