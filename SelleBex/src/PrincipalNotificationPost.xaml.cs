@@ -270,10 +270,10 @@ namespace SelleBex
                             if (entryflag == true && Constants.SelecetedImageePath.Count != 0)
                             {
                                 // Each image is uploaded as its own request, tied to the post by
-                                // mobile number, school id and title. The status is overwritten on
-                                // every pass, so only the last upload decides which message is
-                                // shown. On a platform other than iOS or Android nothing is
-                                // uploaded and the status stays "success".
+                                // mobile number, school id and title. The first upload that fails
+                                // stops the loop, so its status decides which message is shown.
+                                // On a platform other than iOS or Android nothing is uploaded and
+                                // the status stays "success".
                                 foreach (string imgsrc in Constants.SelecetedImageePath)
                                 {
                                     switch (Device.RuntimePlatform)
@@ -285,6 +285,8 @@ namespace SelleBex
                                             status = await NetSync.PostTaskImageUpload(school_id, mobileNo, NotificationTitleEntry.Text, imgsrc);
                                             break;
                                     }
+                                    if (status != "success")
+                                        break;
                                 }
                                 if (status == "success")
                                 {

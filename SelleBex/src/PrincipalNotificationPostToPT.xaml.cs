@@ -313,10 +313,9 @@ namespace SelleBex
 							{
 								if (gallaryAttachment == true && Constants.SelecetedImageePath.Count > 0)
 								{
-									// Only the last upload's result decides the message shown. An
-									// earlier failure followed by a later success still reports
-									// success. On a platform other than iOS or Android, result
-									// keeps the post's value.
+									// The first upload that fails stops the loop, so its result
+									// decides the message shown. On a platform other than iOS or
+									// Android, result keeps the post's value.
 									foreach (var imagePath in Constants.SelecetedImageePath)
 									{
 										switch (Device.RuntimePlatform)
@@ -328,6 +327,8 @@ namespace SelleBex
 												result = await NetSync.PostTaskImageUpload(school_id, mobileNo, NotificationTitleEntry.Text, imagePath);
 												break;
 										}
+										if (result != "success")
+											break;
 									}
 									if (result == "success")
 									{

@@ -551,9 +551,8 @@ namespace SelleBex
                             {
                                 if (galleryChosen && Constants.SelecetedImageePath.Count > 0)
                                 {
-                                    // Each path is uploaded on its own call, and s is overwritten
-                                    // each time. With three images, only the third result decides
-                                    // the message at 502.
+                                    // Each path is uploaded on its own call. The first upload that
+                                    // fails stops the loop, so its result decides the message below.
                                     foreach (var scheduleData in Constants.SelecetedImageePath)
                                     {
                                     // On platforms other than iOS and Android no image is
@@ -567,6 +566,8 @@ namespace SelleBex
                                                 s = await new NetOps.NetSync().SubmitTeacherPostAssignmentFromServer(school_id, Convert.ToInt32(standard_id), Convert.ToInt32(division_id), assignmentEntry.Text, mediaAccess, selectRows, mobileNo, scheduleData);
                                                 break;
                                         }
+                                        if (s != "success")
+                                            break;
                                     }
                                 }
                             }
