@@ -53,14 +53,13 @@ namespace SelleBex
         {
             // These statics are shared with other screens, so they are reset first. Otherwise a
             // link, message or pupil selection left over from an earlier screen would be sent with
-            // this notice.
+            // this notice. The pupil selection becomes the one passed in, empty for a blank form.
             TeacherAssignmentPost.msg = "";
             TeacherAssignmentPost.url = "";
-            StudListPopUp.selectRows = "";
+            StudListPopUp.selectRows = _selectRows;
             indicator = new ActivityIndicator { Color = Color.White };
             type = _type;
-            // This reads the value just cleared above, so selectRows always starts empty. The real
-            // selection is read again when Send is tapped.
+            // The selection is read again when Send is tapped.
             selectRows = StudListPopUp.selectRows;
 
             mobileNo = _mobileNo;
