@@ -157,8 +157,13 @@ namespace SelleBex
                 }
                 else
                 {
-                    // Reads divisionPicker.SelectedIndex without checking it against -1; the guard
-                    // above covers only the other four pickers.
+                    // The guard above covers only the other four pickers, so a missing division is
+                    // asked for here, as the Show button does.
+                    if (divisionPicker.SelectedIndex == -1)
+                    {
+                        await DisplayAlert("Select", "Please make a selection", "OK");
+                        return;
+                    }
                     var selectedDiv = divisionPicker.Items[divisionPicker.SelectedIndex];
                     divisionId = divisionNameToId[selectedDiv];
                     visibility = await NetSync.checkAtteAllreadycollege(btntodaysDate.Text, standardId, divisionId.ToString(), "NoSpec", subId.ToString(), attendanceTime);
