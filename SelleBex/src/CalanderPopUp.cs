@@ -335,7 +335,8 @@ namespace SelleBex
             base.OnDisappearing();
         }
         /// <summary>
-        /// This is async void, so the caller continues without waiting for iscollege to be set.
+        /// checkisCollege runs to its end before it returns a finished task, so iscollege is set
+        /// by the time this returns, although it is async void.
         /// </summary>
         public async void LoadIsCollege(String collegeid)
         {
