@@ -92,9 +92,9 @@ namespace SelleBex
 
             // Each row's button sends "OpenPage" with a student id; the attendance popup opens
             // only when no such popup is already flagged open and a month is chosen, else it
-            // prompts for a month. The subscription is made per page instance against this page,
-            // and made again whenever the page shows.
-            MessagingCenter.Subscribe<UserCell, string>(this, "OpenPage", openPage = async (sender, arg) =>
+            // prompts for a month. OnAppearing subscribes it against this page whenever the page
+            // shows.
+            openPage = async (sender, arg) =>
             {
                 if (!StudAttenShowPop.popUpOpenFlag && monthPicker.SelectedIndex != -1)
                 {
@@ -113,7 +113,7 @@ namespace SelleBex
                     await DisplayAlert("Attendance", "Please select a Month ", "Ok");
                 }
 
-            });
+            };
 
             // A selection looks at the first space-separated word of the entry; a word outside
             // "Jan" to "Dec" leaves monthcount at its previous value, so that value can come from

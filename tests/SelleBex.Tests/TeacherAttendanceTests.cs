@@ -226,9 +226,10 @@ namespace SelleBex.Tests
                 app.TapTo<TeacherSubDashBoard>("backbtn.png");          // and in again for a student's month
                 app.TapTo<CollegeTeacherAttendanceShow>("showattendenceicon.png");
                 // Shown for the month before, then the lecture's month picked: a row lists the month picked.
-                Pick(app, "SY BSc", null, "Physics", "QMECH", null, null, day.AddMonths(-1).ToString("MMM yyyy", CultureInfo.InvariantCulture));
+                DateTime monthBefore = day.AddMonths(-1);
+                Pick(app, "SY BSc", null, "Physics", "QMECH", null, null, monthBefore.ToString("MMM yyyy", CultureInfo.InvariantCulture));
                 ShowLecture(app, "GetStudListClassWise_withDatecollege");
-                Assert.Equal(new DateTime(day.AddMonths(-1).Year, day.AddMonths(-1).Month, 1), app.OnMain(() => CollegeTeacherAttendanceShow.calendar.StartDate));
+                Assert.Equal(new DateTime(monthBefore.Year, monthBefore.Month, 1), app.OnMain(() => CollegeTeacherAttendanceShow.calendar.StartDate));
                 Pick(app, null, null, null, null, null, null, day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
                 app.Tap(Mark(app, "Yash Pawar", 0));
                 app.WaitUntil(() => Rows(app).Contains(day.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture) + " 14:05 Absent"), "Yash's lecture in the month");
