@@ -530,9 +530,23 @@ namespace SelleBex
 
 
 				Staus = "Both";
+				// Both ticks are set, so every cell shows "P" for both halves. The present lists of
+				// both halves are filled to match, and the ids leave the absent lists.
 				StausAllFristHalTick = "All  Tick1";
 				StausAllSecondHalTick = "All  Tick2";
-
+				if (dynJsonStudent != null)
+				{
+					foreach (var obj in dynJsonStudent)
+					{
+						studentId = Convert.ToInt32(obj.student_id);
+						StudentFristHalfAbsent.Remove(studentId.ToString());
+						StudentSecondHalfAbsent.Remove(studentId.ToString());
+						if (!StudentFristHalfPresent.Contains(studentId.ToString()))
+							StudentFristHalfPresent.Add(studentId.ToString());
+						if (!StudentSecondHalfPresent.Contains(studentId.ToString()))
+							StudentSecondHalfPresent.Add(studentId.ToString());
+					}
+				}
 
 				allTick11.IsVisible = false;
 				lblAll1stHalf1.IsVisible = false;
@@ -1415,24 +1429,14 @@ namespace SelleBex
 			return true;
 		}
 		/// <summary>
-		/// Clears content, pickers and cached JSON when the page is hidden. The calendar popup also
-		/// makes this page disappear, and Content stays null after it closes, so the screen relies
-		/// on being rebuilt or on OnAppearing not touching the cleared fields.
+		/// Releases the class list, which only the constructor reads, when the page is hidden. The
+		/// content, pickers, list, date button, tick images and the replies that the handlers and
+		/// OnAppearing read are kept, so the page is whole when it shows again.
 		/// </summary>
 		protected override void OnDisappearing()
 		{
 			base.OnDisappearing();
-			Content = null;
-			classPicker = null;
-			divisionPicker = null;
-			dynJsonDiv = null;
-			listViewStudent = null;
-			btntodaysDate = null;
-			dynJsonStudent = null;
 			dynJsonClass = null;
-			allTick11 = null;
-			allTick1 = null;
-			allTick2 = null;
 			GC.Collect();
 
 		}

@@ -44,6 +44,17 @@ namespace SelleBex.Tests
 
                 Pick(app, "1st", "A");                                  // the same day again
                 app.WaitForOutput(TakenAlready);
+
+                // Another day, 1st Half, then Both: every row shows P P again, and so every mark is saved.
+                app.TapTo<TeacherSubDashBoard>("backbtn.png");
+                DateTime other = FreeDay(21, 1);
+                int start = OpenClass<TeacherAttendanceTake>(app, "takeattendenceicon.png", other, "GetStudListClassWise_withDate");
+                app.Tap(Images(app, "R1stHalfUnSelect.png")[0]);         // the 1st Half radio
+                app.Tap(Images(app, "R1stHalfUnSelect.png")[1]);         // the Both radio
+                Assert.Equal(new[] { "P P", "P P", "P P" }, Marks(app));
+                app.TapText("save.png");
+                app.WaitUntil(() => app.Output.Substring(start).Contains("Attendance Sent Successfully"), "the second take");
+                Assert.Equal("101:P/P 102:P/P 103:P/P", Recorded(other, 1, 11));
             }
         }
 
