@@ -204,8 +204,8 @@ namespace SelleBex
 			var tap = new TapGestureRecognizer();
 			tap.Tapped += (s, e) =>
 			{
-				// Going back pushes a new dashboard modally instead of popping this page.
-				Navigation.PushModalAsync(new TeacherSubDashBoard(mobileNo,school_id,schoolLogo));
+				// Going back pops this page, back to the dashboard that opened it.
+				Navigation.PopModalAsync();
 			};
 			backbutton.GestureRecognizers.Add(tap);
 			AbsoluteLayout.SetLayoutBounds(backbutton, new Rectangle(0.01, 0.04, 0.075, 0.050000));
@@ -411,13 +411,13 @@ namespace SelleBex
 			}
 			else
 			{
-				Navigation.PushModalAsync(new TeacherSubDashBoard(mobileNo, school_id, schoolLogo));
+				Navigation.PopModalAsync();
 				// The flag is reset so that a later OnAppearing does not reload the list.
 				TeacherAttendanceEdit.flag = 0;
 			}
 			
 			// Returning true always suppresses the default back handling. Leaving the page is done
-			// only through the modal push above.
+			// only through the pop above.
 			return true;
 		}
 		protected override void OnDisappearing()
