@@ -249,8 +249,8 @@ namespace SelleBex
             tapGestureRecognizerAdd.Tapped += (s, e) =>
             {
 
-                // Back navigation pushes a new Dashboard modally rather than popping this page.
-                this.Navigation.PushModalAsync(new Dashboard( "Parent", mobileNo, school_id2, studentId, schoolLogo, ""));
+                // Back pops this page, back to the Dashboard that opened it.
+                this.Navigation.PopModalAsync();
             };
             addData.GestureRecognizers.Add(tapGestureRecognizerAdd);
 
@@ -309,7 +309,8 @@ namespace SelleBex
 
         /// <summary>
         /// Returning true always consumes the hardware back press. An open attendance or calendar
-        /// popup is closed first, and both flags are reset; otherwise the dashboard is pushed.
+        /// popup is closed first, and both flags are reset; otherwise the page is popped back to
+        /// the dashboard that opened it.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
@@ -323,7 +324,7 @@ namespace SelleBex
             }
             else
             {
-                Navigation.PushModalAsync(new Dashboard("Parent", mobileNo, Convert.ToInt32(school_id), studentId, schoolLogo, ""));
+                Navigation.PopModalAsync();
             }
 
 

@@ -62,15 +62,20 @@ namespace SelleBex.Tests
         {
             using (AppSession app = SignIn.AsParent("Aarav Sharma"))
             {
+                Page dashboard = app.CurrentPage;
                 app.TapTo<StudentAttendance>("attendenceicon.png");
                 app.TapTo<Dashboard>("backbtn.png");
+                Assert.Same(dashboard, app.CurrentPage);                // back pops to the Dashboard that opened the page
                 app.TapTo<StudentAttendance>("attendenceicon.png");
 
                 app.OnMain(() => RowButton(app.Activity.CurrentPage, 0).SendClicked());
 
                 app.WaitForOutput("[alert] Attendance: Please select a Month  [Ok]");
-                Assert.IsType<StudentAttendance>(app.CurrentPage);
+                Page attendance = app.CurrentPage;
+                Assert.IsType<StudentAttendance>(attendance);
                 Assert.Single(Regex.Matches(app.Output, "Please select a Month"));
+                app.OnMain(() => attendance.SendBackButtonPressed());  // and so does the back key
+                app.WaitUntil(() => app.CurrentPage == dashboard, "the same Dashboard");
             }
         }
 
