@@ -47,6 +47,7 @@ namespace SelleBex
 		public static string date=string.Empty,status="";
 		public static int monthcount = 0,jsonmonthcount=0;
 		MyPicker monthPicker;
+		private Action<UserCell, string> openPage;
 
 		string MonthYear = string.Empty;
 		string standard = string.Empty;
@@ -244,9 +245,9 @@ namespace SelleBex
 
             // Each row button in UserCell sends "OpenPage" with its Student_id. This handler loads
             // that student's records for the chosen month and subject into the second list, which
-            // is laid over the first. The subscription is keyed on this page instance and is
-            // removed in OnDisappearing.
-            MessagingCenter.Subscribe<UserCell, string>(this, "OpenPage", (sender, arg) =>
+            // is laid over the first. OnAppearing subscribes it against this page whenever the
+            // page shows, and OnDisappearing removes it.
+            openPage = (sender, arg) =>
             {
                 // While the detail popup flag is set, taps are ignored. UserCell clears the flag
                 // just before it sends the message, so a tap from a cell always gets past this
@@ -275,7 +276,7 @@ namespace SelleBex
                     }
                    
                 }
-            });
+            };
 
             Image showbtn = new Image
             {
@@ -880,8 +881,8 @@ namespace SelleBex
                 TeacherAttendanceEdit.flag = 1;
                 CalanderPopUp calanderPopUp = new CalanderPopUp(btntodaysDate, TeacherAttendanceEdit.flag, mobileNo, school_id, schoolLogo, "Show");
 
-                // When the popup closes, OnAppearing is run again on this page. It currently only
-                // calls the base method.
+                // When the popup closes, OnAppearing is run again on this page. It only renews the
+                // rows' subscription.
                 calanderPopUp.Disappearing += MyOnAppearing;
                 await this.Navigation.PushPopupAsync(calanderPopUp, true);
             }
@@ -898,6 +899,8 @@ namespace SelleBex
     protected async override void OnAppearing()
         {
             base.OnAppearing();
+            MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
+            MessagingCenter.Subscribe(this, "OpenPage", openPage);
         }
         /// <summary>
         /// The hardware back button mirrors the back image, but the order differs. An open popup is
@@ -928,29 +931,20 @@ namespace SelleBex
             return true;
         }
         /// <summary>
-        /// Every time the page disappears, its content and pickers are released. That also happens
-        /// while a modal page sits above it, so coming back to this page would show no content,
-        /// because the constructor does not run again.
+        /// Every time the page disappears, its replies are released and it stops answering
+        /// "OpenPage", which the rows of a later attendance page send. The content, pickers and
+        /// lists are kept, so the page is whole, and answers its rows again, when it shows again.
         /// </summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            // A page left behind stops answering "OpenPage", whose handler reads its nulled pickers.
             MessagingCenter.Unsubscribe<UserCell, string>(this, "OpenPage");
-            Content = null;
-            classPicker = null;
-            divisionPicker = null;
-            dynJsonDiv = null;
-            listViewStudent = null;
-            listViewStudentAtte = null;
             popuppage = null;
             todaysDate = null;
-            btntodaysDate = null;
             dynJsonStudent = null;
             dynJsonClass = null;
             dynJsonStudAttendence = null;
             dynJsonMonthYear = null;
-            monthPicker = null;
             popup = null;
 
             GC.Collect();
