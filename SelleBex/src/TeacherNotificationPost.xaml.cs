@@ -658,19 +658,13 @@ namespace SelleBex
         }
 
         /// <summary>
-        /// Drops the page's content and controls when the page is hidden. Handlers that run after
-        /// this will find those fields null.
+        /// Drops the pupil list popup when the page is hidden. The content, controls and class and
+        /// division lists, which the handlers read, are kept, so the page is whole when it shows
+        /// again.
         /// </summary>
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
-            Content = null;
-            classPicker = null;
-            divisionPicker = null;
-            dynJsonDiv = null;
-            redioPicker = null;
-            notificationEntry = null;
-            dynJson = null;
             popuppage = null;
             GC.Collect();
         }
