@@ -275,8 +275,8 @@ namespace SelleBex.NetOps
         }
         /// <summary>
         /// Reads the whole file into memory through the platform IMedia service before sending,
-        /// then posts it as multipart. The response body is never read, so this returns
-        /// string.Empty on both success and failure.
+        /// then posts it as multipart. The response body is never read: this returns "success" when
+        /// the server answers with a success status, and string.Empty on any other status or error.
         /// </summary>
         public static async Task<string> UploadAssignmentDetails(string mobileNo, int school_id, int standard_id, int div_Id, string assignmentEntry, string selectionName, string selectRows, string filepath)
         {
@@ -329,12 +329,14 @@ namespace SelleBex.NetOps
                             content.Add(new StringContent(keyValuePair.Value), keyValuePair.Key);
                         }
 
-                        // The response is disposed unread; its status and body do not affect the
-                        // returned value.
+                        // The response is disposed unread; only its status decides the returned
+                        // value.
                         using (
                             var response =
                                 await webClient.PostAsync(Constants.SERVER_POST_URL + "Services.aspx", content))
                         {
+                            if (response.IsSuccessStatusCode)
+                                jsonContent = "success";
                         }
                     }
                 }
@@ -413,6 +415,8 @@ namespace SelleBex.NetOps
                             var response =
                                 await webClient.PostAsync(Constants.SERVER_POST_URL + "Services.aspx", content))
                         {
+                            if (response.IsSuccessStatusCode)
+                                jsonContent = "success";
                         }
                     }
                 }
@@ -483,6 +487,8 @@ namespace SelleBex.NetOps
                             var response =
                                 await webClient.PostAsync(Constants.SERVER_POST_URL + "Services.aspx", content))
                         {
+                            if (response.IsSuccessStatusCode)
+                                jsonContent = "success";
                         }
                     }
                 }
@@ -505,8 +511,8 @@ namespace SelleBex.NetOps
 
         }
         /// <summary>
-        /// Sends the same fields as the assignment upload but with no file part. The response is
-        /// not read, so this always returns string.Empty.
+        /// Sends the same fields as the assignment upload but with no file part. The response body
+        /// is not read; as there, the status alone makes the result "success" or string.Empty.
         /// </summary>
         public static async Task<string> NotificationPost(string mobileNo, int school_id, int standard_id, int div_Id, string assignmentEntry, string selectionName, string selectRows)
         {
@@ -550,6 +556,8 @@ namespace SelleBex.NetOps
                             var response =
                                 await webClient.PostAsync(Constants.SERVER_POST_URL + "Services.aspx", content))
                         {
+                            if (response.IsSuccessStatusCode)
+                                jsonContent = "success";
                         }
                     }
                 }
