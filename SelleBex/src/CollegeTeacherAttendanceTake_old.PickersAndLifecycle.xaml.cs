@@ -114,9 +114,10 @@ namespace SelleBex
 
 				foreach (var json in allStudentDynjson)
 				{
-					// Students are filtered client side by specialization id, compared as strings.
-					var val = specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]];
-					if (Convert.ToString(val) == json.specialization_id)
+					// Students are filtered client side by specialization id, compared as strings;
+					// with No Specialization, which has no id, the division's students all stay.
+					string spec = SpecializationPicker.Items[SpecializationPicker.SelectedIndex];
+					if (spec == "No Specialization" || Convert.ToString(specializationNameToId[spec]) == json.specialization_id)
 
 					{
 						CollegeStudentAttendanceModelVar.Add(new Student(json.student_id, json.student_name, null, null));
@@ -412,27 +413,14 @@ namespace SelleBex
 		protected override void OnDisappearing()
 		{
 			base.OnDisappearing();
-			// After this the pickers and list are null, so any handler firing later on this
-			// instance would dereference null.
-			this.Content = null;
-			this.classPicker = null;
-			this.divisionPicker = null;
-			this.dynJsonDiv = null;
-			this.SpecializationPicker = null;
-			this.SubjectPicker = null;
-			this.TimehourPicker = null;
-			this.TimeminutePicker = null;
-			this.listViewStudent = null;
-			this.btntodaysDate = null;
-			this.dynJsonStudent=null;
+			// Only the replies that nothing reads again without fetching them first are
+			// released. The content, pickers, list, date button, hour map, tick images,
+			// divisions and students are kept, so the page is whole when it shows again after
+			// the edit page.
 			this.dynJsonSpecialization=null;
 			this.dynJsonSubject=null;
-			this.hourpair = null;
 			this.dynJsonClass = null;
 			this.dynJsonClass = null;
-			this.allTick11 = null;
-			this.allTick1 = null;
-			this.allTick2 = null;
 			GC.Collect();
 		}
 		private void InitializeComponent()

@@ -128,7 +128,7 @@ namespace SelleBex
                         Dictionary<string, string> myArray1 = new Dictionary<string, string>();
 
                         myArray1["rollNumber"] = ((Label)rowToReload.FindByName("Rollno")).Text;
-                        myArray1["division_mapping_id"] = divisionPicker.SelectedIndex.ToString();
+                        myArray1["division_mapping_id"] = divisionId.ToString();
 
                         Label label1 = (Label)rowToReload.FindByName("lableFirstName");
                         if(image.ClassId != "Present" )
@@ -280,11 +280,10 @@ namespace SelleBex
                         // Holiday rows never reach this block, so working_day is always "1" here.
                         myArray1["working_day"] = image.ClassId == "holiday" ? "0" : "1";
                         myArray1["event"] = TimehourPicker.Items[TimehourPicker.SelectedIndex] + ":" + TimeminutePicker.Items[TimeminutePicker.SelectedIndex];
-                        myArray1["specialization"] = specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString();
+                        myArray1["specialization"] = SpecializationPicker.Items[SpecializationPicker.SelectedIndex] == "No Specialization" ? "NoSpec" : specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString();
                         myArray1["standard"] = nameToId[classPicker.Items[classPicker.SelectedIndex]].ToString();
-                        // The subject and the division mapping id are sent as picker positions,
-                        // not looked-up ids, so the order of the picker items must match what the
-                        // server expects.
+                        // The subject is sent as its picker position, not a looked-up id, so the
+                        // order of the picker items must match what the server expects.
                         myArray1["subject"] = SubjectPicker.SelectedIndex.ToString();
                         // The date comes from the device clock at the moment of sending.
                         myArray1["date"] = DateTime.Now.ToString("yyyy-MM-dd");
@@ -358,7 +357,7 @@ namespace SelleBex
         async public void showstudents()
         {
 
-            string studjson = await NetSyncTeacher.FetchStudentList(DateTime.Now.ToString("yyyy-MM-dd"), nameToId[classPicker.Items[classPicker.SelectedIndex]].ToString()  , specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString(), schoolid.ToString(), divisionNameToId[divisionPicker.Items[divisionPicker.SelectedIndex]].ToString(), sub:SubjectPicker.SelectedIndex.ToString());
+            string studjson = await NetSyncTeacher.FetchStudentList(DateTime.Now.ToString("yyyy-MM-dd"), nameToId[classPicker.Items[classPicker.SelectedIndex]].ToString()  , (SpecializationPicker.Items[SpecializationPicker.SelectedIndex] == "No Specialization" ? "NoSpec" : specializationNameToId[SpecializationPicker.Items[SpecializationPicker.SelectedIndex]].ToString()), schoolid.ToString(), divisionNameToId[divisionPicker.Items[divisionPicker.SelectedIndex]].ToString(), sub:SubjectPicker.SelectedIndex.ToString());
             userId = existingUserDetails.TeacherOperations.GetUserId();
             Console.WriteLine("user id="+userId.ToString());
             dynJsonstudlist = JsonConvert.DeserializeObject(studjson);
@@ -432,8 +431,8 @@ namespace SelleBex
                 var std = nameToId[index];
 
 
-                // "No Specialization" is added to the picker but not to specializationNameToId, so picking
-                // it makes the lookup in showstudents and insertAtten throw.
+                // "No Specialization" is added to the picker but not to specializationNameToId, so
+                // showstudents and insertAtten send "NoSpec" for it instead of a looked-up id.
                 SpecializationPicker.Items.Add("No Specialization");
 
                 dynJsonSpecialization = NetSync.FetchSpecialization(std.ToString(),schoolid.ToString());

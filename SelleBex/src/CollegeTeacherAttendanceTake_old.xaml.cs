@@ -22,15 +22,14 @@ namespace SelleBex
 		public static string Staus;
 		public static string selectedDate;
 		/// <summary>
-		/// Declared as object, these JSON holders need a cast or conversion before their contents
-		/// can be read.
+		/// The JSON replies are dynamic, so their rows are iterated and their fields read by name.
 		/// </summary>
-		object dynJsonStudent;
-		object dynJsonClass;
-		object dynJsonSpecialization;
-		object dynJsonSubject;
-		public static object dynJsonHoliday;
-		object dynJsonDiv;
+		dynamic dynJsonStudent;
+		dynamic dynJsonClass;
+		dynamic dynJsonSpecialization;
+		dynamic dynJsonSubject;
+		public static dynamic dynJsonHoliday;
+		dynamic dynJsonDiv;
 		public static String StausAllFristHalTick, StausAllSecondHalTick;
 		int school_id;
 		/// <summary>
