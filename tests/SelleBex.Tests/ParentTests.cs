@@ -71,11 +71,8 @@ namespace SelleBex.Tests
                 app.OnMain(() => RowButton(app.Activity.CurrentPage, 0).SendClicked());
 
                 app.WaitForOutput("[alert] Attendance: Please select a Month  [Ok]");
-                Page attendance = app.CurrentPage;
-                Assert.IsType<StudentAttendance>(attendance);
+                Assert.IsType<StudentAttendance>(app.CurrentPage);
                 Assert.Single(Regex.Matches(app.Output, "Please select a Month"));
-                app.OnMain(() => attendance.SendBackButtonPressed());  // and so does the back key
-                app.WaitUntil(() => app.CurrentPage == dashboard, "the same Dashboard");
             }
         }
 

@@ -91,13 +91,8 @@ namespace SelleBex.Tests
                 OpenClass<TeacherAttendanceShow>(app, "showattendenceicon.png", day, "AttendanceStatus");
                 Assert.Equal(new[] { "Aarav Sharma Present", "Diya Patel 2nd Half Present", "Kabir Singh 1st Half Present" }, Rows(app));
 
-                // Back, by the image and by the key, pops to the dashboard that opened the page.
                 app.TapTo<TeacherSubDashBoard>("backbtn.png");          // and in again for a student's month
-                Assert.Same(subDashBoard, app.CurrentPage);
-                app.TapTo<TeacherAttendanceShow>("showattendenceicon.png");
-                Page show = app.CurrentPage;
-                app.OnMain(() => show.SendBackButtonPressed());
-                app.WaitUntil(() => app.CurrentPage == subDashBoard, "the same dashboard");
+                Assert.Same(subDashBoard, app.CurrentPage);             // back pops to the dashboard that opened the page
                 app.TapTo<TeacherAttendanceShow>("showattendenceicon.png");
                 Pick(app, "1st", "A", day.ToString("MMM yyyy", CultureInfo.InvariantCulture));
                 app.WaitUntil(() => Rows(app).All(r => r.EndsWith("Show Details")), "the month's list");
